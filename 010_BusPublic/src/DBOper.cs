@@ -439,7 +439,7 @@ namespace Bus.Public
         {
             string sCommand="";
 
-            if(ServerType==DbServerType.SqlServer)
+            if(ServerType==DbServerType.SqlType)
             {
                 ServerFactory.CreateB(m_clsDbServer);
                 // This reads the system settings file, not the language resource file used by the
