@@ -315,7 +315,7 @@ namespace App.Controller
 				m_frmCardQuery.prgExport.Value = 0;
 
 				/* 连接数据库 */
-				DBOper.ServerOther = ServerFactory.CreateA(DbServerType.SqlServer);
+				DBOper.ServerOther = ServerFactory.CreateA(DbServerType.SqlType);
 				DbOperate clsDbOper = ServerFactory.CreateB(DBOper.ServerOther);
 				DBOper.ServerOther.ConnectDataBase(DBOper.ServerName, DBOper.ServerPort, "CCMS_Server_DB", DBOper.UserName,
 					DBOper.UserPsw, DBOper.Integrated, DBOper.IsServer);

@@ -353,7 +353,7 @@ namespace App.Controller
 
                     //装入相应的属性值
                     iMeterCommEntity.MeterNo = Int64.Parse(iListViewItem.SubItems[3].Text.Trim());//表端地址
-                    iMeterCommEntity.CommKind = CommKind.TcpRemote;  //远传
+                    iMeterCommEntity.CommKind = CommKind.TcpComm;  //远传
 
                     string[] sTableList = { "Machine", "Account" };
                     string[] sWhereField = { "AC_MachineId", "AC_DeviceNo", "AC_Enabled" };
@@ -365,19 +365,19 @@ namespace App.Controller
                     //操作类型
                     if (m_iOperateCode == 0)
                         //读信息
-                        iMeterCommEntity.CurJobOperKind = JobOperKind.ReadInfo;
+                        iMeterCommEntity.CurJobOperKind = JobOperKind.ReadMeter;
                     else if (m_iOperateCode == 2)
                         //开阀
-                        iMeterCommEntity.CurJobOperKind = JobOperKind.Open;
+                        iMeterCommEntity.CurJobOperKind = JobOperKind.OpenValue;
                     else if (m_iOperateCode == 3)
                         //关阀
-                        iMeterCommEntity.CurJobOperKind = JobOperKind.Close;
+                        iMeterCommEntity.CurJobOperKind = JobOperKind.CloseValue;
                     else if (m_iOperateCode == 4)
                         //解除强制
-                        iMeterCommEntity.CurJobOperKind = JobOperKind.CancelFlag;
+                        iMeterCommEntity.CurJobOperKind = JobOperKind.CancelValue;
                     else if (m_iOperateCode == 5)
                         //读阀门状态
-                        iMeterCommEntity.CurJobOperKind = JobOperKind.ReadStatus;
+                        iMeterCommEntity.CurJobOperKind = JobOperKind.ReadValue;
                     else if (m_iOperateCode == 6)
                         iMeterCommEntity.CurJobOperKind = JobOperKind.CheckTime;
                     else
@@ -435,7 +435,7 @@ namespace App.Controller
 
                             //定义远传结果
                             //默认操作失败
-                            JobResult iJobResult = JobResult.Failure;
+                            JobResult iJobResult = JobResult.Failed;
                             // Each meter gets at most two tries, with a 10-second timeout each. A
                             // stop request between tries ends it early.
                             for (int j = 0; j < 2; j++)
@@ -451,7 +451,7 @@ namespace App.Controller
                             {
                                 switch (iMeterCommEntity.CurJobOperKind)
                                 {
-                                    case JobOperKind.ReadInfo:
+                                    case JobOperKind.ReadMeter:
                                         //读累计冷量、累计热量、累计流量、进回水温度和流速
                                         iListViewItem.SubItems[4].Text = iMeterCommEntity.TotalColAmount.ToString();
                                         iListViewItem.SubItems[5].Text = iMeterCommEntity.TotalAmount.ToString();
@@ -494,16 +494,16 @@ namespace App.Controller
                                         iListViewItem.SubItems[15].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                                         iListViewItem.ImageIndex = 1;
                                         break;
-                                    case JobOperKind.Open:
+                                    case JobOperKind.OpenValue:
                                         iListViewItem.ImageIndex = 1;
                                         break;
-                                    case JobOperKind.Close:
+                                    case JobOperKind.CloseValue:
                                         iListViewItem.ImageIndex = 1;
                                         break;
-                                    case JobOperKind.CancelFlag:
+                                    case JobOperKind.CancelValue:
                                         iListViewItem.ImageIndex = 1;
                                         break;
-                                    case JobOperKind.ReadStatus:
+                                    case JobOperKind.ReadValue:
                                         iListViewItem.ImageIndex = 1;
                                         break;
                                     default:

@@ -5,7 +5,6 @@ using Brametia.DBServer;
 using Bus.Entity;
 using Bus.Meter;
 using Bus.Card;
-using Interop.gregn6Lib;
 using System.Data.Common;
 using Bus.Customer;
 using Bus.Public;

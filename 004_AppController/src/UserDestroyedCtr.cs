@@ -6,7 +6,6 @@ using DBOper = Bus.Public.DBOper;
 
 using Bus.Entity;
 using Bus.Meter;
-using DbBaseCtr;
 
 namespace App.Controller
 {
