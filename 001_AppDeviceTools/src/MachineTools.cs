@@ -46,7 +46,7 @@ namespace App.DeviceTools
                 {
                     // A local .mdb next to the executable takes precedence: the configured server
                     // settings are then ignored entirely.
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.FileMDB);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.AccessType);
                     DBOper.DatabaseName = FileOperate.GetApplicationDir() + "CCMS_DB.mdb";
                     DBOper.UserPsw = "YOUR_DB_PASSWORD";
                     DBOper.FullBackupName = FileOperate.GetApplicationDir() + "CCMS_DB_Full.mdb";
@@ -56,7 +56,7 @@ namespace App.DeviceTools
                 }
                 else
                 {
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.Microsoft);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.SqlType);
                     DBOper.ServerName = iniSys.ReadFile("DatabaseInfo", "Server").Trim();
                     DBOper.ServerPort = iniSys.ReadFile("DatabaseInfo", "Port").Trim();
                     DBOper.DatabaseName = iniSys.ReadFile("DatabaseInfo", "Database").Trim();

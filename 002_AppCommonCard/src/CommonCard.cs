@@ -48,7 +48,7 @@ namespace App.CommonCard
                 {
                     // The presence of the .mdb file beside the executable decides the backend: if
                     // it exists, the INI database settings are ignored entirely.
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.ACCESS);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.AccessType);
                     DBOper.DatabaseName = FileOperate.GetApplicationDir() + "CCMS_DB.mdb";
                     DBOper.UserPsw = "<ACCESS_DB_PASSWORD>";
 
@@ -59,7 +59,7 @@ namespace App.CommonCard
                     // The Access path is always treated as a server, so the local-database failure
                     // branch below never applies to it.
                     DBOper.IsServer = true;
-                    if (!DBOper.UpgradeDatabase(DbServerType.ACCESS))
+                    if (!DBOper.UpgradeDatabase(DbServerType.AccessType))
                     {
                         MessageBox.Show(resIni.ReadFile("frmDatabaseSet", "Message14"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         return;
@@ -67,7 +67,7 @@ namespace App.CommonCard
                 }
                 else
                 {
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.SQLSERVER);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.SqlType);
                     DBOper.ServerName = sysIni.ReadFile("DatabaseInfo", "Server").Trim();
                     DBOper.ServerPort = sysIni.ReadFile("DatabaseInfo", "Port").Trim();
                     DBOper.DatabaseName = sysIni.ReadFile("DatabaseInfo", "Database").Trim();
@@ -111,7 +111,7 @@ namespace App.CommonCard
                     // an empty or missing VerInfo also triggers it.
                     if (sysIni.ReadFile("SystemInfo", "VerInfo", "").Trim() != "V1.01")
                     {
-                        if (!DBOper.UpgradeDatabase(DbServerType.SQLSERVER))
+                        if (!DBOper.UpgradeDatabase(DbServerType.SqlType))
                         {
                             MessageBox.Show(resIni.ReadFile("frmDatabaseSet", "Message14"), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             return;

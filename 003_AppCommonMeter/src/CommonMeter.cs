@@ -29,7 +29,7 @@ namespace App.CommonMeter
                 // in the ini file, and in that case the ini database values are never read.
                 if (FileOperate.FileExists(FileOperate.GetApplicationDir() + "CCMS_DB.mdb"))
                 {
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.MSAccess);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.AccessType);
                     DBOper.DatabaseName = FileOperate.GetApplicationDir() + "CCMS_DB.mdb";
                     DBOper.UserPsw = "<ACCESS_DB_PASSWORD>";
                     DBOper.FullBackupName = FileOperate.GetApplicationDir() + "CCMS_DB_Full.mdb";
@@ -39,7 +39,7 @@ namespace App.CommonMeter
                 }
                 else
                 {
-                    DBOper.Server = ServerFactory.CreateA(DbServerType.MSSQL);
+                    DBOper.Server = ServerFactory.CreateA(DbServerType.SqlType);
                     DBOper.ServerName = resultFile.ReadFile("DatabaseInfo", "Server").Trim();
                     DBOper.ServerPort = resultFile.ReadFile("DatabaseInfo", "Port").Trim();
                     DBOper.DatabaseName = resultFile.ReadFile("DatabaseInfo", "Database").Trim();
