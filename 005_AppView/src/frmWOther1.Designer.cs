@@ -1,0 +1,258 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace App.View
+{
+    partial class frmWOther1
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows 窗体设计器生成的代码
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmWOther1));
+            this.pnlTop = new Panel();
+            this.lblTitle = new Label();
+            this.pnlOper = new Panel();
+            this.picClose = new PictureBox();
+            this.panel1 = new Panel();
+            this.grpWAccount = new GroupBox();
+            this.lblUserId = new Label();
+            this.txtUserId = new TextBox();
+            this.lblName = new Label();
+            this.txtName = new TextBox();
+            this.lblAddress = new Label();
+            this.txtAddress = new TextBox();
+            this.lblSquare = new Label();
+            this.txtSquare = new TextBox();
+            this.lblPrice = new Label();
+            this.txtPrice = new TextBox();
+            this.lblBeginDate = new Label();
+            this.txtBeginDate = new TextBox();
+            this.lblEndDate = new Label();
+            this.txtEndDate = new TextBox();
+            this.txtAmount = new TextBox();
+            this.txtMoney = new TextBox();
+            this.lstvAccount = new ListView();
+            this.clmPriceName = new ColumnHeader();
+            this.clmMoney = new ColumnHeader();
+            this.clmKind = new ColumnHeader();
+            this.clmHappenDate = new ColumnHeader();
+            this.btnOk = new Button();
+            this.btnReturn = new Button();
+            this.pnlTop.SuspendLayout();
+            this.pnlOper.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.picClose)).BeginInit();
+            this.panel1.SuspendLayout();
+            this.grpWAccount.SuspendLayout();
+            this.SuspendLayout();
+            this.pnlTop.Controls.Add(this.lblTitle);
+            this.pnlTop.Controls.Add(this.pnlOper);
+            this.pnlTop.BackColor = Color.Black;
+            this.pnlTop.Dock = DockStyle.Top;
+            this.pnlTop.Location = new Point(0, 0);
+            this.pnlTop.Name = "pnlTop";
+            this.pnlTop.Size = new Size(720, 30);
+            this.pnlTop.TabIndex = 0;
+            this.lblTitle.Dock = DockStyle.Fill;
+            this.lblTitle.ForeColor = Color.White;
+            this.lblTitle.Name = "lblTitle";
+            this.lblTitle.TextAlign = ContentAlignment.MiddleLeft;
+            this.pnlOper.Controls.Add(this.picClose);
+            this.pnlOper.Dock = DockStyle.Right;
+            this.pnlOper.Name = "pnlOper";
+            this.pnlOper.Size = new Size(29, 30);
+            this.picClose.BackgroundImage = ((Image)(resources.GetObject("picClose.BackgroundImage")));
+            this.picClose.BackgroundImageLayout = ImageLayout.Stretch;
+            this.picClose.Image = ((Image)(resources.GetObject("picClose.Image")));
+            this.picClose.InitialImage = ((Image)(resources.GetObject("picClose.InitialImage")));
+            this.picClose.Location = new Point(6, 7);
+            this.picClose.Name = "picClose";
+            this.picClose.Size = new Size(16, 16);
+            this.picClose.SizeMode = PictureBoxSizeMode.StretchImage;
+            this.picClose.TabStop = false;
+            this.panel1.Controls.Add(this.grpWAccount);
+            this.panel1.Controls.Add(this.lstvAccount);
+            this.panel1.Controls.Add(this.btnOk);
+            this.panel1.Controls.Add(this.btnReturn);
+            this.panel1.BackColor = Color.FromArgb(224, 224, 224);
+            this.panel1.Dock = DockStyle.Fill;
+            this.panel1.Location = new Point(0, 30);
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new Size(720, 490);
+            this.panel1.TabIndex = 1;
+            this.grpWAccount.Controls.Add(this.lblUserId);
+            this.grpWAccount.Controls.Add(this.txtUserId);
+            this.grpWAccount.Controls.Add(this.lblName);
+            this.grpWAccount.Controls.Add(this.txtName);
+            this.grpWAccount.Controls.Add(this.lblAddress);
+            this.grpWAccount.Controls.Add(this.txtAddress);
+            this.grpWAccount.Controls.Add(this.lblSquare);
+            this.grpWAccount.Controls.Add(this.txtSquare);
+            this.grpWAccount.Controls.Add(this.lblPrice);
+            this.grpWAccount.Controls.Add(this.txtPrice);
+            this.grpWAccount.Controls.Add(this.lblBeginDate);
+            this.grpWAccount.Controls.Add(this.txtBeginDate);
+            this.grpWAccount.Controls.Add(this.lblEndDate);
+            this.grpWAccount.Controls.Add(this.txtEndDate);
+            this.grpWAccount.Controls.Add(this.txtAmount);
+            this.grpWAccount.Controls.Add(this.txtMoney);
+            this.grpWAccount.Location = new Point(15, 10);
+            this.grpWAccount.Name = "grpWAccount";
+            this.grpWAccount.Size = new Size(690, 150);
+            this.grpWAccount.TabIndex = 0;
+            this.grpWAccount.TabStop = false;
+            this.lblUserId.Location = new Point(15, 33);
+            this.lblUserId.Name = "lblUserId";
+            this.lblUserId.Size = new Size(85, 20);
+            this.txtUserId.Location = new Point(100, 30);
+            this.txtUserId.Name = "txtUserId";
+            this.txtUserId.ReadOnly = true;
+            this.txtUserId.Size = new Size(125, 24);
+            this.txtUserId.TabIndex = 0;
+            this.lblName.Location = new Point(240, 33);
+            this.lblName.Name = "lblName";
+            this.lblName.Size = new Size(85, 20);
+            this.txtName.Location = new Point(325, 30);
+            this.txtName.Name = "txtName";
+            this.txtName.ReadOnly = true;
+            this.txtName.Size = new Size(125, 24);
+            this.txtName.TabIndex = 1;
+            this.lblAddress.Location = new Point(465, 33);
+            this.lblAddress.Name = "lblAddress";
+            this.lblAddress.Size = new Size(85, 20);
+            this.txtAddress.Location = new Point(550, 30);
+            this.txtAddress.Name = "txtAddress";
+            this.txtAddress.ReadOnly = true;
+            this.txtAddress.Size = new Size(125, 24);
+            this.txtAddress.TabIndex = 2;
+            this.lblSquare.Location = new Point(15, 73);
+            this.lblSquare.Name = "lblSquare";
+            this.lblSquare.Size = new Size(85, 20);
+            this.txtSquare.Location = new Point(100, 70);
+            this.txtSquare.Name = "txtSquare";
+            this.txtSquare.ReadOnly = true;
+            this.txtSquare.Size = new Size(125, 24);
+            this.txtSquare.TabIndex = 3;
+            this.lblPrice.Location = new Point(240, 73);
+            this.lblPrice.Name = "lblPrice";
+            this.lblPrice.Size = new Size(85, 20);
+            this.txtPrice.Location = new Point(325, 70);
+            this.txtPrice.Name = "txtPrice";
+            this.txtPrice.ReadOnly = true;
+            this.txtPrice.Size = new Size(125, 24);
+            this.txtPrice.TabIndex = 4;
+            this.lblBeginDate.Location = new Point(465, 73);
+            this.lblBeginDate.Name = "lblBeginDate";
+            this.lblBeginDate.Size = new Size(85, 20);
+            this.txtBeginDate.Location = new Point(550, 70);
+            this.txtBeginDate.Name = "txtBeginDate";
+            this.txtBeginDate.ReadOnly = true;
+            this.txtBeginDate.Size = new Size(125, 24);
+            this.txtBeginDate.TabIndex = 5;
+            this.lblEndDate.Location = new Point(15, 113);
+            this.lblEndDate.Name = "lblEndDate";
+            this.lblEndDate.Size = new Size(85, 20);
+            this.txtEndDate.Location = new Point(100, 110);
+            this.txtEndDate.Name = "txtEndDate";
+            this.txtEndDate.ReadOnly = true;
+            this.txtEndDate.Size = new Size(125, 24);
+            this.txtEndDate.TabIndex = 6;
+            this.txtAmount.Location = new Point(325, 110);
+            this.txtAmount.Name = "txtAmount";
+            this.txtAmount.Size = new Size(125, 24);
+            this.txtAmount.TabIndex = 7;
+            this.txtMoney.Location = new Point(550, 110);
+            this.txtMoney.Name = "txtMoney";
+            this.txtMoney.Size = new Size(125, 24);
+            this.txtMoney.TabIndex = 8;
+            this.lstvAccount.Columns.AddRange(new ColumnHeader[] { this.clmPriceName, this.clmMoney, this.clmKind, this.clmHappenDate });
+            this.lstvAccount.FullRowSelect = true;
+            this.lstvAccount.GridLines = true;
+            this.lstvAccount.Location = new Point(15, 175);
+            this.lstvAccount.MultiSelect = false;
+            this.lstvAccount.Name = "lstvAccount";
+            this.lstvAccount.Size = new Size(690, 245);
+            this.lstvAccount.TabIndex = 1;
+            this.lstvAccount.UseCompatibleStateImageBehavior = false;
+            this.lstvAccount.View = System.Windows.Forms.View.Details;
+            this.clmPriceName.Width = 200;
+            this.clmMoney.Width = 120;
+            this.clmKind.Width = 120;
+            this.clmHappenDate.Width = 150;
+            this.btnOk.Location = new Point(455, 435);
+            this.btnOk.Name = "btnOk";
+            this.btnOk.Size = new Size(120, 40);
+            this.btnOk.TabIndex = 2;
+            this.btnOk.UseVisualStyleBackColor = true;
+            this.btnReturn.Location = new Point(585, 435);
+            this.btnReturn.Name = "btnReturn";
+            this.btnReturn.Size = new Size(120, 40);
+            this.btnReturn.TabIndex = 3;
+            this.btnReturn.UseVisualStyleBackColor = true;
+            // 
+            // frmWOther1
+            // 
+            this.AutoScaleDimensions = new SizeF(8F, 17F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(720, 520);
+            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.pnlTop);
+            this.Font = new Font("Tahoma", 10.5F);
+            this.FormBorderStyle = FormBorderStyle.None;
+            this.Name = "frmWOther1";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.pnlTop.ResumeLayout(false);
+            this.pnlTop.PerformLayout();
+            this.pnlOper.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.picClose)).EndInit();
+            this.panel1.ResumeLayout(false);
+            this.grpWAccount.ResumeLayout(false);
+            this.grpWAccount.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+        #endregion
+
+        private Panel pnlTop;
+        public Label lblTitle;
+        private Panel pnlOper;
+        public PictureBox picClose;
+        private Panel panel1;
+        public GroupBox grpWAccount;
+        public Label lblUserId;
+        public TextBox txtUserId;
+        public Label lblName;
+        public TextBox txtName;
+        public Label lblAddress;
+        public TextBox txtAddress;
+        public Label lblSquare;
+        public TextBox txtSquare;
+        public Label lblPrice;
+        public TextBox txtPrice;
+        public Label lblBeginDate;
+        public TextBox txtBeginDate;
+        public Label lblEndDate;
+        public TextBox txtEndDate;
+        public TextBox txtAmount;
+        public TextBox txtMoney;
+        public ListView lstvAccount;
+        public ColumnHeader clmPriceName;
+        private ColumnHeader clmMoney;
+        public ColumnHeader clmKind;
+        public ColumnHeader clmHappenDate;
+        public Button btnOk;
+        public Button btnReturn;
+    }
+}
