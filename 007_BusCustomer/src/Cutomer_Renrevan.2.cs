@@ -11,7 +11,7 @@ namespace Bus.Customer
         /// value shows the begin-to-end date range. dPrice and dSquare are printed as passed in,
         /// not read from the database.
         /// </summary>
-        public virtual void PrintWInvoice(int iUserId, double dSquare, double dPrice, long iDetailId,int iWStatus)
+        public override void PrintWInvoice(int iUserId, double dSquare, double dPrice, long iDetailId,int iWStatus)
         {
             //-------计算打印内容---------//
 
