@@ -34,6 +34,8 @@ namespace App.Controller
 			m_frmMachineMgt.btnReturn.Click +=new EventHandler(btnReturn_Click);
 			m_frmMachineMgt.btnCreateMachine.Click +=new EventHandler(btnCreateMachine_Click);
 			m_frmMachineMgt.btnModifyMachine.Click +=new EventHandler(btnModifyMachine_Click);
+			m_frmMachineMgt.btnDeviceMgt.Click +=new EventHandler(btnDeviceMgt_Click);
+			m_frmMachineMgt.btnDatabaseSet.Click +=new EventHandler(btnDatabaseSet_Click);
 		}
 
 		private void InitFormView()
@@ -45,6 +47,8 @@ namespace App.Controller
 			m_frmMachineMgt.btnCreateMachine.Text =m_clsIniFile.ReadFile("frmMachineMgt","btnCreateMachine").Trim();
 			m_frmMachineMgt.btnModifyMachine.Text =m_clsIniFile.ReadFile("frmMachineMgt","btnModifyMachine").Trim();
 			m_frmMachineMgt.btnReturn.Text =m_clsIniFile.ReadFile("frmMachineMgt","btnReturn").Trim();
+			m_frmMachineMgt.btnDeviceMgt.Text =m_clsIniFile.ReadFile("frmMachineMgt","btnDeviceMgt").Trim();
+			m_frmMachineMgt.btnDatabaseSet.Text =m_clsIniFile.ReadFile("frmMachineMgt","btnDatabaseSet").Trim();
 		}
 
 		private void FillListView()
@@ -79,6 +83,30 @@ namespace App.Controller
 		private void btnReturn_Click(object sender, System.EventArgs e)
 		{
 			this.m_frmMachineMgt.Close();
+		}
+
+		private void btnDeviceMgt_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				new DeviceMgtCtr().DeviceMgtForm.ShowDialog();
+			}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message,"",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
+		}
+
+		private void btnDatabaseSet_Click(object sender, System.EventArgs e)
+		{
+			try
+			{
+				new DatabaseSetCtr().DatabaseSetForm.ShowDialog();
+			}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message,"",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
 		}
 
 		private void btnCreateMachine_Click(object sender, System.EventArgs e)

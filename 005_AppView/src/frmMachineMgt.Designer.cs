@@ -23,6 +23,8 @@ namespace App.View
             this.btnCreateMachine = new Button();
             this.btnModifyMachine = new Button();
             this.btnReturn = new Button();
+            this.btnDeviceMgt = new Button();
+            this.btnDatabaseSet = new Button();
             this.SuspendLayout();
             this.lstvMachine.Location = new Point(12, 12);
             this.lstvMachine.MultiSelect = false;
@@ -31,6 +33,16 @@ namespace App.View
             this.lstvMachine.TabIndex = 0;
             this.lstvMachine.UseCompatibleStateImageBehavior = false;
             this.lstvMachine.View = System.Windows.Forms.View.List;
+            this.btnDeviceMgt.Location = new Point(12, 365);
+            this.btnDeviceMgt.Name = "btnDeviceMgt";
+            this.btnDeviceMgt.Size = new Size(90, 40);
+            this.btnDeviceMgt.TabIndex = 4;
+            this.btnDeviceMgt.UseVisualStyleBackColor = true;
+            this.btnDatabaseSet.Location = new Point(108, 365);
+            this.btnDatabaseSet.Name = "btnDatabaseSet";
+            this.btnDatabaseSet.Size = new Size(90, 40);
+            this.btnDatabaseSet.TabIndex = 5;
+            this.btnDatabaseSet.UseVisualStyleBackColor = true;
             this.btnCreateMachine.Location = new Point(208, 365);
             this.btnCreateMachine.Name = "btnCreateMachine";
             this.btnCreateMachine.Size = new Size(120, 40);
@@ -56,6 +68,8 @@ namespace App.View
             this.Controls.Add(this.btnCreateMachine);
             this.Controls.Add(this.btnModifyMachine);
             this.Controls.Add(this.btnReturn);
+            this.Controls.Add(this.btnDeviceMgt);
+            this.Controls.Add(this.btnDatabaseSet);
             this.Font = new Font("Tahoma", 10.5F);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
@@ -70,5 +84,7 @@ namespace App.View
         public Button btnCreateMachine;
         public Button btnModifyMachine;
         public Button btnReturn;
+        public Button btnDeviceMgt;
+        public Button btnDatabaseSet;
     }
 }
