@@ -1,7 +1,6 @@
 using System;
 
 using Bus.Public;
-using Brametia.Comm;
 using Brametia.Files;
 using Bus.Entity;
 

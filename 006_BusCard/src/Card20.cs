@@ -1,6 +1,5 @@
 using System;
 
-using Brametia.Comm;
 using Brametia.Files;
 
 using Bus.Public;

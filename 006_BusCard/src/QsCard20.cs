@@ -1,4 +1,3 @@
-using Brametia.Comm;
 using Bus.Entity;
 
 namespace Bus.Card

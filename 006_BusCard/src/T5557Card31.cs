@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;//引用DLL
-using Brametia.Comm;
 using Brametia.Files;
 using Bus.Public;
 using Bus.Entity;

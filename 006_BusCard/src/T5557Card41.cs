@@ -1,7 +1,6 @@
 using System;
 
 using System.Runtime.InteropServices;//引用DLL
-using Brametia.Comm;
 using Bus.Public;
 using Bus.Entity;
 
