@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using Brametia.Files;
+using Bus.Card;
+using Bus.Entity;
+using Bus.Public;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CCMS.Tests
+{
+	/// <summary>
+	/// The card classes as the sale controllers call them: CardFactory.Create(MK_SysId), then
+	/// WriteCardData / ReadCardData. The card on the reader is the file CCMS_CARD names.
+	/// </summary>
+	[Collection("Card reader")]
+	public class CardTests : IDisposable
+	{
+		readonly string m_sCard = Path.Combine(Path.GetTempPath(), "ccms_card_" + Guid.NewGuid().ToString("N") + ".bin");
+
+		public CardTests()
+		{
+			Environment.SetEnvironmentVariable("CCMS_CARD", m_sCard);
+			File.WriteAllBytes(m_sCard, new byte[0]);	// a blank card lies on the reader
+		}
+
+		public void Dispose()
+		{
+			File.Delete(m_sCard);
+		}
+
+		// A user card as a meter's GetCardEntity builds it for a sale.
+		static CardEntity UserCard(int iMeterNo, double dMoney)
+		{
+			CardEntity clsCard = new CardEntity();
+			clsCard.m_iCardKind = 1;
+			clsCard.m_iMeterNo = iMeterNo;
+			clsCard.m_iOperateBlock = 1;
+			clsCard.m_clsSystemPara.m_iSysPsw = 12345678;
+			clsCard.m_clsSystemPara.m_iSysCode = 1234;
+			clsCard.m_clsSystemPara.m_iMeterNum = 1;
+			clsCard.m_clsSystemPara.m_dEleLevel = 1000;
+			clsCard.m_clsMeterPara1.m_clsWritePara.m_dMoney = dMoney;
+			clsCard.m_clsMeterPara1.m_clsWritePara.m_dAmount = dMoney;
+			clsCard.m_clsMeterPara1.m_clsWritePara.m_iSavingNo = 3;
+			clsCard.m_clsPricePara.m_dPrice1 = 2.35;
+			return clsCard;
+		}
+
+		static CardEntity WriteAndRead(int iSysId, CardEntity clsWritten)
+		{
+			Assert.True(CardFactory.Create(iSysId).WriteCardData(clsWritten));
+			CardEntity clsRead = new CardEntity();
+			Assert.True(CardFactory.Create(iSysId).ReadCardData(ref clsRead));
+			Assert.Equal(1, clsRead.m_iCardKind);
+			Assert.Equal(clsWritten.m_iMeterNo, clsRead.m_iMeterNo);
+			return clsRead;
+		}
+
+		[Fact]
+		public void T5557CardUserCardReadsBackWhatWasWritten()
+		{
+			CardEntity clsRead = WriteAndRead(9, UserCard(2400017, 150));
+			Assert.Equal(150, clsRead.m_clsMeterPara1.m_clsWritePara.m_dMoney);
+		}
+
+		[Fact]
+		public void DkCardUserCardReadsBackWhatWasWritten()
+		{
+			CardEntity clsRead = WriteAndRead(34, UserCard(30001, 88));
+			Assert.Equal(88, clsRead.m_clsMeterPara1.m_clsWritePara.m_dAmount);
+		}
+
+		[Fact]
+		public void CRW_Vpud17UserCardReadsBackWhatWasWritten()
+		{
+			CardEntity clsRead = WriteAndRead(17, UserCard(4711, 50.5));
+			Assert.Equal(50.5, clsRead.m_clsMeterPara1.m_clsWritePara.m_dMoney);
+		}
+
+		[Fact]
+		public void Card13TakesTheReaderChosenInDeviceSettings()
+		{
+			object oldKind;
+			using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
+			{
+				oldKind = clsKey.GetValue("ReaderKind");
+			}
+			try
+			{
+				RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", "6");	// Boka reader
+				Assert.IsType<BkCard13>(CardFactory.Create(13));
+				CardEntity clsRead = WriteAndRead(13, UserCard(1234567, 20.5));
+				Assert.Equal(20.5, clsRead.m_clsMeterPara1.m_clsWritePara.m_dMoney);
+
+				RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", "0");	// T5557 reader
+				Assert.IsType<T5557Card13>(CardFactory.Create(13));
+			}
+			finally
+			{
+				using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
+				{
+					if (oldKind == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", oldKind);
+				}
+			}
+		}
+
+		[Theory]
+		[InlineData(9)]
+		[InlineData(34)]
+		[InlineData(17)]
+		[InlineData(13)]
+		public void NoCardOnTheReaderFailsBothWays(int iSysId)
+		{
+			File.Delete(m_sCard);
+			CardEntity clsCard = UserCard(1, 10);
+			Assert.False(CardFactory.Create(iSysId).WriteCardData(clsCard));
+			Assert.False(CardFactory.Create(iSysId).ReadCardData(ref clsCard));
+		}
+
+		[Fact]
+		public void UnknownCardSystemIsRefused()
+		{
+			Assert.Throws<Exception>(() => CardFactory.Create(-1));
+		}
+	}
+}
