@@ -107,10 +107,10 @@ namespace Bus.Card
 		}
 
 		/// <summary>
-		/// The card system whose user card a reader kind reads before the account is known: 3 the
-		/// contact IC reader (dcic32, which DkCard25 drives itself), 4 the CRW_Vpud reader
-		/// (CRW_Vpud17). The T5557 readers and those shared by several card systems (Minghua,
-		/// Boka, QS) give -1.
+		/// The card system whose user card a reader kind reads before the account is known: the
+		/// T5557 readers T5557Card1, 3 the contact IC reader (dcic32, which DkCard25 drives itself),
+		/// 4 the CRW_Vpud reader (CRW_Vpud17), 5 Minghua Card16, 6 Boka Card4, 8 QS Card20; -1 for
+		/// a reader with no card system.
 		/// </summary>
 		public static int GetUserSysKind(int iReaderKind)
 		{
