@@ -19,21 +19,21 @@ namespace App.Controller
 	public enum OperateIndex
 	{
 		AreaDefChange = 4,							//修改区域
-		AreaDefDelete = 45							//更换用户区域
+		AreaDefDelete = 9							//更换用户区域
 	}
 
 	public enum enumOperatorRight
 	{
 		DeleteUser = 7,								//删除用户
 		DeleteArea = 8,								//删除区域
-		PauseUser = 24,								//列入黑名单
-		BeginUser = 25								//消除黑名单
+		PauseUser = 10,								//列入黑名单
+		BeginUser = 24								//消除黑名单
 	}
 
 	public enum EmBusActionKind
 	{
-		创建操作员 = 9,
-		修改操作员 = 10
+		创建操作员 = 41,
+		修改操作员 = 45
 	}
 
 	public enum DatabaseOper
@@ -52,7 +52,7 @@ namespace App.Controller
 
 	public enum enuOperaCodeString
 	{
-		DelAccKind = 41								//删除帐户类型
+		DelAccKind = 25								//删除帐户类型
 	}
 
 	public enum DetailKinds
