@@ -747,7 +747,7 @@ namespace App.View
             this.lstvAccount.Size = new Size(842, 178);
             this.lstvAccount.TabIndex = 31;
             this.lstvAccount.UseCompatibleStateImageBehavior = false;
-            this.lstvAccount.View = View.Details;
+            this.lstvAccount.View = System.Windows.Forms.View.Details;
             // 
             // pgeShowDetail
             // 
@@ -778,7 +778,7 @@ namespace App.View
             this.lstvDetail.Size = new Size(842, 178);
             this.lstvDetail.TabIndex = 32;
             this.lstvDetail.UseCompatibleStateImageBehavior = false;
-            this.lstvDetail.View = View.Details;
+            this.lstvDetail.View = System.Windows.Forms.View.Details;
             // 
             // clmPrice
             // 
@@ -843,7 +843,7 @@ namespace App.View
             this.lstvChangeMeterInfo.Size = new Size(842, 178);
             this.lstvChangeMeterInfo.TabIndex = 33;
             this.lstvChangeMeterInfo.UseCompatibleStateImageBehavior = false;
-            this.lstvChangeMeterInfo.View = View.Details;
+            this.lstvChangeMeterInfo.View = System.Windows.Forms.View.Details;
             // 
             // clmDetailId
             // 
