@@ -63,6 +63,7 @@ namespace App.Controller
 			m_frmHomePage.btnAccountMgt.Click += new EventHandler(btnUserMgt_Click);
 			m_frmHomePage.btnPriceMgt.Click += new EventHandler(btnUserMgt_Click);
 			m_frmHomePage.btnQueryMgt.Click += new EventHandler(btnUserMgt_Click);
+			m_frmHomePage.btnWSellMgt.Click += new EventHandler(btnWSellMgt_Click);
 			m_frmHomePage.FormClosed+=new FormClosedEventHandler(m_frmMain_FormClosed);
 			m_frmHomePage.picMinimized.Click+=new EventHandler(picMinimized_Click);
 			m_frmHomePage.lblTitle.MouseDown+=new MouseEventHandler(lblTitle_MouseDown);
@@ -172,6 +173,19 @@ namespace App.Controller
 				MessageBox.Show(ex.Message,"",MessageBoxButtons.OK,MessageBoxIcon.Error);//异常处理
 			}
 }
+		private void btnWSellMgt_Click(object sender, EventArgs e)//进入物业费管理界面
+		{
+			try
+			{
+				m_frmHomePage.Hide();
+				new WSellMgtCtr().WSellMgtForm.ShowDialog();
+				m_frmHomePage.Show();
+			}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message,"",MessageBoxButtons.OK,MessageBoxIcon.Error);//异常处理
+			}
+		}
 		#endregion
 
 		#region 时钟事件区

@@ -31,6 +31,7 @@ namespace App.View
             this.btnPriceMgt = new PictureBox();
             this.btnAccountMgt = new PictureBox();
             this.btnQueryMgt = new PictureBox();
+            this.btnWSellMgt = new PictureBox();
             this.panel1.SuspendLayout();
             this.pnlTop.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picLog)).BeginInit();
@@ -42,6 +43,7 @@ namespace App.View
             ((System.ComponentModel.ISupportInitialize)(this.btnPriceMgt)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnAccountMgt)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnQueryMgt)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnWSellMgt)).BeginInit();
             this.SuspendLayout();
             // 
             // panel1
@@ -51,6 +53,7 @@ namespace App.View
             this.panel1.Controls.Add(this.btnPriceMgt);
             this.panel1.Controls.Add(this.btnAccountMgt);
             this.panel1.Controls.Add(this.btnQueryMgt);
+            this.panel1.Controls.Add(this.btnWSellMgt);
             this.panel1.BackColor = Color.White;
             this.panel1.BorderStyle = BorderStyle.FixedSingle;
             this.panel1.Dock = DockStyle.Fill;
@@ -186,6 +189,14 @@ namespace App.View
             this.btnQueryMgt.SizeMode = PictureBoxSizeMode.StretchImage;
             this.btnQueryMgt.TabStop = false;
             // 
+            // btnWSellMgt
+            // 
+            this.btnWSellMgt.BackColor = Color.Gray;
+            this.btnWSellMgt.Location = new Point(336, 300);
+            this.btnWSellMgt.Name = "btnWSellMgt";
+            this.btnWSellMgt.Size = new Size(128, 128);
+            this.btnWSellMgt.TabStop = false;
+            // 
             // frmHomePage
             // 
             this.AutoScaleDimensions = new SizeF(8F, 17F);
@@ -199,6 +210,7 @@ namespace App.View
             this.Name = "frmHomePage";
             this.StartPosition = FormStartPosition.CenterScreen;
             ((System.ComponentModel.ISupportInitialize)(this.btnQueryMgt)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnWSellMgt)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnAccountMgt)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnPriceMgt)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.btnSellMgt)).EndInit();
@@ -229,5 +241,6 @@ namespace App.View
         public PictureBox btnPriceMgt;
         public PictureBox btnAccountMgt;
         public PictureBox btnQueryMgt;
+        public PictureBox btnWSellMgt;
     }
 }
