@@ -1,0 +1,193 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using Brametia.DBServer;
+using Brametia.Files;
+using Bus.Entity;
+using Bus.Public;
+using Xunit;
+
+namespace CCMS.Tests
+{
+    [Collection("Database")]
+    public sealed class DatabaseTests
+    {
+        private readonly DatabaseFixture m_clsFixture;
+
+        public DatabaseTests(DatabaseFixture clsFixture)
+        {
+            m_clsFixture = clsFixture;
+        }
+
+        private static int Count(DbOperate clsOperate, string sTable)
+        {
+            using (DbDataReader clsReader = clsOperate.GetRecord("select count(*) As RecordCount from " + sTable))
+            {
+                clsReader.Read();
+                return (int)clsReader["RecordCount"];
+            }
+        }
+
+        [Fact]
+        public void CreateDatabase_MakesFixedRowsAndFirstOperator()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            Assert.Equal(33, Count(clsOperate, "DetailKind"));
+            Assert.Equal(74, Count(clsOperate, "MeterKind"));
+            Assert.Equal(5, Count(clsOperate, "UserKind"));
+            Assert.Equal("V3.43", clsOperate.GetFieldValue("SysKind", "SK_Name", "SK_Id", "=", "9000", ""));
+            Assert.Equal("19", clsOperate.GetFieldValue("MeterKind", "MK_SysId", "MK_Id", "=", "29", "-1"));
+
+            // The password check and the rights read of LoginCtr
+            Assert.True(clsOperate.CheckRecord(new string[] { "Operator" }, new string[] { "O_Name", "O_Password" },
+                new string[] { "=", "=" }, new string[] { clsOperate.ToDbString("admin"), clsOperate.ToDbString("admin") },
+                new string[] { "and", "" }));
+            using (DbDataReader clsReader = clsOperate.GetRecord("Operator", "*", "O_Name", "=", clsOperate.ToDbString("admin"), ""))
+            {
+                Assert.True(clsReader.Read());
+                Assert.Equal(1, (int)clsReader["O_AccountRank"]);
+                Assert.Equal(1, (int)clsReader["O_OperatorRank"]);
+                Assert.Equal(0, int.Parse(clsReader["O_LoginKind"].ToString()));
+            }
+        }
+
+        [Fact]
+        public void UpdateDatabase_NamesLookupRowsFromResFile()
+        {
+            IniFile clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
+
+            Assert.True(DBOper.UpdateDatabase());
+
+            DbOperate clsOperate = m_clsFixture.Operate;
+            Assert.Equal(clsRes.ReadFile("MeterKind", "Kind29"), clsOperate.GetFieldValue("MeterKind", "MK_Name", "MK_Id", "=", "29", "?"));
+            Assert.Equal(clsRes.ReadFile("DetailKind", "Kind13"), clsOperate.GetFieldValue("DetailKind", "DK_Name", "DK_Id", "=", "13", "?"));
+            Assert.Equal(clsRes.ReadFile("UserKind", "Status2"), clsOperate.GetFieldValue("UserKind", "UK_Name", "UK_Id", "=", "2", "?"));
+        }
+
+        [Fact]
+        public void UpgradeDatabase_Sql_RunsScriptAndRecordsVersion()
+        {
+            Assert.True(DBOper.UpgradeDatabase(DbServerType.SqlType));
+
+            IniFile clsSys = new IniFile(FileOperate.GetApplicationDir() + FileOper.SysFileName);
+            Assert.Equal("V1.01", clsSys.ReadFile("SystemInfo", "VerInfo"));
+            Assert.Equal("V3.43", m_clsFixture.Operate.GetFieldValue("SysKind", "SK_Name", "SK_Id", "=", "9000", ""));
+        }
+
+        [Fact]
+        public void UpgradeDatabase_Access_WritesMissingVersionRow()
+        {
+            string sMdb = Path.Combine(m_clsFixture.Folder, "CCMS_DB.mdb");
+            File.Copy(Path.Combine(m_clsFixture.Folder, DatabaseFixture.DatabaseName + ".db"), sMdb, true);
+            DbServer clsSqlServer = DBOper.Server;
+            try
+            {
+                DBOper.Server = ServerFactory.CreateA(DbServerType.AccessType);
+                DBOper.Server.ConnectDataBase("", "", sMdb, "", "", true, true);
+                DbOperate clsOperate = ServerFactory.CreateB(DBOper.Server);
+                clsOperate.DeleteRecord("SysKind", "SK_Id", "=", "9000");
+
+                Assert.True(DBOper.UpgradeDatabase(DbServerType.AccessType));
+
+                Assert.Equal("V3.43", clsOperate.GetFieldValue("SysKind", "SK_Name", "SK_Id", "=", "9000", ""));
+                // Jet's #date# literal
+                Assert.True(clsOperate.CheckRecord("Operator", "O_CreateDate", "<", clsOperate.ToDbDateTime(DateTime.Now)));
+                DBOper.Server.DisconnectDataBase();
+            }
+            finally
+            {
+                DBOper.Server = clsSqlServer;
+            }
+        }
+
+        [Fact]
+        public void DbOperate_InsertsUpdatesReadsAndDeletesRows()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            foreach (int iId in new[] { 1, 2, 4 })
+                clsOperate.InsertRecord("Area", new[] { "A_Id", "A_Name", "A_Parent" },
+                    new[] { clsOperate.ToDbString(iId), clsOperate.ToDbString("Area " + iId), clsOperate.ToDbString(0) });
+
+            Assert.Equal(4, clsOperate.GetMaxValue("Area", "A_Id", 0));
+            Assert.Equal(3, clsOperate.GetMidValue("Area", "A_Id", 1));
+
+            clsOperate.UpdateRecord("Area", "A_Name", clsOperate.ToDbString("North's"), "A_Id", "=", clsOperate.ToDbString(2));
+            DataSet dstAreas = clsOperate.GetRecords("Area", "order by A_Id");
+            Assert.Equal(3, dstAreas.Tables[0].Rows.Count);
+            Assert.Equal("North's", dstAreas.Tables[0].Rows[1]["A_Name"]);
+            Assert.Equal(4, (int)dstAreas.Tables[0].Rows[2]["A_Id"]);
+
+            clsOperate.DeleteRecord("Area", "A_Id", ">", "0");
+            Assert.Equal(0, clsOperate.GetMaxValue("Area", "A_Id", 0));
+        }
+
+        [Fact]
+        public void DetailInsert_TakesTheIdGetMaxValuePredicts()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            long iPredicted = clsOperate.GetMaxValue("Detail", "D_Id", 0L) + 1;
+
+            DetailEntityCtr.Insert(new DetailEntity { AccountId = 7, ChargeMoney = 12.5, KindId = 13, OperatorId = 1, OldMeterSn = "", NewMeterSn = "", Remark = "" });
+
+            using (DbDataReader clsReader = clsOperate.GetRecord("Detail", "*", "D_AccountId", "=", "7", "order by D_Id desc"))
+            {
+                Assert.True(clsReader.Read());
+                Assert.Equal(iPredicted, long.Parse(clsReader["D_Id"].ToString()));
+                Assert.Equal(12.5, double.Parse(clsReader["D_ChargeMoney"].ToString()));
+                Assert.Equal(DateTime.Today, DateTime.Parse(clsReader["D_HappenDate"].ToString()).Date);
+            }
+        }
+
+        [Fact]
+        public void Backups_LeaveFullAndDifferentialFiles()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            File.Delete(DBOper.FullBackupName);
+            File.Delete(DBOper.DiffBackupName);
+
+            clsOperate.BackupByFull(DBOper.DatabaseName, DBOper.FullBackupName);
+            clsOperate.BackupByDiff(DBOper.DatabaseName, DBOper.DiffBackupName);
+
+            Assert.True(File.Exists(DBOper.DiffBackupName));
+            // The full backup is a database of its own
+            DbServer clsBackup = ServerFactory.CreateA(DbServerType.AccessType);
+            clsBackup.ConnectDataBase("", "", DBOper.FullBackupName, "", "", true, true);
+            Assert.Equal(1, Count(ServerFactory.CreateB(clsBackup), "Operator where O_Name = 'admin'"));
+            clsBackup.DisconnectDataBase();
+        }
+
+        [Fact]
+        public void RolledBackTransaction_LeavesNoRow()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
+            clsOperate.InsertRecord("Machine", new[] { "M_Id", "M_Address", "M_Name" }, new[] { "'9'", "'9'", "'Hall'" });
+            DBOper.Server.Transaction.Rollback();
+
+            // The finished transaction stays on the server and later commands run without it
+            Assert.False(clsOperate.CheckRecord("Machine", "M_Id", "=", "'9'"));
+            Assert.Throws<InvalidOperationException>(() => DBOper.Server.Transaction.Rollback());
+        }
+
+        [Fact]
+        public void CountStar_ReadsAsInt()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            using (DbDataReader clsReader = clsOperate.GetRecord(new string[] { "MeterKind" }, new string[] { "Count(*) As KindCount" },
+                new string[] { "MK_Enabled" }, new string[] { "=" }, new string[] { "1" }, new string[] { "" }, ""))
+            {
+                Assert.True(clsReader.Read());
+                Assert.Equal(73, (int)clsReader["KindCount"]);
+            }
+        }
+
+        [Fact]
+        public void ConnectToMissingDatabase_Fails()
+        {
+            DbServer clsServer = ServerFactory.CreateA(DbServerType.SqlType);
+            Assert.ThrowsAny<Exception>(() => clsServer.ConnectDataBase("(local)", "1433", "NoSuchDb", "sa", "", true, true));
+            Assert.False(File.Exists(Path.Combine(m_clsFixture.Folder, "NoSuchDb.db")));
+        }
+    }
+}
