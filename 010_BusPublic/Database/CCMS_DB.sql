@@ -306,11 +306,14 @@ CREATE TABLE Invoice (
 );
 
 INSERT INTO DetailKind (DK_Id, DK_Name) VALUES
-(1,'Kind1'),(2,'Kind2'),(3,'Kind3'),(4,'Kind4'),(5,'Kind5'),(6,'Kind6'),(7,'Kind7'),(8,'Kind8'),(9,'
-Kind9'),(10,'Kind10'),(11,'Kind11'),(12,'Kind12'),(13,'Kind13'),(14,'Kind14'),(15,'Kind15'),(16,'Kin
-d16'),(17,'Kind17'),(18,'Kind18'),(19,'Kind19'),(20,'Kind20'),(21,'Kind21'),(22,'Kind22'),(23,'Kind2
-3'),(24,'Kind24'),(25,'Kind25'),(26,'Kind26'),(39,'Kind39'),(40,'Kind40'),(41,'Kind41'),(43,'Kind43'
-),(45,'Kind45'),(46,'Kind46'),(47,'Kind47');
+(1,'Log in'),(2,'Log out'),(3,'Add area'),(4,'Modify area'),(5,'Register user'),(6,'Modify user'),
+(7,'Delete user'),(8,'Delete area'),(9,'Move area users'),(10,'Blacklist user'),
+(11,'Add account kind'),(12,'Modify account kind'),(13,'Open account'),(14,'Charge'),
+(15,'Replace card'),(16,'Change meter'),(17,'Cancel by card'),(18,'Close user account'),
+(19,'Add concentrator'),(20,'Modify concentrator'),(21,'Reprint receipt'),(22,'Change price type'),
+(23,'Reset charge'),(24,'Remove from blacklist'),(25,'Delete account kind'),
+(26,'Make setting card'),(39,'Add price'),(40,'Modify price'),(41,'Add operator'),
+(43,'Replace price'),(45,'Modify operator'),(46,'Transfer out'),(47,'Transfer in');
 
 -- MK_SysId is the number of the card class the meter's card is written with; 60 has no card
 INSERT INTO MeterKind (MK_Id, MK_Name, MK_SysId, MK_Enabled) VALUES
@@ -389,7 +392,8 @@ INSERT INTO MeterKind (MK_Id, MK_Name, MK_SysId, MK_Enabled) VALUES
 (73,'JX1',43,1),
 (74,'JX2',43,1);
 
-INSERT INTO UserKind (UK_Id, UK_Name) VALUES (1,'Status1'),(2,'Status2'),(3,'Status3'),(4,'Status4'),(5,'Status5');
+INSERT INTO UserKind (UK_Id, UK_Name) VALUES
+(1,'Not opened'),(2,'Opened'),(3,'Closed'),(4,'Suspended'),(5,'Blacklisted');
 
 INSERT INTO SysKind (SK_Id, SK_Name) VALUES (9000,'V3.43');
 

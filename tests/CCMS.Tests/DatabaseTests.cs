@@ -56,21 +56,28 @@ namespace CCMS.Tests
         public void UpdateDatabase_NamesLookupRowsFromResFile()
         {
             IniFile clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
+            DbOperate clsOperate = m_clsFixture.Operate;
+            clsOperate.UpdateRecord("DetailKind", "DK_Name", "''", "DK_Id", "=", "13");
+            clsOperate.UpdateRecord("MeterKind", "MK_Name", "''", "MK_Id", "=", "29");
+            clsOperate.UpdateRecord("UserKind", "UK_Name", "''", "UK_Id", "=", "2");
 
             Assert.True(DBOper.UpdateDatabase());
 
-            DbOperate clsOperate = m_clsFixture.Operate;
-            Assert.Equal(clsRes.ReadFile("MeterKind", "Kind29"), clsOperate.GetFieldValue("MeterKind", "MK_Name", "MK_Id", "=", "29", "?"));
+            Assert.NotEqual("", clsRes.ReadFile("DetailKind", "Kind13"));
             Assert.Equal(clsRes.ReadFile("DetailKind", "Kind13"), clsOperate.GetFieldValue("DetailKind", "DK_Name", "DK_Id", "=", "13", "?"));
+            Assert.Equal(clsRes.ReadFile("MeterKind", "Kind29"), clsOperate.GetFieldValue("MeterKind", "MK_Name", "MK_Id", "=", "29", "?"));
             Assert.Equal(clsRes.ReadFile("UserKind", "Status2"), clsOperate.GetFieldValue("UserKind", "UK_Name", "UK_Id", "=", "2", "?"));
         }
 
         [Fact]
         public void UpgradeDatabase_Sql_RunsScriptAndRecordsVersion()
         {
+            IniFile clsSys = new IniFile(FileOperate.GetApplicationDir() + FileOper.SysFileName);
+            clsSys.WirteFile("SystemInfo", "VerInfo", "V1.00");
+            m_clsFixture.Operate.UpdateRecord("SysKind", "SK_Name", "'V1.00'", "SK_Id", "=", "9000");
+
             Assert.True(DBOper.UpgradeDatabase(DbServerType.SqlType));
 
-            IniFile clsSys = new IniFile(FileOperate.GetApplicationDir() + FileOper.SysFileName);
             Assert.Equal("V1.01", clsSys.ReadFile("SystemInfo", "VerInfo"));
             Assert.Equal("V3.43", m_clsFixture.Operate.GetFieldValue("SysKind", "SK_Name", "SK_Id", "=", "9000", ""));
         }
