@@ -110,8 +110,10 @@ namespace System.Data.OleDb
 
 		public override object ExecuteScalar()
 		{
-			string sSql = Translate();
-			return sSql == null ? null : m_clsCommand.ExecuteScalar();
+			using (DbDataReader clsReader = ExecuteDbDataReader(CommandBehavior.Default))
+			{
+				return clsReader.Read() ? clsReader.GetValue(0) : null;
+			}
 		}
 
 		public new OleDbDataReader ExecuteReader()
