@@ -59,7 +59,14 @@ namespace Brametia.Communications
       this.m_clsSerialPort.ReadTimeout = 500;
       this.m_clsSerialPort.WriteTimeout = 500;
       this.m_clsSerialPort.StopBits = this.GetStopBits(iStopBits);
-      this.m_clsSerialPort.ParityReplace = (byte) 0;
+      // Mono's SerialPort does not implement ParityReplace (it throws); the port works without it.
+      try
+      {
+        this.m_clsSerialPort.ParityReplace = (byte) 0;
+      }
+      catch (NotImplementedException)
+      {
+      }
       // Settings are applied first, then the port is reopened so a second Open call does not fail
       // on an already open port.
       if (this.m_clsSerialPort.IsOpen)
