@@ -50,7 +50,6 @@ import json
 import os
 import select
 import signal
-import socket
 import socketserver
 import sys
 import termios
