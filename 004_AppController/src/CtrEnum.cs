@@ -119,8 +119,8 @@ namespace App.Controller
 	public enum EnumCommu26CmdType
 	{
 		READ_STANDARD_INFO = 1,
-		CMD_VALVE_CLOSE = 2,
-		CMD_VALVE_OPEN = 3,
+		CMD_VALVE_OPEN = 2,
+		CMD_VALVE_CLOSE = 3,
 		READ_METER_INFO = 4
 	}
 
