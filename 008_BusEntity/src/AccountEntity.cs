@@ -10,6 +10,10 @@ namespace Bus.Entity
 	/// </summary>
 	public class AccountEntity
 	{
+		public const string TABLE_NAME = "Account", KEY_FIELD = "AC_Id", USER_ID = "AC_UserId", PRICE_ID = "AC_PriceId",
+			METER_NO = "AC_MeterNo", ENABLED = "AC_Enabled";
+		//刷卡标志 AC_BrushFlag: 0 卡未在表上刷过, 1 表已回写
+		public enum EnumBrushFlag { Type_New = 0, Type_Read = 1 }
 		private int m_iId;
 		private int m_iUserId;
 		private int m_iPriceId;
@@ -386,6 +390,7 @@ namespace Bus.Entity
 	/// </summary>
 	public class AccountEntityCtr
 	{
+		public enum BrushFlag { Rereadcard = 1 }
 		static private DbOperate m_clsDbOperate;
 		static private IniFile m_clsIniFile;
 		/// <summary>

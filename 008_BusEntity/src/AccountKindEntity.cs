@@ -6,6 +6,9 @@ namespace Bus.Entity
     /// </summary>
     public class AccountKindEntity
     {
+        public const string TABLE_NAME = "AccountKind", KEY_FIELD = "AK_Id", NAME = "AK_Name", BLOCK = "AK_Block",
+            METER_ID = "AK_MeterId", SYS_PSW = "AK_SysPsw", SYS_CODE = "AK_SysCode", LIMIT_AMOUNT = "AK_LimitAmount",
+            STORED_AMOUNT = "AK_StoredAmount", WEAK_PROMPT = "AK_WeakPrompt", OVER_FLAT = "AK_OverFlat";
         //欠费账户类型;
         private int    m_iId;                      //账户类型ID
         private string m_sName;                    //账户类别名称

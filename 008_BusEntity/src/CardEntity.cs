@@ -6,7 +6,15 @@ namespace Bus.Entity
     /// </summary>
     public sealed class CardEntity
     {
+        //卡类型 m_iCardKind: 0 新卡, 1 用户卡, 2 设置卡, 3 清零卡, 4 检查卡, 6 数值卡, 7 校时卡, -1 未知
+        public const int NEWCARD = 0, USERCARD = 1, SETCARD = 2, RETCARD = 3, CHECKCARD = 4, VALUECARD = 6, TIMECARD = 7;
+        public enum CARDKIND { VALUECARD = 6, TIMECARD = 7 }
+        public static class CardKindType
+        {
+            public const int NEW_CARD = 0, USER_CARD = 1, SET_CARD = 2, CLEAR_CARD = 3, value_CARD = 6, TIME_CARD = 7, UNKNOW_CARD = -1;
+        }
         public int m_iCardKind;							
+        public int m_icheck;
         public int m_iOperateBlock;						
         public int m_iMeterNo;							
         /// <summary>

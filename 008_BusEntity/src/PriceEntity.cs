@@ -7,6 +7,7 @@ namespace Bus.Entity
     /// </summary>
     public class PriceEntity
     {
+        public const string TABLE_NAME = "Price", KEY_FIELD = "P_Id", ACC_KIND = "P_AccKindId";
         /// <summary>
         /// 字段：执行方式Id
         /// </summary>

@@ -8,6 +8,7 @@ namespace Bus.Entity
     /// </summary>
     public class UserInfoEntity
     {
+        public const string TABLE_NAME = "UserInfo", KEY_FIELD = "U_Id";
         /// <summary>
         /// Holds one row of UserInfo. The creation and update times are not kept on the entity;
         /// Insert and Update stamp them from the clock.

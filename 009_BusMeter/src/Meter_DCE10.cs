@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Public.Pub;
-using Public.Cmd;
-using Public.Form;
 using System.Data.Common;
 
 using Bus.Entity;
@@ -11,7 +8,6 @@ using Bus.Public;
 using Bus.Meter;
 
 using App.View;
-using App.Control;
 
 namespace Bus.Meter
 {

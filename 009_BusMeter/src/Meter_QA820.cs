@@ -1,7 +1,6 @@
 using System;
 using Bus.Public;
 using Bus.Entity;
-using Bus.Card;
 using System.Windows.Forms;
 using System.Data;
 using System.Data.Common;

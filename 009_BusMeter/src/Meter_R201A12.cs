@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data.Common;
 
-using Brametia.DbServer;
 
 using App.View;
 

@@ -3,7 +3,6 @@ using Bus.Public;
 using Bus.Entity;
 using System.Data;
 using System.Data.Common;
-using Brametia.DbServer;
 using System.Windows.Forms;
 using App.View;
 

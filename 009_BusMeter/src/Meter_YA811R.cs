@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.Common;
 
-using App.UsedTool;
 using Bus.Entity;
 using App.View;
 #endregion

@@ -3,7 +3,6 @@ using System.Data.Common;
 using System.Windows.Forms;
 
 using App.View;
-using Bus.Head;
 using Bus.Entity;
 
 namespace Bus.Meter 

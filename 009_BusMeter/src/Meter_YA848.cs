@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Brametia.Files;
-using Brametia.DbServer;
 using App.View;
 using Bus.Entity;
 

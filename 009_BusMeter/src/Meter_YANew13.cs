@@ -12,7 +12,6 @@ using Bus.Entity;
 
 
 
-using Brametia.DBServer.Interface;
 
 namespace Bus.Meter
 {

@@ -496,7 +496,7 @@ namespace Brametia.DBServer
 		/// <param name="sDefault">空值</param>
 		/// <returns></returns>
 		public string GetFieldValue(string sTable, string sField, string sCondition,
-			string sOperate, string sValue, string sDefault)
+			string sOperate, string sValue, string sDefault = "")
 		{
 			//初始化
 			String								sReturn;
@@ -536,7 +536,7 @@ namespace Brametia.DBServer
 		/// <param name="sDefault">缺省值</param>
 		/// <returns></returns>
 		public string GetFieldValue(string[] sTables, string sField, string[] sConditions,
-			string[] sOperates, string[] sValues, string[] sRelations, string sDefault)
+			string[] sOperates, string[] sValues, string[] sRelations, string sDefault = "")
 		{
 			//初始化
 			String							sReturn;
