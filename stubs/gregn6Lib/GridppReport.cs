@@ -124,6 +124,19 @@ namespace gregn6Lib
 
         private void WriteReport(string sKind)
         {
+            string sFolder = Environment.GetEnvironmentVariable("CCMS_PRINTER");
+            if (string.IsNullOrEmpty(sFolder)) sFolder = Path.Combine(Directory.GetCurrentDirectory(), "Printed");
+            string sText = ReportText();
+            Directory.CreateDirectory(sFolder);
+            string sStem = DateTime.Now.ToString("yyyyMMdd-HHmmss") + "-" + sKind + "-" + m_sTitle;
+            string sFile = Path.Combine(sFolder, sStem + ".txt");
+            for (int i = 2; File.Exists(sFile); i++) sFile = Path.Combine(sFolder, sStem + "-" + i + ".txt");
+            File.WriteAllText(sFile, sText, Encoding.UTF8);
+        }
+
+        /// <summary>The filled report as text: title, memo boxes, then the detail grid's rows.</summary>
+        internal string ReportText()
+        {
             StringBuilder sbText = new StringBuilder();
             sbText.Append(m_sTitle).Append("\r\n");
             foreach (GRControl clsControl in m_lstControls)
@@ -154,13 +167,7 @@ namespace gregn6Lib
                     }
                 }
             }
-            string sFolder = Environment.GetEnvironmentVariable("CCMS_PRINTER");
-            if (string.IsNullOrEmpty(sFolder)) sFolder = Path.Combine(Directory.GetCurrentDirectory(), "Printed");
-            Directory.CreateDirectory(sFolder);
-            string sStem = DateTime.Now.ToString("yyyyMMdd-HHmmss") + "-" + sKind + "-" + m_sTitle;
-            string sFile = Path.Combine(sFolder, sStem + ".txt");
-            for (int i = 2; File.Exists(sFile); i++) sFile = Path.Combine(sFolder, sStem + "-" + i + ".txt");
-            File.WriteAllText(sFile, sbText.ToString(), Encoding.UTF8);
+            return sbText.ToString();
         }
 
         private static int FieldIndex(OleDbDataReader clsReader, string sColumn)
