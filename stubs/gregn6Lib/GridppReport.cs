@@ -75,7 +75,7 @@ namespace gregn6Lib
 
         public void SaveToFile(string FileName)
         {
-            File.WriteAllText(FileName, TemplateText(), Encoding.UTF8);
+            File.WriteAllText(FileName, TemplateText(), new UTF8Encoding(false));
         }
 
         public void Print(bool ShowPrintDialog)
@@ -131,7 +131,7 @@ namespace gregn6Lib
             string sStem = DateTime.Now.ToString("yyyyMMdd-HHmmss") + "-" + sKind + "-" + m_sTitle;
             string sFile = Path.Combine(sFolder, sStem + ".txt");
             for (int i = 2; File.Exists(sFile); i++) sFile = Path.Combine(sFolder, sStem + "-" + i + ".txt");
-            File.WriteAllText(sFile, sText, Encoding.UTF8);
+            File.WriteAllText(sFile, sText, new UTF8Encoding(false));
         }
 
         /// <summary>The filled report as text: title, memo boxes, then the detail grid's rows.</summary>

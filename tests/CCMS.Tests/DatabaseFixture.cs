@@ -44,7 +44,7 @@ namespace CCMS.Tests
         private static void CopyAppFiles()
         {
             string sAppDir = Application.StartupPath;
-            foreach (string sFolder in new[] { "Database", "Ini" })
+            foreach (string sFolder in new[] { "Database", "Ini", "Invoice" })
             {
                 string sFrom = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFolder);
                 string sTo = Path.Combine(sAppDir, sFolder);
