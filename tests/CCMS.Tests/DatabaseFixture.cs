@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using App.Controller;
 using Brametia.DBServer;
 using Bus.Public;
 using Xunit;
@@ -26,6 +27,23 @@ namespace CCMS.Tests
             DBOper.Server = ServerFactory.CreateA(DbServerType.SqlType);
             if (!DBOper.CreateDatabase("(local)", "1433", DatabaseName, "sa", "", true, false, Folder + Path.DirectorySeparatorChar))
                 throw new InvalidOperationException("DBOper.CreateDatabase failed");
+            if (LogIn("admin", "admin") != DialogResult.OK)
+                throw new InvalidOperationException("the first operator could not log in");
+        }
+
+        /// <summary>
+        /// Logs an operator in as the programs do after the registration check: LoginCtr's form,
+        /// name and password typed, OK clicked.
+        /// </summary>
+        public static DialogResult LogIn(string sName, string sPassword)
+        {
+            LoginCtr clsLogin = new LoginCtr();
+            clsLogin.LoginForm.Show();
+            clsLogin.LoginForm.cboName.Text = sName;
+            clsLogin.LoginForm.txtPassword.Text = sPassword;
+            clsLogin.LoginForm.btnOk.PerformClick();
+            clsLogin.LoginForm.Close();
+            return clsLogin.Result;
         }
 
         /// <summary>The temporary folder that holds the catalogs and backups</summary>
@@ -44,7 +62,7 @@ namespace CCMS.Tests
         private static void CopyAppFiles()
         {
             string sAppDir = Application.StartupPath;
-            foreach (string sFolder in new[] { "Database", "Ini", "Invoice" })
+            foreach (string sFolder in new[] { "Database", "Ini", "Invoice", "Report" })
             {
                 string sFrom = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFolder);
                 string sTo = Path.Combine(sAppDir, sFolder);
