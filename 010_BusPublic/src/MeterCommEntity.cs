@@ -496,15 +496,6 @@ namespace Bus.Public
                                 clsMeterCommEntity.MoveSpeed = clsMeterCommEntity.MoveSpeed / 10000.0;
                                 break;
                         }
-                        switch (btReadData[33])
-                        {
-                            case 0x32:
-                                clsMeterCommEntity.MoveSpeed = clsMeterCommEntity.MoveSpeed / 10000.0 / 1000.0;
-                                break;
-                            default:
-                                clsMeterCommEntity.MoveSpeed = clsMeterCommEntity.MoveSpeed / 10000.0;
-                                break;
-                        }
 
                         // Three BCD bytes, least significant first, with two implied decimals.
                         // Example: bytes 41..39 = 0x00 0x45 0x67 give 4567, which is 45.67.

@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using App.Controller;
+using App.View;
+using Brametia.DBServer;
+using Brametia.Files;
+using Bus.Public;
+using Xunit;
+
+namespace CCMS.Tests
+{
+    /// <summary>
+    /// Concentrators (MachineTools: MachineMgtCtr) and remote meter reading (CommonMeter: MeterMgt19/22/26/32Ctr)
+    /// against the meter-device stand-ins of stubs/devices/meters.py, started here as processes. The code opens the
+    /// serial port "COMn" as the path COMn in the current folder, so the serial devices are linked there.
+    /// </summary>
+    [Collection("Database")]
+    public sealed class RemoteTests : IDisposable
+    {
+        private readonly DatabaseFixture m_clsFixture;
+        private readonly List<Process> m_lstDevices = new List<Process>();
+        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
+        private readonly string m_sTag = Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public RemoteTests(DatabaseFixture clsFixture)
+        {
+            m_clsFixture = clsFixture;
+        }
+
+        public void Dispose()
+        {
+            foreach (Process clsDevice in m_lstDevices)
+            {
+                if (!clsDevice.HasExited)
+                    Process.Start("kill", clsDevice.Id.ToString()).WaitForExit();
+                clsDevice.WaitForExit(5000);
+                clsDevice.Dispose();
+            }
+        }
+
+        private string Res(string sKey)
+        {
+            return m_clsRes.ReadFile(sKey.Split('/')[0], sKey.Split('/')[1]).Trim();
+        }
+
+        /// <summary>Starts one device of meters.py in the current folder and returns its READY line.</summary>
+        private string Device(string sArgs)
+        {
+            string sDir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(sDir, "stubs", "devices", "meters.py")))
+                sDir = Path.GetDirectoryName(sDir.TrimEnd('/'));
+            ProcessStartInfo clsStart = new ProcessStartInfo("python3", Path.Combine(sDir, "stubs", "devices", "meters.py") + " " + sArgs + " --timeout 600");
+            clsStart.UseShellExecute = false;
+            clsStart.RedirectStandardOutput = true;
+            clsStart.WorkingDirectory = Directory.GetCurrentDirectory();
+            Process clsDevice = Process.Start(clsStart);
+            m_lstDevices.Add(clsDevice);
+            string sReady = clsDevice.StandardOutput.ReadLine();
+            Assert.StartsWith("READY", sReady);
+            return sReady;
+        }
+
+        /// <summary>The serial port the code opens for meter kind iMeterKind: COM(AK_SerialPort + 1) of its first account kind.</summary>
+        private string Port(int iMeterKind)
+        {
+            return "COM" + (int.Parse(m_clsFixture.Operate.GetFieldValue("AccountKind", "AK_SerialPort", "AK_MeterId", "=", iMeterKind.ToString(), "0")) + 1);
+        }
+
+        private string Account(int iAccountId, string sField)
+        {
+            return m_clsFixture.Operate.GetFieldValue("Account", sField, "AC_Id", "=", iAccountId.ToString(), "");
+        }
+
+        /// <summary>A concentrator row with a free address; returns its id and address.</summary>
+        private int[] NewMachine()
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            int iId = (int)clsOperate.GetMaxValue("Machine", "M_Id", 0) + 1;
+            int iAddress = (int)clsOperate.GetMaxValue("Machine", "M_Address", 0) + 1;
+            clsOperate.InsertRecord("Machine", new[] { "M_Id", "M_Name", "M_Address" },
+                new[] { iId.ToString(), clsOperate.ToDbString("Concentrator " + m_sTag + " " + iId), iAddress.ToString() });
+            return new[] { iId, iAddress };
+        }
+
+        /// <summary>
+        /// A user at the address "Block [tag]" in a new area with an enabled, set-up account (AC_SetFlag 1) of a new account
+        /// kind of meter kind iMeterKind on concentrator iMachineId; returns the account id.
+        /// </summary>
+        private int NewMeterUser(int iMeterKind, int iMachineId, int iMeterNo, long lDeviceNo, int iDeviceAddress)
+        {
+            DbOperate clsOperate = m_clsFixture.Operate;
+            int iAreaId = (int)clsOperate.GetMaxValue("Area", "A_Id", 0) + 1;
+            int iUserId = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
+            int iKindId = (int)clsOperate.GetMaxValue("AccountKind", "AK_Id", 0) + 1;
+            int iPriceId = (int)clsOperate.GetMaxValue("Price", "P_Id", 0) + 1;
+            int iAccountId = (int)clsOperate.GetMaxValue("Account", "AC_Id", 0) + 1;
+            clsOperate.InsertRecord("Area", new[] { "A_Id", "A_Name", "A_Parent" }, new[] { iAreaId.ToString(), clsOperate.ToDbString("Area " + iAreaId), "0" });
+            clsOperate.InsertRecord("UserInfo", new[] { "U_Id", "U_Name", "U_Address", "U_AreaId", "U_Status" },
+                new[] { iUserId.ToString(), clsOperate.ToDbString("User " + iUserId), clsOperate.ToDbString("Block " + m_sTag), iAreaId.ToString(), "2" });
+            clsOperate.InsertRecord("AccountKind", new[] { "AK_Id", "AK_Name", "AK_MeterId" },
+                new[] { iKindId.ToString(), clsOperate.ToDbString("Remote " + iKindId), iMeterKind.ToString() });
+            clsOperate.InsertRecord("Price", new[] { "P_Id", "P_Name", "P_AccKindId", "P_Enabled" },
+                new[] { iPriceId.ToString(), clsOperate.ToDbString("Remote " + iPriceId), iKindId.ToString(), "1" });
+            clsOperate.InsertRecord("Account", new[] { "AC_Id", "AC_UserId", "AC_PriceId", "AC_MeterNo", "AC_DeviceNo", "AC_DeviceAddress", "AC_MachineId", "AC_SetFlag", "AC_Enabled" },
+                new[] { iAccountId.ToString(), iUserId.ToString(), iPriceId.ToString(), iMeterNo.ToString(), lDeviceNo.ToString(), iDeviceAddress.ToString(), iMachineId.ToString(), "1", "1" });
+            return iAccountId;
+        }
+
+        /// <summary>Shows the screen and lists this test's users as an operator does: find by address.</summary>
+        private frmMeterMgt Show(MeterMgtCtr clsCtr)
+        {
+            frmMeterMgt frmMgt = clsCtr.MeterMgtForm;
+            frmMgt.Show();
+            frmMgt.cboField.SelectedIndex = 1;
+            frmMgt.txtValue.Text = "Block " + m_sTag;
+            frmMgt.btnQuery.PerformClick();
+            return frmMgt;
+        }
+
+        /// <summary>The row of the account's user in the list</summary>
+        private ListViewItem Row(frmMeterMgt frmMgt, int iAccountId)
+        {
+            return frmMgt.lstvUser.Items.Cast<ListViewItem>().Single(i => i.Tag.ToString() == Account(iAccountId, "AC_UserId"));
+        }
+
+        /// <summary>Ticks just the given rows and clicks the command; returns when the batch has ended.</summary>
+        private static void Batch(frmMeterMgt frmMgt, ToolStripMenuItem clsCommand, params ListViewItem[] aRows)
+        {
+            foreach (ListViewItem clsRow in frmMgt.lstvUser.Items)
+                clsRow.Checked = aRows.Contains(clsRow);
+            using (Dialogs clsDialogs = new Dialogs())
+            {
+                clsCommand.PerformClick();
+                Stopwatch clsWatch = Stopwatch.StartNew();
+                while (!frmMgt.btnQuery.Enabled && clsWatch.Elapsed.TotalSeconds < 120)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.True(frmMgt.btnQuery.Enabled, "the batch did not end");
+                Assert.Empty(clsDialogs.Texts);
+            }
+        }
+
+        private static string State(string sStateFile, string sMeter, string sKey)
+        {
+            string sJson = File.ReadAllText(sStateFile);
+            sJson = sJson.Substring(sJson.IndexOf("\"" + sMeter + "\""));
+            sJson = sJson.Substring(sJson.IndexOf("\"" + sKey + "\":") + sKey.Length + 3).TrimStart();
+            return sJson.Substring(0, sJson.IndexOfAny(new[] { ',', '\n' })).Trim('"');
+        }
+
+        /// <summary>
+        /// Drives the modal frmMachineDef the click opens: each step fills and clicks once (the message box its click shows
+        /// is closed meanwhile); the dialog is cancelled when no step is left. Returns the message texts shown.
+        /// </summary>
+        private static List<string> MachineDef(Action clsClick, params Action<frmMachineDef>[] aSteps)
+        {
+            Queue<Action<frmMachineDef>> clsSteps = new Queue<Action<frmMachineDef>>(aSteps);
+            bool bBusy = false;
+            using (Dialogs clsDialogs = new Dialogs())
+            {
+                clsDialogs.OnForm = f =>
+                {
+                    frmMachineDef frmDef = f as frmMachineDef;
+                    if (frmDef == null || !frmDef.Visible || bBusy) return false;
+                    bBusy = true;	// the step runs from the message loop, not inside the timer's tick, so that boxes still close
+                    frmDef.BeginInvoke((Action)(() =>
+                    {
+                        if (clsSteps.Count > 0) clsSteps.Dequeue()(frmDef); else frmDef.btnCancel.PerformClick();
+                        bBusy = false;
+                    }));
+                    return true;
+                };
+                clsClick();
+                return clsDialogs.Texts;
+            }
+        }
+
+        /// <summary>Job 49: a concentrator is defined, then renamed, through MachineMgt's dialogs.</summary>
+        [Fact]
+        public void MachineMgt_CreateAndModifyConcentrator()
+        {
+            MachineMgtCtr clsMgt = new MachineMgtCtr();
+            frmMachineMgt frmMgt = clsMgt.MachineMgtForm;
+            frmMgt.Show();
+            string sName = "Tower " + m_sTag, sAddress = "";
+            List<string> lstTexts = MachineDef(frmMgt.btnCreateMachine.PerformClick, f =>
+            {
+                sAddress = f.txtAddress.Text;	// the next free address, proposed
+                f.txtName.Text = sName;
+                f.btnOk.PerformClick();
+            });
+            Assert.Equal(new[] { Res("frmMachineDef/Message2") }, lstTexts);
+            string sId = m_clsFixture.Operate.GetFieldValue("Machine", "M_Id", "M_Name", "=", m_clsFixture.Operate.ToDbString(sName), "");
+            Assert.Equal(sAddress, m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", sId, ""));
+
+            frmMgt.lstvMachine.Items.Cast<ListViewItem>().First(i => i.Text == sName).Selected = true;
+            lstTexts = MachineDef(frmMgt.btnModifyMachine.PerformClick, f =>
+            {
+                f.txtName.Text = sName + " East";
+                f.btnOk.PerformClick();
+            });
+            Assert.Equal(new[] { Res("frmMachineDef/Message3") }, lstTexts);
+            Assert.Equal(sName + " East", m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", sId, ""));
+            Assert.Contains(sName + " East", frmMgt.lstvMachine.Items.Cast<ListViewItem>().Select(i => i.Text));
+            frmMgt.Close();
+        }
+
+        /// <summary>Job 49, refused: an empty name, and an address another concentrator has (on define and on modify).</summary>
+        [Fact]
+        public void MachineMgt_EmptyNameOrTakenAddress_Refused()
+        {
+            int[] aTaken = NewMachine(), aOther = NewMachine();
+            MachineMgtCtr clsMgt = new MachineMgtCtr();
+            frmMachineMgt frmMgt = clsMgt.MachineMgtForm;
+            frmMgt.Show();
+            long iCount = m_clsFixture.Operate.GetMaxValue("Machine", "M_Id", 0);
+            List<string> lstTexts = MachineDef(frmMgt.btnCreateMachine.PerformClick,
+                f => f.btnOk.PerformClick(),
+                f => { f.txtName.Text = "Tower " + m_sTag; f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
+            Assert.Equal(new[] { Res("frmMachineDef/Message1"), Res("frmMachineDef/Message7") }, lstTexts);
+            Assert.Equal(iCount, m_clsFixture.Operate.GetMaxValue("Machine", "M_Id", 0));
+
+            frmMgt.lstvMachine.Items.Cast<ListViewItem>().First(i => i.Tag.ToString() == aOther[0].ToString()).Selected = true;
+            lstTexts = MachineDef(frmMgt.btnModifyMachine.PerformClick,
+                f => { f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
+            Assert.Equal(new[] { Res("frmMachineDef/Message7") }, lstTexts);
+            Assert.Equal(aOther[1].ToString(), m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", aOther[0].ToString(), ""));
+            frmMgt.Close();
+        }
+    
+        /// <summary>
+        /// Job 50, concentrator (MeterMgt19Ctr, meter kind 29): Read Information fills Account and the grid from the meter
+        /// and marks a meter the concentrator does not reach as failed; Close Valve closes the meter's relay.
+        /// </summary>
+        [Fact]
+        public void MeterMgt19_ReadInformationAndCloseValve()
+        {
+            int[] aMachine = NewMachine();
+            int iMeter = NewMeterUser(29, aMachine[0], 1901, 190001, 0);
+            int iSilent = NewMeterUser(29, aMachine[0], 1902, 190002, 1);
+            string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
+            Device("concentrator --link " + Port(29) + " --address " + aMachine[1] + " --state " + sState
+                + " --meter 190001,addr=0,total=80.5,balance=20.3,price=0.6,user=1");
+            frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
+            ListViewItem clsRow = Row(frmMgt, iMeter), clsSilent = Row(frmMgt, iSilent);
+
+            Batch(frmMgt, frmMgt.btnReadInfo, clsRow, clsSilent);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("80.5", Account(iMeter, "AC_TotalAmount"));
+            Assert.Equal("20.3", Account(iMeter, "AC_LeaveAmount"));
+            Assert.Equal("0.6", Account(iMeter, "AC_EleLevel"));
+            Assert.Equal("1", Account(iMeter, "AC_UserFlag"));
+            Assert.Equal(new[] { "80.5", "20.3", "0" }, new[] { clsRow.SubItems[5].Text, clsRow.SubItems[6].Text, clsRow.SubItems[7].Text });
+            Assert.Equal(2, clsSilent.ImageIndex);
+            Assert.Equal("0", Account(iSilent, "AC_TotalAmount"));
+
+            Batch(frmMgt, frmMgt.btnCloseValue, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("closed", State(sState, "000000190001", "valve"));
+            Assert.Equal("1", Account(iMeter, "AC_MotStatus"));
+            frmMgt.btnExit.PerformClick();
+        }
+    
+        /// <summary>
+        /// Job 50, heat-meter gateway on TCP (MeterMgt22Ctr, meter kind 22) at the address typed on the form: Read
+        /// Information fills the grid, Open Valve opens the meter's valve.
+        /// </summary>
+        [Fact]
+        public void MeterMgt22_ReadInformationAndOpenValve()
+        {
+            int[] aMachine = NewMachine();
+            int iMeter = NewMeterUser(22, aMachine[0], 2201, 220001, 0);
+            string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
+            string sReady = Device("gateway --port 0 --machine " + aMachine[1] + " --state " + sState
+                + " --meter 220001,heat=12.5,flow=3.25,tin=60.5,tout=41.2,rate=0.75,valve=closed");
+            frmMeterMgt frmMgt = Show(new MeterMgt22Ctr());
+            frmMgt.txtIPAddress.Text = "127.0.0.1";
+            frmMgt.txtPort.Text = sReady.Split(' ')[3];
+            ListViewItem clsRow = Row(frmMgt, iMeter);
+
+            Batch(frmMgt, frmMgt.btnReadInfo, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal(new[] { "12.5", "3.25", "60.5", "41.2", "0.75" }, clsRow.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(5).Take(5).Select(c => c.Text));
+
+            Batch(frmMgt, frmMgt.btnOpenValue, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("open", State(sState, "000000220001", "valve"));
+            frmMgt.btnExit.PerformClick();
+        }
+    }
+}
