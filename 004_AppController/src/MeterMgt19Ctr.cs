@@ -20,6 +20,8 @@ namespace App.Controller
             // use the checked rows.
             m_frmMeterMgt.btnCheckTime.Click += new EventHandler(this.btnCheckTime_Click);
             m_frmMeterMgt.btnReadTime.Click += new EventHandler(this.btnReadTime_Click);
+            // Column 3 holds the set flag here; the device number follows it.
+            m_iDeviceNoColumn = 4;
         }
 
         /// <summary>

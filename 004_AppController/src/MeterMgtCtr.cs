@@ -28,6 +28,7 @@ namespace App.Controller
         protected long m_iCurUserNo;
         protected string m_sCurMachineName;
         protected string m_sCurDeviceNo;
+        protected int m_iDeviceNoColumn = 3;
 
         public frmMeterMgt MeterMgtForm
         {
@@ -436,11 +437,12 @@ namespace App.Controller
                 // The dialog is modal. Its Load handler reads m_iCurUserNo, so the id must be set
                 // before ShowDialog.
                 m_frmMeterDefMgt.ShowDialog();
-                // Columns 2 and 3 hold machine and device number. If the dialog is cancelled, the
-                // fields keep the values loaded from the database, so the row still shows the
-                // stored assignment.
+                // Column 2 holds the machine (its id in the Tag), m_iDeviceNoColumn the device number.
+                // If the dialog is cancelled, the fields keep the values loaded from the database, so
+                // the row still shows the stored assignment.
                 m_frmMeterMgt.lstvUser.SelectedItems[0].SubItems[2].Text = m_sCurMachineName.Trim();
-                m_frmMeterMgt.lstvUser.SelectedItems[0].SubItems[3].Text = m_sCurDeviceNo.Trim();
+                m_frmMeterMgt.lstvUser.SelectedItems[0].SubItems[2].Tag = MachineEntityCtr.NameToId(m_sCurMachineName.Trim());
+                m_frmMeterMgt.lstvUser.SelectedItems[0].SubItems[m_iDeviceNoColumn].Text = m_sCurDeviceNo.Trim();
             }
             catch (Exception err)
             {

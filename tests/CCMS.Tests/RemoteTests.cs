@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using App.Controller;
@@ -156,23 +157,23 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// Drives the modal frmMachineDef the click opens: each step fills and clicks once (the message box its click shows
-        /// is closed meanwhile); the dialog is cancelled when no step is left. Returns the message texts shown.
+        /// Drives the modal dialog the click opens: each step fills and clicks once (the message box its click shows is
+        /// closed meanwhile); the dialog is closed when no step is left. Returns the message texts shown.
         /// </summary>
-        private static List<string> MachineDef(Action clsClick, params Action<frmMachineDef>[] aSteps)
+        private static List<string> Dialog<TForm>(Action clsClick, params Action<TForm>[] aSteps) where TForm : Form
         {
-            Queue<Action<frmMachineDef>> clsSteps = new Queue<Action<frmMachineDef>>(aSteps);
+            Queue<Action<TForm>> clsSteps = new Queue<Action<TForm>>(aSteps);
             bool bBusy = false;
             using (Dialogs clsDialogs = new Dialogs())
             {
                 clsDialogs.OnForm = f =>
                 {
-                    frmMachineDef frmDef = f as frmMachineDef;
-                    if (frmDef == null || !frmDef.Visible || bBusy) return false;
+                    TForm frmDialog = f as TForm;
+                    if (frmDialog == null || !frmDialog.Visible || bBusy) return false;
                     bBusy = true;	// the step runs from the message loop, not inside the timer's tick, so that boxes still close
-                    frmDef.BeginInvoke((Action)(() =>
+                    frmDialog.BeginInvoke((Action)(() =>
                     {
-                        if (clsSteps.Count > 0) clsSteps.Dequeue()(frmDef); else frmDef.btnCancel.PerformClick();
+                        if (clsSteps.Count > 0) clsSteps.Dequeue()(frmDialog); else frmDialog.Close();
                         bBusy = false;
                     }));
                     return true;
@@ -190,7 +191,7 @@ namespace CCMS.Tests
             frmMachineMgt frmMgt = clsMgt.MachineMgtForm;
             frmMgt.Show();
             string sName = "Tower " + m_sTag, sAddress = "";
-            List<string> lstTexts = MachineDef(frmMgt.btnCreateMachine.PerformClick, f =>
+            List<string> lstTexts = Dialog<frmMachineDef>(frmMgt.btnCreateMachine.PerformClick, f =>
             {
                 sAddress = f.txtAddress.Text;	// the next free address, proposed
                 f.txtName.Text = sName;
@@ -201,7 +202,7 @@ namespace CCMS.Tests
             Assert.Equal(sAddress, m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", sId, ""));
 
             frmMgt.lstvMachine.Items.Cast<ListViewItem>().First(i => i.Text == sName).Selected = true;
-            lstTexts = MachineDef(frmMgt.btnModifyMachine.PerformClick, f =>
+            lstTexts = Dialog<frmMachineDef>(frmMgt.btnModifyMachine.PerformClick, f =>
             {
                 f.txtName.Text = sName + " East";
                 f.btnOk.PerformClick();
@@ -221,14 +222,14 @@ namespace CCMS.Tests
             frmMachineMgt frmMgt = clsMgt.MachineMgtForm;
             frmMgt.Show();
             long iCount = m_clsFixture.Operate.GetMaxValue("Machine", "M_Id", 0);
-            List<string> lstTexts = MachineDef(frmMgt.btnCreateMachine.PerformClick,
+            List<string> lstTexts = Dialog<frmMachineDef>(frmMgt.btnCreateMachine.PerformClick,
                 f => f.btnOk.PerformClick(),
                 f => { f.txtName.Text = "Tower " + m_sTag; f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
             Assert.Equal(new[] { Res("frmMachineDef/Message1"), Res("frmMachineDef/Message7") }, lstTexts);
             Assert.Equal(iCount, m_clsFixture.Operate.GetMaxValue("Machine", "M_Id", 0));
 
             frmMgt.lstvMachine.Items.Cast<ListViewItem>().First(i => i.Tag.ToString() == aOther[0].ToString()).Selected = true;
-            lstTexts = MachineDef(frmMgt.btnModifyMachine.PerformClick,
+            lstTexts = Dialog<frmMachineDef>(frmMgt.btnModifyMachine.PerformClick,
                 f => { f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
             Assert.Equal(new[] { Res("frmMachineDef/Message7") }, lstTexts);
             Assert.Equal(aOther[1].ToString(), m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", aOther[0].ToString(), ""));
@@ -292,6 +293,124 @@ namespace CCMS.Tests
             Batch(frmMgt, frmMgt.btnOpenValue, clsRow);
             Assert.Equal(1, clsRow.ImageIndex);
             Assert.Equal("open", State(sState, "000000220001", "valve"));
+            frmMgt.btnExit.PerformClick();
+        }
+    
+        /// <summary>
+        /// Job 50, DL/T645 meters on serial (MeterMgt26Ctr, meter kind 40): Read Information fills Account, a reading row
+        /// and the grid, and marks a meter that does not answer as failed; Close Valve opens the meter's relay (power off).
+        /// </summary>
+        [Fact]
+        public void MeterMgt26_ReadInformationAndCloseValve()
+        {
+            int[] aMachine = NewMachine();
+            int iMeter = NewMeterUser(40, aMachine[0], 2601, 260001, 0);
+            int iSilent = NewMeterUser(40, aMachine[0], 2602, 260002, 0);
+            string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
+            Device("dlt645 --link " + Port(40) + " --state " + sState + " --meter 260001,total=120.5,balance=30.25,count=3");
+            frmMeterMgt frmMgt = Show(new MeterMgt26Ctr());
+            ListViewItem clsRow = Row(frmMgt, iMeter), clsSilent = Row(frmMgt, iSilent);
+
+            Batch(frmMgt, frmMgt.btnReadInfo, clsRow, clsSilent);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal(new[] { "120.5", "30.25" }, new[] { Account(iMeter, "AC_TotalAmount"), Account(iMeter, "AC_LeaveAmount") });
+            Assert.Equal(new[] { "120.5", "30.25" }, new[] { clsRow.SubItems[4].Text, clsRow.SubItems[5].Text });
+            Assert.Equal("120.5", m_clsFixture.Operate.GetFieldValue("QueryDetail", "QD_TotalAmount", "QD_AccountId", "=", iMeter.ToString(), ""));
+            Assert.Equal(2, clsSilent.ImageIndex);
+            Assert.Equal("0", Account(iSilent, "AC_TotalAmount"));
+
+            Batch(frmMgt, frmMgt.btnCloseValue, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("closed", State(sState, "000000260001", "valve"));
+            Assert.Equal("1", Account(iMeter, "AC_MotStatus"));
+            frmMgt.btnExit.PerformClick();
+        }
+
+        /// <summary>
+        /// Job 50, DL/T645 prepayment meters on serial (MeterMgt32Ctr, meter kind 48, on the port of meter kind 40): Read
+        /// Remaining and Read Total fill Account and the grid.
+        /// </summary>
+        [Fact]
+        public void MeterMgt32_ReadRemainingAndTotal()
+        {
+            int[] aMachine = NewMachine();
+            int iMeter = NewMeterUser(48, aMachine[0], 3201, 320001, 0);
+            Device("dlt645 --link " + Port(40) + " --meter 320001,total=88.4,balance=12.3456");
+            frmMeterMgt frmMgt = Show(new MeterMgt32Ctr());
+            ListViewItem clsRow = Row(frmMgt, iMeter);
+
+            Batch(frmMgt, frmMgt.btnReadLeaveAmount, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("12.3456", Account(iMeter, "AC_LeaveAmount"));
+            Batch(frmMgt, frmMgt.btnReadTotalAmount, clsRow);
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("88.4", Account(iMeter, "AC_TotalAmount"));
+            Assert.Equal(new[] { "88.4", "12.3456" }, new[] { clsRow.SubItems[4].Text, clsRow.SubItems[5].Text });
+            frmMgt.btnExit.PerformClick();
+        }
+    
+        /// <summary>
+        /// Job 51: double-clicking a user's row opens frmMeterDefMgt; the meter is put on another concentrator under
+        /// another device number (a device number that is not a number is refused first), and is read there.
+        /// </summary>
+        [Fact]
+        public void MeterMgt_AssignMeterToConcentratorAndDeviceNo()
+        {
+            int[] aOld = NewMachine(), aNew = NewMachine();
+            int iMeter = NewMeterUser(29, aOld[0], 1951, 195001, 0);
+            string sNewName = m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", aNew[0].ToString(), "");
+            frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
+            ListViewItem clsRow = Row(frmMgt, iMeter);
+            clsRow.Selected = true;
+            List<string> lstTexts = Dialog<frmMeterDefMgt>(
+                () => typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frmMgt.lstvUser, new object[] { EventArgs.Empty }),
+                f =>
+                {
+                    Assert.Equal("195001", f.txtDeviceNo.Text);
+                    f.txtDeviceNo.Text = "19a";
+                    f.btnOk.PerformClick();
+                },
+                f =>
+                {
+                    f.cboMachineName.SelectedIndex = f.cboMachineName.Items.IndexOf(sNewName);
+                    f.txtDeviceNo.Text = "195009";
+                    f.btnOk.PerformClick();
+                });
+            Assert.Equal(new[] { "设备号输入不合法!" }, lstTexts);
+            Assert.Equal(new[] { "195009", aNew[0].ToString() }, new[] { Account(iMeter, "AC_DeviceNo"), Account(iMeter, "AC_MachineId") });
+            Assert.Equal(sNewName, clsRow.SubItems[2].Text);
+            Assert.Equal(195009, long.Parse(clsRow.SubItems[4].Text));
+
+            Device("concentrator --link " + Port(29) + " --address " + aNew[1] + " --meter 195009,total=7.5");
+            Batch(frmMgt, frmMgt.btnReadInfo, clsRow);	// the new concentrator and device number are read from the row
+            Assert.Equal(1, clsRow.ImageIndex);
+            Assert.Equal("7.5", Account(iMeter, "AC_TotalAmount"));
+            frmMgt.btnExit.PerformClick();
+        }
+
+        /// <summary>Job 52: the chosen concentrator's clock is set to this machine's time and read back; none chosen is refused.</summary>
+        [Fact]
+        public void MeterMgt19_SetAndReadConcentratorClock()
+        {
+            int[] aMachine = NewMachine();
+            NewMeterUser(29, aMachine[0], 1961, 196001, 0);
+            string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
+            Device("concentrator --link " + Port(29) + " --address " + aMachine[1] + " --state " + sState);
+            frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
+            using (Dialogs clsDialogs = new Dialogs())
+            {
+                frmMgt.btnCheckTime.PerformClick();
+                Assert.Equal(Res("frmMeterMgt/Message5"), clsDialogs.Last);
+
+                frmMgt.cboMachine.SelectedIndex = frmMgt.cboMachine.Items.IndexOf(m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", aMachine[0].ToString(), ""));
+                frmMgt.btnCheckTime.PerformClick();
+                Assert.Equal(Res("frmMeterMgt/Message6"), clsDialogs.Last);
+                Assert.InRange(DateTime.Parse(State(sState, "clock", "clock")), DateTime.Now.AddMinutes(-1), DateTime.Now);
+
+                frmMgt.btnReadTime.PerformClick();
+                Assert.StartsWith(Res("frmMeterMgt/Message8"), clsDialogs.Last);
+                Assert.InRange(DateTime.Parse(clsDialogs.Last.Substring(Res("frmMeterMgt/Message8").Length)), DateTime.Now.AddMinutes(-1), DateTime.Now);
+            }
             frmMgt.btnExit.PerformClick();
         }
     }
