@@ -60,6 +60,7 @@ namespace App.View
             this.nicoMeterMgt = new NotifyIcon(this.components);
             this.nicoComm1 = new NotifyIcon(this.components);
             this.nicoComm2 = new NotifyIcon(this.components);
+            this.imlUser = new ImageList(this.components);
             this.tbrMeterMgt.SuspendLayout();
             this.pnlFind.SuspendLayout();
             this.SuspendLayout();
@@ -187,6 +188,10 @@ namespace App.View
             this.lstvUser.TabIndex = 3;
             this.lstvUser.UseCompatibleStateImageBehavior = false;
             this.lstvUser.View = System.Windows.Forms.View.Details;
+            this.lstvUser.SmallImageList = this.imlUser;
+            // Row states by ImageIndex: 0 idle, 1 done, 2 failed, 3 in progress, 4 not set up / not saved.
+            this.imlUser.Images.AddRange(new Image[] { (Image)resources.GetObject("imlUser.Image0"), (Image)resources.GetObject("imlUser.Image1"),
+                (Image)resources.GetObject("imlUser.Image2"), (Image)resources.GetObject("imlUser.Image3"), (Image)resources.GetObject("imlUser.Image4") });
             this.timComm.Interval = 500;
             this.timComm.Tag = "0";
             this.nicoComm1.Icon = ((Icon)(resources.GetObject("nicoComm1.Icon")));
@@ -252,5 +257,6 @@ namespace App.View
         public NotifyIcon nicoMeterMgt;
         public NotifyIcon nicoComm1;
         public NotifyIcon nicoComm2;
+        public ImageList imlUser;
     }
 }
