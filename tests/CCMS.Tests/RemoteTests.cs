@@ -235,7 +235,7 @@ namespace CCMS.Tests
             Assert.Equal(aOther[1].ToString(), m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", aOther[0].ToString(), ""));
             frmMgt.Close();
         }
-    
+
         /// <summary>
         /// Job 50, concentrator (MeterMgt19Ctr, meter kind 29): Read Information fills Account and the grid from the meter
         /// and marks a meter the concentrator does not reach as failed; Close Valve closes the meter's relay.
@@ -268,7 +268,7 @@ namespace CCMS.Tests
             Assert.Equal("1", Account(iMeter, "AC_MotStatus"));
             frmMgt.btnExit.PerformClick();
         }
-    
+
         /// <summary>
         /// Job 50, heat-meter gateway on TCP (MeterMgt22Ctr, meter kind 22) at the address typed on the form: Read
         /// Information fills the grid, Open Valve opens the meter's valve.
@@ -295,10 +295,10 @@ namespace CCMS.Tests
             Assert.Equal("open", State(sState, "000000220001", "valve"));
             frmMgt.btnExit.PerformClick();
         }
-    
+
         /// <summary>
         /// Job 50, DL/T645 meters on serial (MeterMgt26Ctr, meter kind 40): Read Information fills Account, a reading row
-        /// and the grid, and marks a meter that does not answer as failed; Close Valve opens the meter's relay (power off).
+        /// and the grid, and marks a meter that does not answer as failed; Close Valve switches the meter's relay off.
         /// </summary>
         [Fact]
         public void MeterMgt26_ReadInformationAndCloseValve()
@@ -348,7 +348,7 @@ namespace CCMS.Tests
             Assert.Equal(new[] { "88.4", "12.3456" }, new[] { clsRow.SubItems[4].Text, clsRow.SubItems[5].Text });
             frmMgt.btnExit.PerformClick();
         }
-    
+
         /// <summary>
         /// Job 51: double-clicking a user's row opens frmMeterDefMgt; the meter is put on another concentrator under
         /// another device number (a device number that is not a number is refused first), and is read there.
@@ -362,11 +362,12 @@ namespace CCMS.Tests
             frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
             ListViewItem clsRow = Row(frmMgt, iMeter);
             clsRow.Selected = true;
+            string sShown = null;
             List<string> lstTexts = Dialog<frmMeterDefMgt>(
                 () => typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frmMgt.lstvUser, new object[] { EventArgs.Empty }),
                 f =>
                 {
-                    Assert.Equal("195001", f.txtDeviceNo.Text);
+                    sShown = f.txtDeviceNo.Text;
                     f.txtDeviceNo.Text = "19a";
                     f.btnOk.PerformClick();
                 },
@@ -376,6 +377,7 @@ namespace CCMS.Tests
                     f.txtDeviceNo.Text = "195009";
                     f.btnOk.PerformClick();
                 });
+            Assert.Equal("195001", sShown);
             Assert.Equal(new[] { "设备号输入不合法!" }, lstTexts);
             Assert.Equal(new[] { "195009", aNew[0].ToString() }, new[] { Account(iMeter, "AC_DeviceNo"), Account(iMeter, "AC_MachineId") });
             Assert.Equal(sNewName, clsRow.SubItems[2].Text);
