@@ -237,36 +237,43 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// Job 50, concentrator (MeterMgt19Ctr, meter kind 29): Read Information fills Account and the grid from the meter
-        /// and marks a meter the concentrator does not reach as failed; Close Valve closes the meter's relay.
+        /// Read Information on a meter the device has and on one it has not (reported failed, its Account unchanged), then
+        /// Close Valve on the first (the relay off on the device, AC_MotStatus 1). sDevice names the device's port as {0}
+        /// and the concentrator's address as {1}; clsRead checks what was read into the account and the row.
         /// </summary>
-        [Fact]
-        public void MeterMgt19_ReadInformationAndCloseValve()
+        private void ReadInformationAndCloseValve(MeterMgtCtr clsCtr, int iMeterKind, int iMeterNo, long lDeviceNo, string sDevice, Action<int, ListViewItem> clsRead)
         {
             int[] aMachine = NewMachine();
-            int iMeter = NewMeterUser(29, aMachine[0], 1901, 190001, 0);
-            int iSilent = NewMeterUser(29, aMachine[0], 1902, 190002, 1);
+            int iMeter = NewMeterUser(iMeterKind, aMachine[0], iMeterNo, lDeviceNo, 0);
+            int iSilent = NewMeterUser(iMeterKind, aMachine[0], iMeterNo + 1, lDeviceNo + 1, 1);
             string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
-            Device("concentrator --link " + Port(29) + " --address " + aMachine[1] + " --state " + sState
-                + " --meter 190001,addr=0,total=80.5,balance=20.3,price=0.6,user=1");
-            frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
+            Device(string.Format(sDevice, Port(iMeterKind), aMachine[1]) + " --state " + sState);
+            frmMeterMgt frmMgt = Show(clsCtr);
             ListViewItem clsRow = Row(frmMgt, iMeter), clsSilent = Row(frmMgt, iSilent);
 
             Batch(frmMgt, frmMgt.btnReadInfo, clsRow, clsSilent);
             Assert.Equal(1, clsRow.ImageIndex);
-            Assert.Equal("80.5", Account(iMeter, "AC_TotalAmount"));
-            Assert.Equal("20.3", Account(iMeter, "AC_LeaveAmount"));
-            Assert.Equal("0.6", Account(iMeter, "AC_EleLevel"));
-            Assert.Equal("1", Account(iMeter, "AC_UserFlag"));
-            Assert.Equal(new[] { "80.5", "20.3", "0" }, new[] { clsRow.SubItems[5].Text, clsRow.SubItems[6].Text, clsRow.SubItems[7].Text });
+            clsRead(iMeter, clsRow);
             Assert.Equal(2, clsSilent.ImageIndex);
             Assert.Equal("0", Account(iSilent, "AC_TotalAmount"));
 
             Batch(frmMgt, frmMgt.btnCloseValue, clsRow);
             Assert.Equal(1, clsRow.ImageIndex);
-            Assert.Equal("closed", State(sState, "000000190001", "valve"));
+            Assert.Equal("closed", State(sState, lDeviceNo.ToString("D12"), "valve"));
             Assert.Equal("1", Account(iMeter, "AC_MotStatus"));
             frmMgt.btnExit.PerformClick();
+        }
+
+        /// <summary>Job 50, concentrator on serial (MeterMgt19Ctr, meter kind 29), a meter it does not reach failing.</summary>
+        [Fact]
+        public void MeterMgt19_ReadInformationAndCloseValve()
+        {
+            ReadInformationAndCloseValve(new MeterMgt19Ctr(), 29, 1901, 190001,
+                "concentrator --link {0} --address {1} --meter 190001,addr=0,total=80.5,balance=20.3,price=0.6,user=1", (iMeter, clsRow) =>
+                {
+                    Assert.Equal(new[] { "80.5", "20.3", "0.6", "1" }, new[] { "AC_TotalAmount", "AC_LeaveAmount", "AC_EleLevel", "AC_UserFlag" }.Select(c => Account(iMeter, c)));
+                    Assert.Equal(new[] { "80.5", "20.3", "0" }, new[] { clsRow.SubItems[5].Text, clsRow.SubItems[6].Text, clsRow.SubItems[7].Text });
+                });
         }
 
         /// <summary>
@@ -296,34 +303,16 @@ namespace CCMS.Tests
             frmMgt.btnExit.PerformClick();
         }
 
-        /// <summary>
-        /// Job 50, DL/T645 meters on serial (MeterMgt26Ctr, meter kind 40): Read Information fills Account, a reading row
-        /// and the grid, and marks a meter that does not answer as failed; Close Valve switches the meter's relay off.
-        /// </summary>
+        /// <summary>Job 50, DL/T645 meters on serial (MeterMgt26Ctr, meter kind 40), a meter that does not answer failing.</summary>
         [Fact]
         public void MeterMgt26_ReadInformationAndCloseValve()
         {
-            int[] aMachine = NewMachine();
-            int iMeter = NewMeterUser(40, aMachine[0], 2601, 260001, 0);
-            int iSilent = NewMeterUser(40, aMachine[0], 2602, 260002, 0);
-            string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
-            Device("dlt645 --link " + Port(40) + " --state " + sState + " --meter 260001,total=120.5,balance=30.25,count=3");
-            frmMeterMgt frmMgt = Show(new MeterMgt26Ctr());
-            ListViewItem clsRow = Row(frmMgt, iMeter), clsSilent = Row(frmMgt, iSilent);
-
-            Batch(frmMgt, frmMgt.btnReadInfo, clsRow, clsSilent);
-            Assert.Equal(1, clsRow.ImageIndex);
-            Assert.Equal(new[] { "120.5", "30.25" }, new[] { Account(iMeter, "AC_TotalAmount"), Account(iMeter, "AC_LeaveAmount") });
-            Assert.Equal(new[] { "120.5", "30.25" }, new[] { clsRow.SubItems[4].Text, clsRow.SubItems[5].Text });
-            Assert.Equal("120.5", m_clsFixture.Operate.GetFieldValue("QueryDetail", "QD_TotalAmount", "QD_AccountId", "=", iMeter.ToString(), ""));
-            Assert.Equal(2, clsSilent.ImageIndex);
-            Assert.Equal("0", Account(iSilent, "AC_TotalAmount"));
-
-            Batch(frmMgt, frmMgt.btnCloseValue, clsRow);
-            Assert.Equal(1, clsRow.ImageIndex);
-            Assert.Equal("closed", State(sState, "000000260001", "valve"));
-            Assert.Equal("1", Account(iMeter, "AC_MotStatus"));
-            frmMgt.btnExit.PerformClick();
+            ReadInformationAndCloseValve(new MeterMgt26Ctr(), 40, 2601, 260001, "dlt645 --link {0} --meter 260001,total=120.5,balance=30.25,count=3", (iMeter, clsRow) =>
+            {
+                Assert.Equal(new[] { "120.5", "30.25" }, new[] { Account(iMeter, "AC_TotalAmount"), Account(iMeter, "AC_LeaveAmount") });
+                Assert.Equal(new[] { "120.5", "30.25" }, new[] { clsRow.SubItems[4].Text, clsRow.SubItems[5].Text });
+                Assert.Equal("120.5", m_clsFixture.Operate.GetFieldValue("QueryDetail", "QD_TotalAmount", "QD_AccountId", "=", iMeter.ToString(), ""));
+            });
         }
 
         /// <summary>
