@@ -13,7 +13,7 @@ namespace CCMS.Tests
 	/// The card classes as the sale controllers call them: CardFactory.Create(MK_SysId), then
 	/// WriteCardData / ReadCardData. The card on the reader is the file CCMS_CARD names.
 	/// </summary>
-	[Collection("Card reader")]
+	[Collection("Database")]
 	public class CardTests : IDisposable
 	{
 		readonly string m_sCard = Path.Combine(Path.GetTempPath(), "ccms_card_" + Guid.NewGuid().ToString("N") + ".bin");

@@ -112,21 +112,22 @@ namespace CCMS.Tests
         public void DbOperate_InsertsUpdatesReadsAndDeletesRows()
         {
             DbOperate clsOperate = m_clsFixture.Operate;
-            foreach (int iId in new[] { 1, 2, 4 })
+            foreach (int iId in new[] { 9001, 9002, 9004 })
                 clsOperate.InsertRecord("Area", new[] { "A_Id", "A_Name", "A_Parent" },
                     new[] { clsOperate.ToDbString(iId), clsOperate.ToDbString("Area " + iId), clsOperate.ToDbString(0) });
 
-            Assert.Equal(4, clsOperate.GetMaxValue("Area", "A_Id", 0));
-            Assert.Equal(3, clsOperate.GetMidValue("Area", "A_Id", 1));
+            Assert.Equal(9004, clsOperate.GetMaxValue("Area", "A_Id", 0));
+            Assert.Equal(9003, clsOperate.GetMidValue(new[] { "Area" }, "A_Id", new[] { "A_Id" }, new[] { ">" },
+                new[] { "9000" }, new[] { "" }, "order by A_Id", 9001));
 
-            clsOperate.UpdateRecord("Area", "A_Name", clsOperate.ToDbString("North's"), "A_Id", "=", clsOperate.ToDbString(2));
-            DataSet dstAreas = clsOperate.GetRecords("Area", "order by A_Id");
+            clsOperate.UpdateRecord("Area", "A_Name", clsOperate.ToDbString("North's"), "A_Id", "=", clsOperate.ToDbString(9002));
+            DataSet dstAreas = clsOperate.GetRecords("Area", "*", "A_Id", ">", "9000", "order by A_Id");
             Assert.Equal(3, dstAreas.Tables[0].Rows.Count);
             Assert.Equal("North's", dstAreas.Tables[0].Rows[1]["A_Name"]);
-            Assert.Equal(4, (int)dstAreas.Tables[0].Rows[2]["A_Id"]);
+            Assert.Equal(9004, (int)dstAreas.Tables[0].Rows[2]["A_Id"]);
 
-            clsOperate.DeleteRecord("Area", "A_Id", ">", "0");
-            Assert.Equal(0, clsOperate.GetMaxValue("Area", "A_Id", 0));
+            clsOperate.DeleteRecord("Area", "A_Id", ">", "9000");
+            Assert.True(clsOperate.GetMaxValue("Area", "A_Id", 0) < 9000);
         }
 
         [Fact]
