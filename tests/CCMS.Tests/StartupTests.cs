@@ -227,6 +227,9 @@ namespace CCMS.Tests
                 FileOper.SetDefaultInfo();
             Assert.Equal("CCMS_DB", m_clsSys.ReadFile("DatabaseInfo", "Database"));
             Assert.Equal("admin", m_clsSys.ReadFile("OperatorInfo", "LastName"));
+            // a key that is missing gives the caller's default (CommonCard's VerInfo check)
+            Assert.Equal("", m_clsSys.ReadFile("SystemInfo", "VerInfo", ""));
+            Assert.Equal("Load error!", m_clsSys.ReadFile("frmMain", "frmMain", "Load error!"));
 
             // the SQL Server path with the settings just written: the fixture's catalog has that name
             DbServer clsServer = ServerFactory.CreateA(DbServerType.SqlType);
