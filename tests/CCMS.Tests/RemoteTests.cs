@@ -89,20 +89,18 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// A user at the address "Block [tag]" in a new area with an enabled, set-up account (AC_SetFlag 1) of a new account
+        /// A user at the address "Block [tag]" in the root area with an enabled, set-up account (AC_SetFlag 1) of a new account
         /// kind of meter kind iMeterKind on concentrator iMachineId; returns the account id.
         /// </summary>
         private int NewMeterUser(int iMeterKind, int iMachineId, int iMeterNo, long lDeviceNo, int iDeviceAddress)
         {
             DbOperate clsOperate = m_clsFixture.Operate;
-            int iAreaId = (int)clsOperate.GetMaxValue("Area", "A_Id", 0) + 1;
             int iUserId = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
             int iKindId = (int)clsOperate.GetMaxValue("AccountKind", "AK_Id", 0) + 1;
             int iPriceId = (int)clsOperate.GetMaxValue("Price", "P_Id", 0) + 1;
             int iAccountId = (int)clsOperate.GetMaxValue("Account", "AC_Id", 0) + 1;
-            clsOperate.InsertRecord("Area", new[] { "A_Id", "A_Name", "A_Parent" }, new[] { iAreaId.ToString(), clsOperate.ToDbString("Area " + iAreaId), "0" });
             clsOperate.InsertRecord("UserInfo", new[] { "U_Id", "U_Name", "U_Address", "U_AreaId", "U_Status" },
-                new[] { iUserId.ToString(), clsOperate.ToDbString("User " + iUserId), clsOperate.ToDbString("Block " + m_sTag), iAreaId.ToString(), "2" });
+                new[] { iUserId.ToString(), clsOperate.ToDbString("User " + iUserId), clsOperate.ToDbString("Block " + m_sTag), "1", "2" });
             clsOperate.InsertRecord("AccountKind", new[] { "AK_Id", "AK_Name", "AK_MeterId" },
                 new[] { iKindId.ToString(), clsOperate.ToDbString("Remote " + iKindId), iMeterKind.ToString() });
             clsOperate.InsertRecord("Price", new[] { "P_Id", "P_Name", "P_AccKindId", "P_Enabled" },
