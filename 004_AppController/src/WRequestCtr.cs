@@ -272,6 +272,7 @@ namespace App.Controller
 				try
 				{
 					WDetailEntityCtr.Insert(entity);
+					m_clsDbOperate.UpdateRecord("WAccount","WA_EndDate",m_clsDbOperate.ToDbDateTime(validDate.ToString()),"WA_Id","=",entity.WAccountId.ToString());
 					DBOper.Server.Transaction.Commit();
 				}
 				catch(Exception ex)
