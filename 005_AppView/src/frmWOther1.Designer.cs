@@ -175,6 +175,18 @@ namespace App.View
             this.txtMoney.Name = "txtMoney";
             this.txtMoney.Size = new Size(125, 24);
             this.txtMoney.TabIndex = 8;
+            this.lblAmount = new Label();
+            this.grpWAccount.Controls.Add(this.lblAmount);
+            this.lblAmount.Location = new Point(240, 113);
+            this.lblAmount.Name = "lblAmount";
+            this.lblAmount.Size = new Size(85, 20);
+            this.lblAmount.Text = "Item";
+            this.lblMoney = new Label();
+            this.grpWAccount.Controls.Add(this.lblMoney);
+            this.lblMoney.Location = new Point(465, 113);
+            this.lblMoney.Name = "lblMoney";
+            this.lblMoney.Size = new Size(85, 20);
+            this.lblMoney.Text = "Money";
             this.lstvAccount.Columns.AddRange(new ColumnHeader[] { this.clmPriceName, this.clmMoney, this.clmKind, this.clmHappenDate });
             this.lstvAccount.FullRowSelect = true;
             this.lstvAccount.GridLines = true;
@@ -187,6 +199,7 @@ namespace App.View
             this.lstvAccount.View = System.Windows.Forms.View.Details;
             this.clmPriceName.Width = 200;
             this.clmMoney.Width = 120;
+            this.clmMoney.Text = "Money";
             this.clmKind.Width = 120;
             this.clmHappenDate.Width = 150;
             this.btnOk.Location = new Point(455, 435);
@@ -247,6 +260,8 @@ namespace App.View
         public TextBox txtEndDate;
         public TextBox txtAmount;
         public TextBox txtMoney;
+        public Label lblAmount;
+        public Label lblMoney;
         public ListView lstvAccount;
         public ColumnHeader clmPriceName;
         private ColumnHeader clmMoney;
