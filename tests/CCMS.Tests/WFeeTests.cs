@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using App.Controller;
 using App.View;
-using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
