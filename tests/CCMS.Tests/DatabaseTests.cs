@@ -170,11 +170,11 @@ namespace CCMS.Tests
         {
             DbOperate clsOperate = m_clsFixture.Operate;
             DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
-            clsOperate.InsertRecord("Machine", new[] { "M_Id", "M_Address", "M_Name" }, new[] { "'9'", "'9'", "'Hall'" });
+            clsOperate.InsertRecord("Machine", new[] { "M_Id", "M_Address", "M_Name" }, new[] { "'9009'", "'9009'", "'Hall'" });
             DBOper.Server.Transaction.Rollback();
 
             // The finished transaction stays on the server and later commands run without it
-            Assert.False(clsOperate.CheckRecord("Machine", "M_Id", "=", "'9'"));
+            Assert.False(clsOperate.CheckRecord("Machine", "M_Id", "=", "'9009'"));
             Assert.Throws<InvalidOperationException>(() => DBOper.Server.Transaction.Rollback());
         }
 
