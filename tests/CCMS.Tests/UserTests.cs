@@ -174,18 +174,22 @@ namespace CCMS.Tests
         }
 
         [Fact]
-        public void CreateArea_EmptyName_Refused()
+        public void CreateAreaOrUser_EmptyName_Refused()
         {
-            long iAreas = m_clsFixture.Operate.GetMaxValue("Area", "A_Id", 0);
+            long iAreas = m_clsFixture.Operate.GetMaxValue("Area", "A_Id", 0), iUsers = m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0);
             frmUserMgt frmMgt = OpenUserMgt();
             SelectArea(frmMgt, 1);
             using (Dialogs clsDialogs = new Dialogs())
             {
-                clsDialogs.OnForm = Act<frmAreaDef>(f => { f.txtName.Text = ""; f.btnOk.PerformClick(); f.Close(); });
+                Func<Form, bool> fnArea = Act<frmAreaDef>(f => { f.txtName.Text = ""; f.btnOk.PerformClick(); f.Close(); });
+                Func<Form, bool> fnUser = Act<frmUserDef>(f => { f.txtName.Text = ""; f.btnOk.PerformClick(); f.Close(); });
+                clsDialogs.OnForm = f => fnArea(f) || fnUser(f);
                 frmMgt.btnCreateArea.PerformClick();
-                Assert.Equal(new[] { Res("frmAreaDef", "Message1") }, clsDialogs.Texts);
+                frmMgt.btnCreateUser.PerformClick();
+                Assert.Equal(new[] { Res("frmAreaDef", "Message1"), Res("frmUserDef", "Message1") }, clsDialogs.Texts);
             }
             Assert.Equal(iAreas, m_clsFixture.Operate.GetMaxValue("Area", "A_Id", 0));
+            Assert.Equal(iUsers, m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0));
         }
 
         [Fact]
@@ -255,21 +259,6 @@ namespace CCMS.Tests
             Assert.Equal(iArea.ToString(), Field("UserInfo", "U_AreaId", "U_Id", iUser));
             Assert.Equal("1", Field("UserInfo", "U_Status", "U_Id", iUser));
             Assert.Equal(iUser.ToString(), frmMgt.lstvUser.Items[0].Text);
-        }
-
-        [Fact]
-        public void CreateUser_EmptyName_Refused()
-        {
-            long iUsers = m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0);
-            frmUserMgt frmMgt = OpenUserMgt();
-            SelectArea(frmMgt, 1);
-            using (Dialogs clsDialogs = new Dialogs())
-            {
-                clsDialogs.OnForm = Act<frmUserDef>(f => { f.txtName.Text = ""; f.btnOk.PerformClick(); f.Close(); });
-                frmMgt.btnCreateUser.PerformClick();
-                Assert.Equal(new[] { Res("frmUserDef", "Message1") }, clsDialogs.Texts);
-            }
-            Assert.Equal(iUsers, m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0));
         }
 
         [Fact]
