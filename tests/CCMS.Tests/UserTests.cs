@@ -321,7 +321,7 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// A user whose account is opened as the program opens it: an account kind (meter kind 1) with
+        /// A user whose account is opened as the program opens it: an account kind (meter kind 1, card block 4) with
         /// its first price through AccountDefCreateCtr, then AccountCtr writing a blank card on the T5557
         /// reader. Returns the user's id; the kind's and price's names come back in aNames.
         /// </summary>
@@ -332,6 +332,7 @@ namespace CCMS.Tests
                 AccountDefCreateCtr clsKind = new AccountDefCreateCtr();
                 clsKind.AccountKindDef.Show();
                 clsKind.AccountKindDef.cboMeterKind.SelectedItem = MeterKindEntityCtr.IdToName(1);
+                clsKind.AccountKindDef.cboBlock.SelectedIndex = 3;
                 string sKind = Unique("Kind");
                 clsKind.AccountKindDef.txtName.Text = sKind;
                 clsKind.AccountKindDef.txtLimitAmount.Text = "900";
