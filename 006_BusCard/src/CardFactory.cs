@@ -108,7 +108,8 @@ namespace Bus.Card
 
 		/// <summary>
 		/// The card system whose user card a reader kind reads before the account is known: the
-		/// T5557 readers T5557Card1, 3 the contact IC reader (dcic32, which DkCard25 drives itself),
+		/// T5557 readers (0, 1, 2, 9) T5557Card43, the card system of the YA846 meters (T5557Card1's
+		/// layout), 3 the contact IC reader (dcic32, which DkCard25 drives itself),
 		/// 4 the CRW_Vpud reader (CRW_Vpud17), 5 Minghua Card16, 6 Boka Card4, 8 QS Card20; -1 for
 		/// a reader with no card system.
 		/// </summary>
@@ -120,7 +121,7 @@ namespace Bus.Card
 				case 1:
 				case 2:
 				case 9:
-					return 1;
+					return 43;
 				case 3:
 					return 25;
 				case 4:
