@@ -78,6 +78,7 @@ namespace App.Controller
             // The account page is removed so that only the transaction list remains. FullRowSelect
             // lets a click anywhere in a row select it.
             m_frmSellDef.tabShowInfo.TabPages.Remove(m_frmSellDef.pgeShowAccount);
+            m_frmSellDef.pgeShowDetail.Show();     // Mono leaves the page that moves up hidden
             m_frmSellDef.lstvDetail.FullRowSelect = true;
         }
 

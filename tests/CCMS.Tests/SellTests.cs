@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using App.Controller;
 using App.View;
@@ -266,6 +267,225 @@ namespace CCMS.Tests
             Assert.Equal(Msg("Message48"), texts.Last());
             Assert.Equal(sDetails, m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString());
             Assert.Equal(10, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+        }
+    
+        [Fact]
+        public void Modify_CorrectsLastSaleOnMinghuaCard()
+        {
+            ReaderKind(5);
+            string[] aKind = Kind(24);
+            int iUserId = User("Wu Liu");
+            Assert.Equal(Msg("Message14"), Open(iUserId, aKind, "20").Last());
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            List<string> texts = Sell(0, f => f.btnModify, frm =>
+            {
+                frm.btnRead.PerformClick();
+                Type(frm.txtAmount, "25");
+                frm.btnWrite.PerformClick();
+            });
+            Assert.Equal(Msg("Message27"), texts.Last());
+            Assert.Equal("25", Field("Detail", "D_ChargeAmount", "D_Id", sDetail));
+            Assert.Equal("13", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal(25, Card(16).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+        }
+    
+        [Fact]
+        public void ChangeCard_WritesLastSaleOnBlankMemoryCard()
+        {
+            ReaderKind(3);
+            string[] aKind = Kind(27);
+            int iUserId = User("Zheng Qi");
+            Assert.Equal(Msg("Message14"), Open(iUserId, aKind, "20").Last());
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            File.Delete(m_sCard);
+            File.WriteAllBytes(m_sCard, new byte[0]);
+            List<string> texts = Sell(iUserId, f => f.btnChangeCard, frm =>
+            {
+                frm.txtRemark.Text = "card lost";
+                frm.btnWrite.PerformClick();
+            });
+            Assert.Equal(Msg("Message5"), texts.Last());
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
+            Assert.Equal("15", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal("card lost", Field("Detail", "D_Remark", "D_Id", sDetail));
+            CardEntity clsCard = Card(25);
+            Assert.Equal(1, clsCard.m_iCardKind);
+            Assert.Equal(Field("Account", "AC_MeterNo", "AC_Id", sAccount), clsCard.m_iMeterNo.ToString());
+            Assert.Equal(20, clsCard.m_clsMeterPara1.m_clsWritePara.m_dAmount);
+        }
+    
+        /// <summary>Changes the meter of the user whose card lies on the reader; returns the messages.</summary>
+        private List<string> ChangeMeter(string sNewSn, string sOldCode, string sNewCode)
+        {
+            return Sell(0, f => f.btnChangeMeter, frm =>
+            {
+                frm.btnRead.PerformClick();
+                frm.txtNewMeterSn.Text = sNewSn;
+                frm.txtOldCode.Text = sOldCode;
+                frm.txtNewCode.Text = sNewCode;
+                frm.txtRemark.Text = "meter broken";
+                Type(frm.txtAmount, "5");
+                frm.btnWrite.PerformClick();
+            });
+        }
+
+        [Fact]
+        public void ChangeMeter_RecordsChangeAndRewritesCard()
+        {
+            ReaderKind(0);
+            string[] aKind = Kind(1);
+            int iUserId = User("Wang Ba");
+            Open(iUserId, aKind, "20");
+            Assert.Equal(Msg("Message6"), ChangeMeter("SN-2", "345", "7").Last());
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
+            Assert.Equal("16", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal("345", Field("Detail", "D_OldCode", "D_Id", sDetail));
+            Assert.Equal("SN-2", Field("Detail", "D_NewMeterSn", "D_Id", sDetail));
+            Assert.Equal("SN-2", Field("Account", "AC_MeterSn", "AC_Id", sAccount));
+            Assert.Equal("7", Field("Account", "AC_StartCode", "AC_Id", sAccount));
+            Assert.Equal(5, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+        }
+
+        [Fact]
+        public void FreeCharge_OnlyAfterMeterChange()
+        {
+            ReaderKind(0);
+            string[] aKind = Kind(1);
+            int iUserId = User("Feng Jiu");
+            Open(iUserId, aKind, "20");
+            string sDetails = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Action<frmSellDef> free = frm =>
+            {
+                frm.btnRead.PerformClick();
+                Type(frm.txtAmount, "8");
+                frm.btnWrite.PerformClick();
+            };
+            Assert.Equal(Msg("Message61"), Sell(0, f => f.btnFreeCharge, free).Last());
+            Assert.Equal(sDetails, m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString());
+
+            ChangeMeter("SN-9", "100", "0");
+            Assert.Equal(Msg("Message26"), Sell(0, f => f.btnFreeCharge, free).Last());
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Assert.Equal("23", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal("8", Field("Detail", "D_ChargeAmount", "D_Id", sDetail));
+            Assert.Equal(13, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+        }
+    
+        [Fact]
+        public void UserDestroyed_ClosesAccountWithRefund()
+        {
+            ReaderKind(5);
+            string[] aKind = Kind(24);
+            int iUserId = User("Chen Shi");
+            Open(iUserId, aKind, "20");
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            List<string> texts = Sell(iUserId, f => f.btnUserDestroyed, frm =>
+            {
+                Type(frm.txtMoney, "10");
+                frm.btnWrite.PerformClick();
+            });
+            Assert.Equal(Msg("Message28"), texts.Last());
+            Assert.Equal("0", Field("Account", "AC_Enabled", "AC_Id", sAccount));
+            Assert.Equal("1", Field("UserInfo", "U_Status", "U_Id", iUserId));
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
+            Assert.Equal("18", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal("-10", Field("Detail", "D_ChargeMoney", "D_Id", sDetail));
+        }
+
+        [Fact]
+        public void CardDestroyed_ClosesAccountAndBlanksMemoryCard()
+        {
+            ReaderKind(3);
+            string[] aKind = Kind(27);
+            int iUserId = User("Wei Shiyi");
+            Open(iUserId, aKind, "20");
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            List<string> texts = Sell(0, f => f.btnCardDestroyed, frm =>
+            {
+                frm.btnRead.PerformClick();
+                Type(frm.txtMoney, "10");
+                frm.btnWrite.PerformClick();
+            });
+            Assert.Equal(Msg("Message28"), texts.Last());
+            Assert.Equal("0", Field("Account", "AC_Enabled", "AC_Id", sAccount));
+            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            Assert.Equal("17", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal(0, Card(25).m_iCardKind);
+        }
+    
+        /// <summary>The receipts printed while the action runs (the report stand-in writes each into CCMS_PRINTER).</summary>
+        private string[] Printed(Action action)
+        {
+            string sPrinter = Path.Combine(m_clsFixture.Folder, "Printed-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("CCMS_PRINTER", sPrinter);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CCMS_PRINTER", null);
+            }
+            return Directory.Exists(sPrinter) ? Directory.GetFiles(sPrinter).Select(f => File.ReadAllText(f, Encoding.UTF8)).ToArray() : new string[0];
+        }
+
+        [Fact]
+        public void Print_ReceiptOfTheSaleJustMade()
+        {
+            ReaderKind(0);
+            string[] aKind = Kind(1);
+            int iUserId = User("Jiang Shier");
+            File.WriteAllBytes(m_sCard, new byte[0]);
+            List<string> texts = null;
+            string[] aPrinted = Printed(() => texts = Sell(iUserId, f => f.btnAccount, frm =>
+            {
+                frm.cboAccountKind.SelectedItem = aKind[0];
+                frm.txtOldCode.Text = "0";
+                Type(frm.txtAmount, "16");
+                frm.btnWrite.PerformClick();
+                frm.btnPrint.PerformClick();
+            }));
+            Assert.Equal(Msg("Message33"), texts.Last());
+            Assert.Single(aPrinted);
+            Assert.Contains("txtUserNo=" + iUserId.ToString("D8") + "\r\n", aPrinted[0]);
+            Assert.Contains("txtUserName=Jiang Shier\r\n", aPrinted[0]);
+            Assert.Contains("txtChargeAmount=16\r\n", aPrinted[0]);
+            Assert.Contains("txtChargeMoney=40.00\r\n", aPrinted[0]);
+        }
+
+        [Fact]
+        public void Bill_ReprintsChosenSale()
+        {
+            ReaderKind(0);
+            string[] aKind = Kind(1);
+            int iUserId = User("Shen Shisan");
+            Open(iUserId, aKind, "12");
+            Meter(92);
+            Sell(0, f => f.btnCharge, frm =>
+            {
+                frm.btnRead.PerformClick();
+                Type(frm.txtAmount, "4");
+                frm.btnWrite.PerformClick();
+            });
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            string sOpen = Field("Detail", "D_Id", "D_AccountId", sAccount);
+            int iLogs = int.Parse(m_clsFixture.Operate.GetMaxValue("OperatorLog", "OL_Id", 0).ToString());
+            List<string> texts = null;
+            string[] aPrinted = Printed(() => texts = Sell(iUserId, f => f.btnBill, frm =>
+            {
+                foreach (ListViewItem item in frm.lstvDetail.Items)
+                    item.Selected = item.Tag.ToString() == sOpen;
+                frm.btnPrint.PerformClick();
+            }));
+            Assert.Equal(Msg("Message33"), texts.Last());
+            Assert.Single(aPrinted);
+            Assert.Contains("txtChargeAmount=12\r\n", aPrinted[0]);
+            Assert.Contains("txtInvoiceNo=" + long.Parse(sOpen).ToString("D8") + "\r\n", aPrinted[0]);
+            Assert.Equal("21", m_clsFixture.Operate.GetFieldValue("OperatorLog", "OL_DetailKind", "OL_Id", ">", iLogs.ToString(), ""));
         }
     }
 }
