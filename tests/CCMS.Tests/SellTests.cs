@@ -487,5 +487,57 @@ namespace CCMS.Tests
             Assert.Contains("txtInvoiceNo=" + long.Parse(sOpen).ToString("D8") + "\r\n", aPrinted[0]);
             Assert.Equal("21", m_clsFixture.Operate.GetFieldValue("OperatorLog", "OL_DetailKind", "OL_Id", ">", iLogs.ToString(), ""));
         }
+    
+        /// <summary>
+        /// Account management (MainCtr m_Typee 4) with the account kind selected; the button's dialog
+        /// is driven by the script, then closed.
+        /// </summary>
+        private List<string> AccountMgt(string sKind, Func<frmAccountMgt, ToolStripItem> button, Action<Form> script)
+        {
+            AccountMgtCtr clsAccountMgt = new AccountMgtCtr();
+            clsAccountMgt.AccountMgtForm.Show();
+            using (Dialogs d = new Dialogs())
+            {
+                foreach (ListViewItem item in clsAccountMgt.AccountMgtForm.lstvAccount.Items)
+                    item.Selected = item.Text == sKind;
+                bool bDone = false;
+                d.OnForm = f =>
+                {
+                    if (bDone) return false;
+                    bDone = true;
+                    f.BeginInvoke((Action)(() => { script(f); f.Close(); }));
+                    return true;
+                };
+                button(clsAccountMgt.AccountMgtForm).PerformClick();
+                clsAccountMgt.AccountMgtForm.Close();
+                Assert.True(bDone, string.Join("|", d.Texts));
+                return d.Texts;
+            }
+        }
+
+        [Fact]
+        public void CardDef_SettingCardWrittenAndReadBack()
+        {
+            ReaderKind(0);
+            foreach (int iMeterKind in new[] { 1, 24 })     // T5557Card43; DkCard16 (not the Minghua reader)
+            {
+                string[] aKind = Kind(iMeterKind);
+                File.WriteAllBytes(m_sCard, new byte[0]);
+                List<string> aRows = new List<string>();
+                List<string> texts = AccountMgt(aKind[0], f => f.btnCardMgt, f =>
+                {
+                    frmCardDef frm = (frmCardDef)f;
+                    frm.cboCardKind.SelectedIndex = 1;
+                    frm.btnWriteCard.PerformClick();
+                    frm.btnReadCard.PerformClick();
+                    foreach (ListViewItem item in frm.lstvCardInfo.Items)
+                        aRows.Add(item.Text + "=" + item.SubItems[1].Text);
+                });
+                Assert.Equal(new[] { m_clsIni.ReadFile("frmCardDef", "Message1"), m_clsIni.ReadFile("frmCardDef", "Message3") }, texts);
+                Assert.Contains(m_clsIni.ReadFile("CardKind", "CardKind").Trim() + "=" + m_clsIni.ReadFile("CardKind", "SetCard").Trim(), aRows);
+                Assert.Contains(m_clsIni.ReadFile("AccountKind", "AK_SysCode").Trim() + "=7781", aRows);
+                Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
+            }
+        }
     }
 }
