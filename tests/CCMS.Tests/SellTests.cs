@@ -539,5 +539,80 @@ namespace CCMS.Tests
                 Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
             }
         }
+    
+        /// <summary>
+        /// The central database on the database server, made as on SQL Server: CREATE DATABASE, then
+        /// Database/CCMS_Server_DB.sql; returns a connection to it.
+        /// </summary>
+        private static DbServer CentralDatabase()
+        {
+            DbServer clsServer = ServerFactory.CreateA(DbServerType.SqlType);
+            if (!File.Exists(Path.Combine(Environment.GetEnvironmentVariable("CCMS_SQL_DIR"), "CCMS_Server_DB.db")))
+            {
+                clsServer.ConnectDataBase(DBOper.ServerName, DBOper.ServerPort, "master", DBOper.UserName, DBOper.UserPsw, DBOper.Integrated, DBOper.IsServer);
+                clsServer.ExecuteNoQueryCmd("CREATE DATABASE [CCMS_Server_DB]");
+                clsServer.DisconnectDataBase();
+                clsServer.ConnectDataBase(DBOper.ServerName, DBOper.ServerPort, "CCMS_Server_DB", DBOper.UserName, DBOper.UserPsw, DBOper.Integrated, DBOper.IsServer);
+                clsServer.ExecuteNoQueryCmd(File.ReadAllText(Path.Combine(FileOperate.GetApplicationDir(), "Database", "CCMS_Server_DB.sql")));
+                clsServer.DisconnectDataBase();
+            }
+            clsServer.ConnectDataBase(DBOper.ServerName, DBOper.ServerPort, "CCMS_Server_DB", DBOper.UserName, DBOper.UserPsw, DBOper.Integrated, DBOper.IsServer);
+            return clsServer;
+        }
+
+        [Fact]
+        public void CardQuery_SavesMeterReadingsAndExportsToCentralDatabase()
+        {
+            ReaderKind(3);
+            string[] aKind = Kind(27);
+            int iUserId = User("Han Shisi");
+            Open(iUserId, aKind, "20");
+            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
+            int iMeterNo = int.Parse(Field("Account", "AC_MeterNo", "AC_Id", sAccount));
+
+            // a meter-reading card on which the meter recorded: 7.50 left, 123.25 in total
+            byte[] aCard = new byte[2048];
+            BitConverter.GetBytes(14).CopyTo(aCard, 4);
+            aCard[8] = 1;
+            aCard[19] = (byte)(iMeterNo >> 8);
+            aCard[20] = (byte)iMeterNo;
+            aCard[21] = 0x50;
+            aCard[22] = 7;
+            aCard[24] = 0x25;
+            aCard[25] = 123;
+            File.WriteAllBytes(m_sCard, aCard);
+            DbServer clsCentral = CentralDatabase();
+            try
+            {
+                List<string> aRow = new List<string>();
+                List<string> texts = AccountMgt(aKind[0], f => f.btnReadCard, f =>
+                {
+                    frmCardQuery frm = (frmCardQuery)f;
+                    frm.btnReadCard.PerformClick();
+                    foreach (ListViewItem.ListViewSubItem item in frm.lstCardInfo.Items[0].SubItems)
+                        aRow.Add(item.Text);
+                    frm.btnSaveCard.PerformClick();
+                    // the export group is hidden for every customer (Customer_Base.SetFormView): its button's click
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm.btnExport, new object[] { EventArgs.Empty });
+                });
+                string[] aMsg = { m_clsIni.ReadFile("frmCardQuery", "Message4"), m_clsIni.ReadFile("frmCardQuery", "Message5"),
+                    m_clsIni.ReadFile("frmCardQuery", "Message6"), m_clsIni.ReadFile("frmCardQuery", "Message6") };
+                Assert.Equal(aMsg, texts);
+                Assert.Equal(new[] { "Han Shisi", iMeterNo.ToString("D5"), "7.50", "123.25", aKind[1] }, new[] { aRow[0], aRow[3], aRow[4], aRow[5], aRow[6] });
+
+                string sQuery = Field("QueryDetail", "QD_Id", "QD_AccountId", sAccount);
+                Assert.Equal("123.25", Field("QueryDetail", "QD_TotalAmount", "QD_Id", sQuery));
+                Assert.Equal("12", Field("QueryDetail", "QD_StartAmount", "QD_Id", sQuery));
+                Assert.Equal("123.25", Field("Account", "AC_StartCode", "AC_Id", sAccount));
+
+                DbOperate clsOperate = ServerFactory.CreateB(clsCentral);
+                Assert.Equal("123.25", clsOperate.GetFieldValue("QueryDetail", "QD_TotalAmount", "QD_UserId", "=", iUserId.ToString(), ""));
+                Assert.Equal("20", clsOperate.GetFieldValue("Detail", "D_ChargeAmount", "D_UserId", "=", iUserId.ToString(), ""));
+            }
+            finally
+            {
+                clsCentral.DisconnectDataBase();
+            }
+        }
     }
 }
