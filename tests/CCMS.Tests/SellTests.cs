@@ -97,36 +97,47 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// The Charge management screen as MainCtr opens it (m_Typee 2), the user found by id and
-        /// selected; the dialog the button opens is driven by the script, then closed.
+        /// The main screen as the home page opens it (MainCtr, m_Typee 2 Charge management, 4 Account
+        /// management); with its management form T the action clicks a button whose modal dialog is
+        /// driven by the script, then closed. Returns the messages shown.
         /// </summary>
-        private List<string> Sell(int iUserId, Func<frmSellMgt, ToolStripItem> button, Action<frmSellDef> script)
+        private static List<string> Main<T>(int iTypee, Func<T, ToolStripItem> action, Action<Form> script) where T : Form
         {
-            SellMgtCtr clsSellMgt = new SellMgtCtr();
-            clsSellMgt.SellMgtForm.Show();
+            MainCtr clsMain = new MainCtr();
+            clsMain.m_Typee = iTypee;
+            clsMain.MainForm.Show();
+            Application.DoEvents();
             using (Dialogs d = new Dialogs())
             {
-                if (iUserId > 0)
-                {
-                    clsSellMgt.SellMgtForm.cboField.SelectedIndex = 0;
-                    clsSellMgt.SellMgtForm.txtValue.Text = iUserId.ToString();
-                    clsSellMgt.SellMgtForm.btnQuery.PerformClick();
-                    clsSellMgt.SellMgtForm.lstvUser.Items[0].Selected = true;
-                }
                 bool bDone = false;
                 d.OnForm = f =>
                 {
-                    frmSellDef frm = f as frmSellDef;
-                    if (frm == null || bDone) return false;
+                    if (bDone || f is frmMain) return false;
                     bDone = true;
-                    frm.BeginInvoke((Action)(() => { script(frm); frm.Close(); }));
+                    f.BeginInvoke((Action)(() => { script(f); f.Close(); }));
                     return true;
                 };
-                button(clsSellMgt.SellMgtForm).PerformClick();
-                clsSellMgt.SellMgtForm.Close();
+                action(clsMain.MainForm.pMain.Controls.OfType<T>().Single()).PerformClick();
+                clsMain.MainForm.Close();
                 Assert.True(bDone, string.Join("|", d.Texts));
                 return d.Texts;
             }
+        }
+
+        /// <summary>Charge management with the user (if any) found by number and selected; see Main.</summary>
+        private static List<string> Sell(int iUserId, Func<frmSellMgt, ToolStripItem> button, Action<frmSellDef> script)
+        {
+            return Main<frmSellMgt>(2, f =>
+            {
+                if (iUserId > 0)
+                {
+                    f.cboField.SelectedIndex = 0;
+                    f.txtValue.Text = iUserId.ToString();
+                    f.btnQuery.PerformClick();
+                    f.lstvUser.Items[0].Selected = true;
+                }
+                return button(f);
+            }, f => script((frmSellDef)f));
         }
 
         /// <summary>Types the text into the box: the text, then the key-up the form reacts to.</summary>
@@ -488,31 +499,15 @@ namespace CCMS.Tests
             Assert.Equal("21", m_clsFixture.Operate.GetFieldValue("OperatorLog", "OL_DetailKind", "OL_Id", ">", iLogs.ToString(), ""));
         }
     
-        /// <summary>
-        /// Account management (MainCtr m_Typee 4) with the account kind selected; the button's dialog
-        /// is driven by the script, then closed.
-        /// </summary>
-        private List<string> AccountMgt(string sKind, Func<frmAccountMgt, ToolStripItem> button, Action<Form> script)
+        /// <summary>Account management with the account kind selected; see Main.</summary>
+        private static List<string> AccountMgt(string sKind, Func<frmAccountMgt, ToolStripItem> button, Action<Form> script)
         {
-            AccountMgtCtr clsAccountMgt = new AccountMgtCtr();
-            clsAccountMgt.AccountMgtForm.Show();
-            using (Dialogs d = new Dialogs())
+            return Main<frmAccountMgt>(4, f =>
             {
-                foreach (ListViewItem item in clsAccountMgt.AccountMgtForm.lstvAccount.Items)
+                foreach (ListViewItem item in f.lstvAccount.Items)
                     item.Selected = item.Text == sKind;
-                bool bDone = false;
-                d.OnForm = f =>
-                {
-                    if (bDone) return false;
-                    bDone = true;
-                    f.BeginInvoke((Action)(() => { script(f); f.Close(); }));
-                    return true;
-                };
-                button(clsAccountMgt.AccountMgtForm).PerformClick();
-                clsAccountMgt.AccountMgtForm.Close();
-                Assert.True(bDone, string.Join("|", d.Texts));
-                return d.Texts;
-            }
+                return button(f);
+            }, script);
         }
 
         [Fact]
