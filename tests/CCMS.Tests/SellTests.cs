@@ -24,6 +24,7 @@ namespace CCMS.Tests
         private readonly IniFile m_clsIni = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly string m_sCard;
         private readonly object m_oReader;
+        private readonly List<int> m_aAreas = new List<int>();
         private static readonly Dictionary<int, string[]> s_kinds = new Dictionary<int, string[]>();
 
         public SellTests(DatabaseFixture clsFixture)
@@ -38,6 +39,8 @@ namespace CCMS.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
+            foreach (int iArea in m_aAreas)     // the users stay, their areas go: other tests count the areas
+                m_clsFixture.Operate.DeleteRecord("Area", "A_Id", "=", iArea.ToString());
             using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
                 if (m_oReader == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReader);
         }
@@ -85,6 +88,7 @@ namespace CCMS.Tests
             clsArea.Name = "Area " + clsArea.Id;
             clsArea.Parent = 0;
             AreaEntityCtr.Insert(clsArea);
+            m_aAreas.Add(clsArea.Id);
             UserInfoEntity clsUser = new UserInfoEntity();
             clsUser.Id = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
             clsUser.Name = sName;
