@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -8,7 +9,6 @@ using App.Controller;
 using App.View;
 using Brametia.DBServer;
 using Brametia.Files;
-using System.Linq;
 using Bus.Card;
 using Bus.Entity;
 using Bus.Public;
@@ -17,6 +17,12 @@ using Xunit;
 
 namespace CCMS.Tests
 {
+    /// <summary>
+    /// The sales jobs of Charge management (and the setting and meter-reading cards of Account
+    /// management) as a user runs them from the main screen, on three card families: YA846 (meter
+    /// kind 1, T5557Card43, T5557 reader 0), DK141 (24, Card16: Minghua reader 5, else Dk) and DCE10
+    /// (27, DkCard25 on the dcic32 memory-card reader 3). The card is the file CCMS_CARD names.
+    /// </summary>
     [Collection("Database")]
     public sealed class SellTests : IDisposable
     {
@@ -39,10 +45,10 @@ namespace CCMS.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
-            foreach (int iArea in m_aAreas)     // the users stay, their areas go: other tests count the areas
-                m_clsFixture.Operate.DeleteRecord("Area", "A_Id", "=", iArea.ToString());
             using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
                 if (m_oReader == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReader);
+            foreach (int iArea in m_aAreas)     // the users stay, their areas go: other tests count the areas
+                m_clsFixture.Operate.DeleteRecord("Area", "A_Id", "=", iArea.ToString());
         }
 
         private string Msg(string sKey)
@@ -51,7 +57,7 @@ namespace CCMS.Tests
         }
 
         /// <summary>An account kind of the meter kind and its price, defined as the program does; returns their names.</summary>
-        private string[] Kind(int iMeterKindId)
+        private static string[] Kind(int iMeterKindId)
         {
             if (s_kinds.ContainsKey(iMeterKindId)) return s_kinds[iMeterKindId];
             AccountDefCreateCtr clsKind = new AccountDefCreateCtr();
@@ -63,13 +69,12 @@ namespace CCMS.Tests
             string sPrice = "Price " + sName;
             using (Dialogs d = new Dialogs())
             {
-                d.OnForm = f =>
+                d.OnForm = f =>     // "define its price now?" Yes: the price dialog
                 {
                     frmPriceDef frm = f as frmPriceDef;
                     if (frm == null || frm.txtName.Text.Length > 0) return false;
                     frm.txtName.Text = sPrice;
                     frm.txtBase1.Text = "2.5";
-                    frm.txtPrice1.Text = "2.5";
                     frm.BeginInvoke((Action)frm.btnOk.PerformClick);
                     return true;
                 };
@@ -83,27 +88,21 @@ namespace CCMS.Tests
         private int User(string sName)
         {
             DbOperate clsOperate = m_clsFixture.Operate;
-            AreaEntity clsArea = new AreaEntity();
-            clsArea.Id = (int)clsOperate.GetMaxValue("Area", "A_Id", 0) + 1;
+            AreaEntity clsArea = new AreaEntity { Id = (int)clsOperate.GetMaxValue("Area", "A_Id", 0) + 1, Parent = 0 };
             clsArea.Name = "Area " + clsArea.Id;
-            clsArea.Parent = 0;
             AreaEntityCtr.Insert(clsArea);
             m_aAreas.Add(clsArea.Id);
-            UserInfoEntity clsUser = new UserInfoEntity();
-            clsUser.Id = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
-            clsUser.Name = sName;
+            UserInfoEntity clsUser = new UserInfoEntity { Id = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1, Name = sName,
+                Phone = "", Paperwork = "", Remark = "", AreaId = clsArea.Id, Status = 1 };
             clsUser.Address = "Room " + clsUser.Id;
-            clsUser.Phone = clsUser.Paperwork = clsUser.Remark = "";
-            clsUser.AreaId = clsArea.Id;
-            clsUser.Status = 1;
             UserInfoEntityCtr.Insert(clsUser);
             return clsUser.Id;
         }
 
         /// <summary>
         /// The main screen as the home page opens it (MainCtr, m_Typee 2 Charge management, 4 Account
-        /// management); with its management form T the action clicks a button whose modal dialog is
-        /// driven by the script, then closed. Returns the messages shown.
+        /// management); on its management form T the action picks the button whose modal dialog the
+        /// script drives; the dialog is then closed. Returns the messages shown.
         /// </summary>
         private static List<string> Main<T>(int iTypee, Func<T, ToolStripItem> action, Action<Form> script) where T : Form
         {
@@ -128,7 +127,7 @@ namespace CCMS.Tests
             }
         }
 
-        /// <summary>Charge management with the user (if any) found by number and selected; see Main.</summary>
+        /// <summary>Charge management, the user (if any) found by number and selected; see Main.</summary>
         private static List<string> Sell(int iUserId, Func<frmSellMgt, ToolStripItem> button, Action<frmSellDef> script)
         {
             return Main<frmSellMgt>(2, f =>
@@ -144,6 +143,29 @@ namespace CCMS.Tests
             }, f => script((frmSellDef)f));
         }
 
+        /// <summary>Account management, the account kind selected; see Main.</summary>
+        private static List<string> AccountMgt(string sKind, Func<frmAccountMgt, ToolStripItem> button, Action<Form> script)
+        {
+            return Main<frmAccountMgt>(4, f =>
+            {
+                foreach (ListViewItem item in f.lstvAccount.Items)
+                    item.Selected = item.Text == sKind;
+                return button(f);
+            }, script);
+        }
+
+        /// <summary>The card is read, the amount typed (and what the form works out from it), then written.</summary>
+        private static List<string> Sale(Func<frmSellMgt, ToolStripItem> button, string sAmount, Action<frmSellDef> beforeWrite = null)
+        {
+            return Sell(0, button, frm =>
+            {
+                frm.btnRead.PerformClick();
+                Type(frm.txtAmount, sAmount);
+                if (beforeWrite != null) beforeWrite(frm);
+                frm.btnWrite.PerformClick();
+            });
+        }
+
         /// <summary>Types the text into the box: the text, then the key-up the form reacts to.</summary>
         private static void Type(TextBox txt, string sText)
         {
@@ -151,22 +173,33 @@ namespace CCMS.Tests
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(txt, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
-        private void ReaderKind(int iKind)
+        private static void ReaderKind(int iKind)
         {
             RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", iKind.ToString());
         }
 
-        /// <summary>Opens the user's account on a blank card through Charge management; returns the messages.</summary>
-        private List<string> Open(int iUserId, string[] aKind, string sAmount)
+        /// <summary>Opens the user's account of the meter kind on a blank card, then runs the rest of the script.</summary>
+        private List<string> Open(int iUserId, int iMeterKind, string sAmount, Action<frmSellDef> after = null)
         {
+            string sKind = Kind(iMeterKind)[0];
             File.WriteAllBytes(m_sCard, new byte[0]);
             return Sell(iUserId, f => f.btnAccount, frm =>
             {
-                frm.cboAccountKind.SelectedItem = aKind[0];
+                frm.cboAccountKind.SelectedItem = sKind;
                 frm.txtOldCode.Text = "12";
                 Type(frm.txtAmount, sAmount);
                 frm.btnWrite.PerformClick();
+                if (after != null) after(frm);
             });
+        }
+
+        /// <summary>A new user whose account of the meter kind is opened on the reader kind; returns the user's id.</summary>
+        private int Opened(int iReaderKind, int iMeterKind, string sName, string sAmount = "20")
+        {
+            ReaderKind(iReaderKind);
+            int iUserId = User(sName);
+            Assert.Equal(Msg("Message14"), Open(iUserId, iMeterKind, sAmount).Last());
+            return iUserId;
         }
 
         /// <summary>The meter takes the card: it sets the return flag (an Int32 at iOffset of the card).</summary>
@@ -179,7 +212,7 @@ namespace CCMS.Tests
             }
         }
 
-        private CardEntity Card(int iSysId)
+        private static CardEntity Card(int iSysId)
         {
             CardEntity clsCard = new CardEntity();
             Assert.True(CardFactory.Create(iSysId).ReadCardData(ref clsCard));
@@ -191,20 +224,25 @@ namespace CCMS.Tests
             return m_clsFixture.Operate.GetFieldValue(sTable, sField, sWhere, "=", oValue.ToString(), "");
         }
 
-        [Fact]
-        public void Account_OpensAccountAndWritesFirstCard()
+        private long LastDetail()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iUserId = User("Zhao Yi");
-            Assert.Equal(Msg("Message14"), Open(iUserId, aKind, "20").Last());
+            return m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L);
+        }
 
+        /// <summary>The fields of the newest Detail row.</summary>
+        private string[] Detail(params string[] aFields)
+        {
+            return aFields.Select(s => Field("Detail", s, "D_Id", LastDetail())).ToArray();
+        }
+
+        [Fact]
+        public void Account_OpensAccountAndWritesFirstCard_NotOnAUsedCard()
+        {
+            int iUserId = Opened(0, 1, "Zhao Yi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
-            Assert.Equal(aKind[1], PriceEntityCtr.IdToName(int.Parse(Field("Account", "AC_PriceId", "AC_Id", sAccount))));
+            Assert.Equal(Kind(1)[1], PriceEntityCtr.IdToName(int.Parse(Field("Account", "AC_PriceId", "AC_Id", sAccount))));
             Assert.Equal("2", Field("UserInfo", "U_Status", "U_Id", iUserId));
-            Assert.Equal("13", Field("Detail", "D_KindId", "D_AccountId", sAccount));
-            Assert.Equal("20", Field("Detail", "D_ChargeAmount", "D_AccountId", sAccount));
-            Assert.Equal("50", Field("Detail", "D_ChargeMoney", "D_AccountId", sAccount));
+            Assert.Equal(new[] { sAccount, "13", "20", "50" }, Detail("D_AccountId", "D_KindId", "D_ChargeAmount", "D_ChargeMoney"));
             CardEntity clsCard = Card(43);
             Assert.Equal(1, clsCard.m_iCardKind);
             Assert.Equal(Field("Account", "AC_MeterNo", "AC_Id", sAccount), clsCard.m_iMeterNo.ToString());
@@ -225,94 +263,50 @@ namespace CCMS.Tests
         [Fact]
         public void Charge_ReadsCardAndSellsTopUp()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iUserId = User("Sun San");
-            Open(iUserId, aKind, "20");
+            int iUserId = Opened(0, 1, "Sun San");
             Meter(92);
-            List<string> texts = Sell(0, f => f.btnCharge, frm =>
-            {
-                frm.btnRead.PerformClick();
-                Assert.Equal(iUserId, int.Parse(frm.txtUserId.Text));
-                Type(frm.txtAmount, "30");
-                frm.btnWrite.PerformClick();
-            });
-            Assert.Equal(Msg("Message26"), texts.Last());
-            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
-            Assert.Equal("14", Field("Detail", "D_KindId", "D_Id", sDetail));
-            Assert.Equal("30", Field("Detail", "D_ChargeAmount", "D_Id", sDetail));
-            Assert.Equal("75", Field("Detail", "D_ChargeMoney", "D_Id", sDetail));
+            Assert.Equal(Msg("Message26"), Sale(f => f.btnCharge, "30", frm => Assert.Equal(iUserId, int.Parse(frm.txtUserId.Text))).Last());
+            Assert.Equal(new[] { Field("Account", "AC_Id", "AC_UserId", iUserId), "14", "30", "75" },
+                Detail("D_AccountId", "D_KindId", "D_ChargeAmount", "D_ChargeMoney"));
             Assert.Equal(30, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
         }
-    
+
         [Fact]
         public void Charge_CardOfAnotherUserOrBlacklistedUser_Refused()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iOther = User("Zhou Wu");
-            Open(iOther, aKind, "10");
+            Opened(0, 1, "Zhou Wu", "10");
             byte[] aOtherCard = File.ReadAllBytes(m_sCard);
-            int iUserId = User("Li Si");
-            Open(iUserId, aKind, "10");
+            int iUserId = Opened(0, 1, "Li Si", "10");
             Meter(92);
-            string sDetails = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
+            byte[] aCard = File.ReadAllBytes(m_sCard);
+            long iDetails = LastDetail();
 
             // the card is read, then another user's card lies on the reader when writing
-            byte[] aCard = File.ReadAllBytes(m_sCard);
-            List<string> texts = Sell(0, f => f.btnCharge, frm =>
-            {
-                frm.btnRead.PerformClick();
-                Type(frm.txtAmount, "30");
-                File.WriteAllBytes(m_sCard, aOtherCard);
-                frm.btnWrite.PerformClick();
-            });
-            Assert.Equal(Msg("Message23"), texts.Last());
+            Assert.Equal(Msg("Message23"), Sale(f => f.btnCharge, "30", frm => File.WriteAllBytes(m_sCard, aOtherCard)).Last());
 
             File.WriteAllBytes(m_sCard, aCard);
             m_clsFixture.Operate.UpdateRecord("UserInfo", "U_Status", "5", "U_Id", "=", iUserId.ToString());
-            texts = Sell(0, f => f.btnCharge, frm =>
-            {
-                frm.btnRead.PerformClick();
-                Type(frm.txtAmount, "30");
-                frm.btnWrite.PerformClick();
-            });
-            Assert.Equal(Msg("Message48"), texts.Last());
-            Assert.Equal(sDetails, m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString());
+            Assert.Equal(Msg("Message48"), Sale(f => f.btnCharge, "30").Last());
+            Assert.Equal(iDetails, LastDetail());
             Assert.Equal(10, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
         }
-    
+
         [Fact]
         public void Modify_CorrectsLastSaleOnMinghuaCard()
         {
-            ReaderKind(5);
-            string[] aKind = Kind(24);
-            int iUserId = User("Wu Liu");
-            Assert.Equal(Msg("Message14"), Open(iUserId, aKind, "20").Last());
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            List<string> texts = Sell(0, f => f.btnModify, frm =>
-            {
-                frm.btnRead.PerformClick();
-                Type(frm.txtAmount, "25");
-                frm.btnWrite.PerformClick();
-            });
-            Assert.Equal(Msg("Message27"), texts.Last());
-            Assert.Equal("25", Field("Detail", "D_ChargeAmount", "D_Id", sDetail));
-            Assert.Equal("13", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Opened(5, 24, "Wu Liu");
+            long iDetail = LastDetail();
+            Assert.Equal(Msg("Message27"), Sale(f => f.btnModify, "25").Last());
+            Assert.Equal(iDetail, LastDetail());
+            Assert.Equal(new[] { "13", "25" }, Detail("D_KindId", "D_ChargeAmount"));
             Assert.Equal(25, Card(16).m_clsMeterPara1.m_clsWritePara.m_dAmount);
         }
-    
+
         [Fact]
         public void ChangeCard_WritesLastSaleOnBlankMemoryCard()
         {
-            ReaderKind(3);
-            string[] aKind = Kind(27);
-            int iUserId = User("Zheng Qi");
-            Assert.Equal(Msg("Message14"), Open(iUserId, aKind, "20").Last());
+            int iUserId = Opened(3, 27, "Zheng Qi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
-            File.Delete(m_sCard);
             File.WriteAllBytes(m_sCard, new byte[0]);
             List<string> texts = Sell(iUserId, f => f.btnChangeCard, frm =>
             {
@@ -320,45 +314,31 @@ namespace CCMS.Tests
                 frm.btnWrite.PerformClick();
             });
             Assert.Equal(Msg("Message5"), texts.Last());
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
-            Assert.Equal("15", Field("Detail", "D_KindId", "D_Id", sDetail));
-            Assert.Equal("card lost", Field("Detail", "D_Remark", "D_Id", sDetail));
+            Assert.Equal(new[] { sAccount, "15", "card lost" }, Detail("D_AccountId", "D_KindId", "D_Remark"));
             CardEntity clsCard = Card(25);
             Assert.Equal(1, clsCard.m_iCardKind);
             Assert.Equal(Field("Account", "AC_MeterNo", "AC_Id", sAccount), clsCard.m_iMeterNo.ToString());
             Assert.Equal(20, clsCard.m_clsMeterPara1.m_clsWritePara.m_dAmount);
         }
-    
-        /// <summary>Changes the meter of the user whose card lies on the reader; returns the messages.</summary>
-        private List<string> ChangeMeter(string sNewSn, string sOldCode, string sNewCode)
+
+        /// <summary>Changes the meter of the user whose card lies on the reader (sale of 5); returns the messages.</summary>
+        private static List<string> ChangeMeter(string sNewSn, string sOldCode, string sNewCode)
         {
-            return Sell(0, f => f.btnChangeMeter, frm =>
+            return Sale(f => f.btnChangeMeter, "5", frm =>
             {
-                frm.btnRead.PerformClick();
                 frm.txtNewMeterSn.Text = sNewSn;
                 frm.txtOldCode.Text = sOldCode;
                 frm.txtNewCode.Text = sNewCode;
-                frm.txtRemark.Text = "meter broken";
-                Type(frm.txtAmount, "5");
-                frm.btnWrite.PerformClick();
             });
         }
 
         [Fact]
         public void ChangeMeter_RecordsChangeAndRewritesCard()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iUserId = User("Wang Ba");
-            Open(iUserId, aKind, "20");
+            int iUserId = Opened(0, 1, "Wang Ba");
             Assert.Equal(Msg("Message6"), ChangeMeter("SN-2", "345", "7").Last());
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
-            Assert.Equal("16", Field("Detail", "D_KindId", "D_Id", sDetail));
-            Assert.Equal("345", Field("Detail", "D_OldCode", "D_Id", sDetail));
-            Assert.Equal("SN-2", Field("Detail", "D_NewMeterSn", "D_Id", sDetail));
+            Assert.Equal(new[] { sAccount, "16", "345", "SN-2" }, Detail("D_AccountId", "D_KindId", "D_OldCode", "D_NewMeterSn"));
             Assert.Equal("SN-2", Field("Account", "AC_MeterSn", "AC_Id", sAccount));
             Assert.Equal("7", Field("Account", "AC_StartCode", "AC_Id", sAccount));
             Assert.Equal(5, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
@@ -367,35 +347,21 @@ namespace CCMS.Tests
         [Fact]
         public void FreeCharge_OnlyAfterMeterChange()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iUserId = User("Feng Jiu");
-            Open(iUserId, aKind, "20");
-            string sDetails = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Action<frmSellDef> free = frm =>
-            {
-                frm.btnRead.PerformClick();
-                Type(frm.txtAmount, "8");
-                frm.btnWrite.PerformClick();
-            };
-            Assert.Equal(Msg("Message61"), Sell(0, f => f.btnFreeCharge, free).Last());
-            Assert.Equal(sDetails, m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString());
+            Opened(0, 1, "Feng Jiu");
+            long iDetails = LastDetail();
+            Assert.Equal(Msg("Message61"), Sale(f => f.btnFreeCharge, "8").Last());
+            Assert.Equal(iDetails, LastDetail());
 
             ChangeMeter("SN-9", "100", "0");
-            Assert.Equal(Msg("Message26"), Sell(0, f => f.btnFreeCharge, free).Last());
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal("23", Field("Detail", "D_KindId", "D_Id", sDetail));
-            Assert.Equal("8", Field("Detail", "D_ChargeAmount", "D_Id", sDetail));
-            Assert.Equal(13, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+            Assert.Equal(Msg("Message26"), Sale(f => f.btnFreeCharge, "8").Last());
+            Assert.Equal(new[] { "23", "8" }, Detail("D_KindId", "D_ChargeAmount"));
+            Assert.Equal(13, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);     // the change's 5 and these 8
         }
-    
+
         [Fact]
         public void UserDestroyed_ClosesAccountWithRefund()
         {
-            ReaderKind(5);
-            string[] aKind = Kind(24);
-            int iUserId = User("Chen Shi");
-            Open(iUserId, aKind, "20");
+            int iUserId = Opened(5, 24, "Chen Shi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
             List<string> texts = Sell(iUserId, f => f.btnUserDestroyed, frm =>
             {
@@ -405,19 +371,13 @@ namespace CCMS.Tests
             Assert.Equal(Msg("Message28"), texts.Last());
             Assert.Equal("0", Field("Account", "AC_Enabled", "AC_Id", sAccount));
             Assert.Equal("1", Field("UserInfo", "U_Status", "U_Id", iUserId));
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal(sAccount, Field("Detail", "D_AccountId", "D_Id", sDetail));
-            Assert.Equal("18", Field("Detail", "D_KindId", "D_Id", sDetail));
-            Assert.Equal("-10", Field("Detail", "D_ChargeMoney", "D_Id", sDetail));
+            Assert.Equal(new[] { sAccount, "18", "-10" }, Detail("D_AccountId", "D_KindId", "D_ChargeMoney"));
         }
 
         [Fact]
         public void CardDestroyed_ClosesAccountAndBlanksMemoryCard()
         {
-            ReaderKind(3);
-            string[] aKind = Kind(27);
-            int iUserId = User("Wei Shiyi");
-            Open(iUserId, aKind, "20");
+            int iUserId = Opened(3, 27, "Wei Shiyi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
             List<string> texts = Sell(0, f => f.btnCardDestroyed, frm =>
             {
@@ -427,11 +387,10 @@ namespace CCMS.Tests
             });
             Assert.Equal(Msg("Message28"), texts.Last());
             Assert.Equal("0", Field("Account", "AC_Enabled", "AC_Id", sAccount));
-            string sDetail = m_clsFixture.Operate.GetMaxValue("Detail", "D_Id", 0L).ToString();
-            Assert.Equal("17", Field("Detail", "D_KindId", "D_Id", sDetail));
+            Assert.Equal(new[] { sAccount, "17" }, Detail("D_AccountId", "D_KindId"));
             Assert.Equal(0, Card(25).m_iCardKind);
         }
-    
+
         /// <summary>The receipts printed while the action runs (the report stand-in writes each into CCMS_PRINTER).</summary>
         private string[] Printed(Action action)
         {
@@ -452,18 +411,9 @@ namespace CCMS.Tests
         public void Print_ReceiptOfTheSaleJustMade()
         {
             ReaderKind(0);
-            string[] aKind = Kind(1);
             int iUserId = User("Jiang Shier");
-            File.WriteAllBytes(m_sCard, new byte[0]);
             List<string> texts = null;
-            string[] aPrinted = Printed(() => texts = Sell(iUserId, f => f.btnAccount, frm =>
-            {
-                frm.cboAccountKind.SelectedItem = aKind[0];
-                frm.txtOldCode.Text = "0";
-                Type(frm.txtAmount, "16");
-                frm.btnWrite.PerformClick();
-                frm.btnPrint.PerformClick();
-            }));
+            string[] aPrinted = Printed(() => texts = Open(iUserId, 1, "16", frm => frm.btnPrint.PerformClick()));
             Assert.Equal(Msg("Message33"), texts.Last());
             Assert.Single(aPrinted);
             Assert.Contains("txtUserNo=" + iUserId.ToString("D8") + "\r\n", aPrinted[0]);
@@ -475,43 +425,23 @@ namespace CCMS.Tests
         [Fact]
         public void Bill_ReprintsChosenSale()
         {
-            ReaderKind(0);
-            string[] aKind = Kind(1);
-            int iUserId = User("Shen Shisan");
-            Open(iUserId, aKind, "12");
+            int iUserId = Opened(0, 1, "Shen Shisan", "12");
+            long iOpen = LastDetail();
             Meter(92);
-            Sell(0, f => f.btnCharge, frm =>
-            {
-                frm.btnRead.PerformClick();
-                Type(frm.txtAmount, "4");
-                frm.btnWrite.PerformClick();
-            });
-            string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
-            string sOpen = Field("Detail", "D_Id", "D_AccountId", sAccount);
-            int iLogs = int.Parse(m_clsFixture.Operate.GetMaxValue("OperatorLog", "OL_Id", 0).ToString());
+            Sale(f => f.btnCharge, "4");
+            long iLogs = m_clsFixture.Operate.GetMaxValue("OperatorLog", "OL_Id", 0L);
             List<string> texts = null;
             string[] aPrinted = Printed(() => texts = Sell(iUserId, f => f.btnBill, frm =>
             {
                 foreach (ListViewItem item in frm.lstvDetail.Items)
-                    item.Selected = item.Tag.ToString() == sOpen;
+                    item.Selected = (long)item.Tag == iOpen;
                 frm.btnPrint.PerformClick();
             }));
             Assert.Equal(Msg("Message33"), texts.Last());
             Assert.Single(aPrinted);
             Assert.Contains("txtChargeAmount=12\r\n", aPrinted[0]);
-            Assert.Contains("txtInvoiceNo=" + long.Parse(sOpen).ToString("D8") + "\r\n", aPrinted[0]);
+            Assert.Contains("txtInvoiceNo=" + iOpen.ToString("D8") + "\r\n", aPrinted[0]);
             Assert.Equal("21", m_clsFixture.Operate.GetFieldValue("OperatorLog", "OL_DetailKind", "OL_Id", ">", iLogs.ToString(), ""));
-        }
-    
-        /// <summary>Account management with the account kind selected; see Main.</summary>
-        private static List<string> AccountMgt(string sKind, Func<frmAccountMgt, ToolStripItem> button, Action<Form> script)
-        {
-            return Main<frmAccountMgt>(4, f =>
-            {
-                foreach (ListViewItem item in f.lstvAccount.Items)
-                    item.Selected = item.Text == sKind;
-                return button(f);
-            }, script);
         }
 
         [Fact]
@@ -520,13 +450,12 @@ namespace CCMS.Tests
             ReaderKind(0);
             foreach (int iMeterKind in new[] { 1, 24 })     // T5557Card43; DkCard16 (not the Minghua reader)
             {
-                string[] aKind = Kind(iMeterKind);
                 File.WriteAllBytes(m_sCard, new byte[0]);
                 List<string> aRows = new List<string>();
-                List<string> texts = AccountMgt(aKind[0], f => f.btnCardMgt, f =>
+                List<string> texts = AccountMgt(Kind(iMeterKind)[0], f => f.btnCardMgt, f =>
                 {
                     frmCardDef frm = (frmCardDef)f;
-                    frm.cboCardKind.SelectedIndex = 1;
+                    frm.cboCardKind.SelectedIndex = 1;      // setting card
                     frm.btnWriteCard.PerformClick();
                     frm.btnReadCard.PerformClick();
                     foreach (ListViewItem item in frm.lstvCardInfo.Items)
@@ -538,7 +467,7 @@ namespace CCMS.Tests
                 Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
             }
         }
-    
+
         /// <summary>
         /// The central database on the database server, made as on SQL Server: CREATE DATABASE, then
         /// Database/CCMS_Server_DB.sql; returns a connection to it.
@@ -562,14 +491,11 @@ namespace CCMS.Tests
         [Fact]
         public void CardQuery_SavesMeterReadingsAndExportsToCentralDatabase()
         {
-            ReaderKind(3);
-            string[] aKind = Kind(27);
-            int iUserId = User("Han Shisi");
-            Open(iUserId, aKind, "20");
+            int iUserId = Opened(3, 27, "Han Shisi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
             int iMeterNo = int.Parse(Field("Account", "AC_MeterNo", "AC_Id", sAccount));
 
-            // a meter-reading card on which the meter recorded: 7.50 left, 123.25 in total
+            // a meter-reading card (kind 14) with one record of the meter: 7.50 left, 123.25 in total
             byte[] aCard = new byte[2048];
             BitConverter.GetBytes(14).CopyTo(aCard, 4);
             aCard[8] = 1;
@@ -584,7 +510,7 @@ namespace CCMS.Tests
             try
             {
                 List<string> aRow = new List<string>();
-                List<string> texts = AccountMgt(aKind[0], f => f.btnReadCard, f =>
+                List<string> texts = AccountMgt(Kind(27)[0], f => f.btnReadCard, f =>     // a button the code keeps hidden
                 {
                     frmCardQuery frm = (frmCardQuery)f;
                     frm.btnReadCard.PerformClick();
@@ -597,7 +523,7 @@ namespace CCMS.Tests
                 string[] aMsg = { m_clsIni.ReadFile("frmCardQuery", "Message4"), m_clsIni.ReadFile("frmCardQuery", "Message5"),
                     m_clsIni.ReadFile("frmCardQuery", "Message6"), m_clsIni.ReadFile("frmCardQuery", "Message6") };
                 Assert.Equal(aMsg, texts);
-                Assert.Equal(new[] { "Han Shisi", iMeterNo.ToString("D5"), "7.50", "123.25", aKind[1] }, new[] { aRow[0], aRow[3], aRow[4], aRow[5], aRow[6] });
+                Assert.Equal(new[] { "Han Shisi", iMeterNo.ToString("D5"), "7.50", "123.25", Kind(27)[1] }, new[] { aRow[0], aRow[3], aRow[4], aRow[5], aRow[6] });
 
                 string sQuery = Field("QueryDetail", "QD_Id", "QD_AccountId", sAccount);
                 Assert.Equal("123.25", Field("QueryDetail", "QD_TotalAmount", "QD_Id", sQuery));
