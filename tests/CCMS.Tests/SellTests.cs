@@ -30,7 +30,6 @@ namespace CCMS.Tests
         private readonly IniFile m_clsIni = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly string m_sCard;
         private readonly object m_oReader;
-        private readonly List<int> m_aAreas = new List<int>();
         private static readonly Dictionary<int, string[]> s_kinds = new Dictionary<int, string[]>();
 
         public SellTests(DatabaseFixture clsFixture)
@@ -47,8 +46,6 @@ namespace CCMS.Tests
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
             using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
                 if (m_oReader == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReader);
-            foreach (int iArea in m_aAreas)     // the users stay, their areas go: other tests count the areas
-                m_clsFixture.Operate.DeleteRecord("Area", "A_Id", "=", iArea.ToString());
         }
 
         private string Msg(string sKey)
@@ -84,16 +81,11 @@ namespace CCMS.Tests
             return s_kinds[iMeterKindId] = new[] { sName, sPrice };
         }
 
-        /// <summary>A registered user (not yet opened) in an area of their own; returns the id.</summary>
+        /// <summary>A registered user (not yet opened) in the root area; returns the id.</summary>
         private int User(string sName)
         {
-            DbOperate clsOperate = m_clsFixture.Operate;
-            AreaEntity clsArea = new AreaEntity { Id = (int)clsOperate.GetMaxValue("Area", "A_Id", 0) + 1, Parent = 0 };
-            clsArea.Name = "Area " + clsArea.Id;
-            AreaEntityCtr.Insert(clsArea);
-            m_aAreas.Add(clsArea.Id);
-            UserInfoEntity clsUser = new UserInfoEntity { Id = (int)clsOperate.GetMaxValue("UserInfo", "U_Id", 0) + 1, Name = sName,
-                Phone = "", Paperwork = "", Remark = "", AreaId = clsArea.Id, Status = 1 };
+            UserInfoEntity clsUser = new UserInfoEntity { Id = (int)m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0) + 1, Name = sName,
+                Phone = "", Paperwork = "", Remark = "", AreaId = 1, Status = 1 };
             clsUser.Address = "Room " + clsUser.Id;
             UserInfoEntityCtr.Insert(clsUser);
             return clsUser.Id;
@@ -252,6 +244,7 @@ namespace CCMS.Tests
             int iOther = User("Qian Er");
             List<string> texts = Sell(iOther, f => f.btnAccount, frm =>
             {
+                frm.cboAccountKind.SelectedItem = Kind(1)[0];
                 frm.txtOldCode.Text = "0";
                 Type(frm.txtAmount, "10");
                 frm.btnWrite.PerformClick();
