@@ -8,6 +8,7 @@
 //   #yyyy-MM-dd HH:mm:ss# (Jet date literal)     -> 'yyyy-MM-dd HH:mm:ss'
 //   'date as DateTime.ToString() writes it'      -> 'yyyy-MM-dd HH:mm:ss' (SQL Server converts such text)
 //   int IDENTITY(1,1) [PRIMARY KEY]              -> INTEGER PRIMARY KEY AUTOINCREMENT
+//   a number run into the next word (5order by)  -> 5 order by
 // SQLite transactions belong to the connection, so the transaction set on a command is only kept: a
 // finished one left on a command is ignored, as OLE DB does.
 using System.Data.Common;
@@ -30,6 +31,7 @@ namespace System.Data.OleDb
 		private static readonly Regex s_rxDelete = new Regex(@"(^|;)(\s*delete\s+)(?!from\b)(?=[\w\[])", Options);
 		private static readonly Regex s_rxJetDate = new Regex(@"#(\d{4}-\d{1,2}-\d{1,2}(?: \d{1,2}:\d{2}:\d{2})?)#", Options);
 		private static readonly Regex s_rxIdentity = new Regex(@"\bint\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?(?:\s+NOT\s+NULL)?(?:\s+PRIMARY\s+KEY)?", Options);
+		private static readonly Regex s_rxNumberWord = new Regex(@"(?<![\w.])(\d+(?:\.\d+)?)(?![eE][+-]?\d|[xX])(?=[A-Za-z_])", Options);
 		private static readonly Regex s_rxQuoteOrComment = new Regex(@"'(?:[^']|'')*'?|--[^\n]*|/\*(?:.|\n)*?(?:\*/|$)", RegexOptions.Singleline);
 		private static readonly Regex s_rxTextDate = new Regex(@"^\d{1,4}[/.]\d{1,2}[/.]\d{1,4} \d{1,2}:\d{2}:\d{2}(?: ?[AP]M)?$", Options);
 
@@ -180,6 +182,7 @@ namespace System.Data.OleDb
 				sPart = s_rxDelete.Replace(sPart, "$1$2from ");
 				sPart = s_rxJetDate.Replace(sPart, "'$1'");
 				sPart = s_rxIdentity.Replace(sPart, "INTEGER PRIMARY KEY AUTOINCREMENT");
+				sPart = s_rxNumberWord.Replace(sPart, "$1 ");
 				sbSql.Append(sPart);
 				if (!clsNext.Success) break;
 
