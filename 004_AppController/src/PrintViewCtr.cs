@@ -25,7 +25,8 @@ namespace App.Controller
             m_axPrintViewer = new Axgregn6Lib.AxGRPrintViewer();
             m_axPrintViewer.Dock = DockStyle.Fill;
             m_btnPrint = new ToolStripButton("Print");
-            ToolStrip tbrPrint = new ToolStrip(m_btnPrint);
+            ToolStrip tbrPrint = new ToolStrip();
+            tbrPrint.Items.Add(m_btnPrint);
             m_frmPrintView.Controls.Add(m_axPrintViewer);
             m_frmPrintView.Controls.Add(tbrPrint);
             m_frmPrintView.Load += new EventHandler(m_frmPrintView_Load);

@@ -6,7 +6,7 @@ using gregn6Lib;
 
 namespace Axgrdes6Lib
 {
-    public class AxGRDesigner : Control
+    public class AxGRDesigner : Panel
     {
         private TextBox m_txtTemplate = new TextBox();
         private GridppReport m_clsReport;

@@ -5,7 +5,7 @@ using gregn6Lib;
 
 namespace Axgregn6Lib
 {
-    public class AxGRPrintViewer : Control
+    public class AxGRPrintViewer : Panel
     {
         private TextBox m_txtReport = new TextBox();
 
