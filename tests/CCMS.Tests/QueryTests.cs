@@ -9,6 +9,7 @@ using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
+using Microsoft.Win32;
 using Xunit;
 
 namespace CCMS.Tests
@@ -474,7 +475,8 @@ namespace CCMS.Tests
         {
             string sCard = Path.Combine(m_clsFixture.Folder, "Card-" + Guid.NewGuid().ToString("N") + ".bin");
             File.WriteAllBytes(sCard, new byte[0]);
-            string sOldKind = RegEdit.ReadLocalMachine(FileOper.RegKeyName, "ReaderKind", "0");
+            object oOldKind;
+            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName)) oOldKind = clsKey.GetValue("ReaderKind");
             Environment.SetEnvironmentVariable("CCMS_CARD", sCard);
             RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", sReaderKind);
             try
@@ -483,7 +485,8 @@ namespace CCMS.Tests
             }
             finally
             {
-                RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", sOldKind);
+                using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
+                    if (oOldKind == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", oOldKind);
                 Environment.SetEnvironmentVariable("CCMS_CARD", null);
                 Assert.Equal(DialogResult.OK, DatabaseFixture.LogIn("admin", "admin"));
             }
