@@ -141,7 +141,7 @@ namespace CCMS.Tests
         }
 
         [Fact]
-        public void UserAudit_PrintsTheUsersWhosePurchasedAmountMeetsTheCondition()
+        public void UserAudit_PrintsTheUsersWhosePurchasedAmountMeetsTheConditionAndNeedsAnAmount()
         {
             int[] aBig = NewUser("Audit Big", 9);
             int[] aSmall = NewUser("Audit Small", 9);
@@ -154,6 +154,9 @@ namespace CCMS.Tests
                 Assert.Empty(d.Texts);
                 Assert.Contains(aBig[1] + "\tAudit Big\tRoad " + aBig[1] + "\tArea Audit Big\t60\r\n", sText);
                 Assert.DoesNotContain("Audit Small", sText);
+
+                Assert.Null(Report(f => { f.txtAmount.Text = ""; return f.btnQuery; }, d));
+                Assert.Equal(Res("frmQueryMgt", "Message4"), d.Last);
             }
         }
 
@@ -282,16 +285,6 @@ namespace CCMS.Tests
                 Assert.Null(Report(f => fill(f, 2, " "), d));
                 Assert.Null(Report(f => fill(f, 1, "12a"), d));
                 Assert.Equal(new[] { Res("frmQueryMgt", "Message2"), Res("frmQueryMgt", "Message3") }, d.Texts);
-            }
-        }
-
-        [Fact]
-        public void UserAudit_RefusesAMissingAmount()
-        {
-            using (Dialogs d = new Dialogs())
-            {
-                Assert.Null(Report(f => { f.txtAmount.Text = ""; return f.btnQuery; }, d));
-                Assert.Equal(Res("frmQueryMgt", "Message4"), d.Last);
             }
         }
 
