@@ -288,15 +288,15 @@ namespace CCMS.Tests
             }
         }
 
-        /// <summary>Types the path into an open or save file dialog and confirms it, as a user does.</summary>
-        private static bool ChooseFile(Form f, string sPath)
+        /// <summary>In an open or save file dialog, types the folder and confirms, then the file name and confirms, as a user does.</summary>
+        private static void ChooseFile(Form f, string sPath)
         {
-            ComboBox cboFileName = f.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle != ComboBoxStyle.DropDownList);
-            Button btnConfirm = f.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
-            if (cboFileName == null || btnConfirm == null) return false;
-            cboFileName.Text = sPath;
+            ComboBox cboFileName = f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList);
+            Button btnConfirm = f.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save");
+            cboFileName.Text = Path.GetDirectoryName(sPath);
             btnConfirm.PerformClick();
-            return true;
+            cboFileName.Text = Path.GetFileName(sPath);
+            btnConfirm.PerformClick();
         }
 
         [Fact]
@@ -310,7 +310,7 @@ namespace CCMS.Tests
             TextBox txtTemplate = clsDesign.DesignBillForm.axgDesignBillViewer.Controls.OfType<TextBox>().Single();
             using (Dialogs d = new Dialogs())
             {
-                d.OnForm = f => ChooseFile(f, sBill);
+                d.OnForm = Once<Form>(f => ChooseFile(f, sBill));
                 clsDesign.DesignBillForm.btnOpenBill.PerformClick();
                 Assert.Contains("Memo txtUserName=", txtTemplate.Text);
 
@@ -318,7 +318,7 @@ namespace CCMS.Tests
                 clsDesign.DesignBillForm.btnSaveBill.PerformClick();
                 Assert.Contains("Memo txtNote=Paid in cash\r\n", File.ReadAllText(sBill));
 
-                d.OnForm = f => ChooseFile(f, sCopy);
+                d.OnForm = Once<Form>(f => ChooseFile(f, sCopy));
                 clsDesign.DesignBillForm.btnOtherSaveBill.PerformClick();
                 Assert.Equal(File.ReadAllText(sBill), File.ReadAllText(sCopy));
 
