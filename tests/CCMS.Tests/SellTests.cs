@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -31,6 +32,7 @@ namespace CCMS.Tests
         private readonly string m_sCard;
         private readonly object m_oReader;
         private static readonly Dictionary<int, string[]> s_kinds = new Dictionary<int, string[]>();
+        private string[] m_aOwnKind;
 
         public SellTests(DatabaseFixture clsFixture)
         {
@@ -46,6 +48,11 @@ namespace CCMS.Tests
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
             using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
                 if (m_oReader == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReader);
+            if (m_aOwnKind != null)
+            {
+                m_clsFixture.Operate.DeleteRecord("Price", "P_Name", "=", m_clsFixture.Operate.ToDbString(m_aOwnKind[1]));
+                m_clsFixture.Operate.DeleteRecord("AccountKind", "AK_Name", "=", m_clsFixture.Operate.ToDbString(m_aOwnKind[0]));
+            }
         }
 
         private string Msg(string sKey)
@@ -53,10 +60,22 @@ namespace CCMS.Tests
             return m_clsIni.ReadFile("frmSellDef", sKey).Trim();
         }
 
-        /// <summary>An account kind of the meter kind and its price, defined as the program does; returns their names.</summary>
-        private static string[] Kind(int iMeterKindId)
+        /// <summary>
+        /// An account kind of the meter kind and its price, defined as the program does; returns their
+        /// names. DCE10 takes one account kind per database (Meter_DCE10.CheckText): one there is with an
+        /// enabled price, else the test's own, which goes when the test ends.
+        /// </summary>
+        private string[] Kind(int iMeterKindId)
         {
             if (s_kinds.ContainsKey(iMeterKindId)) return s_kinds[iMeterKindId];
+            if (iMeterKindId == 27 && m_aOwnKind != null) return m_aOwnKind;
+            if (iMeterKindId == 27)
+                using (DbDataReader clsReader = m_clsFixture.Operate.GetRecord(new[] { "AccountKind", "Price" }, new[] { "*" },
+                    new[] { "AK_Id", "AK_MeterId", "P_Enabled" }, new[] { "=", "=", "=" }, new[] { "P_AccKindId", "27", "1" },
+                    new[] { "and", "and", "" }, "order by P_Id"))
+                {
+                    if (clsReader.Read()) return new[] { clsReader["AK_Name"].ToString().Trim(), clsReader["P_Name"].ToString().Trim() };
+                }
             AccountDefCreateCtr clsKind = new AccountDefCreateCtr();
             clsKind.AccountKindDef.Show();
             clsKind.AccountKindDef.cboMeterKind.SelectedItem = MeterKindEntityCtr.IdToName(iMeterKindId);
@@ -78,6 +97,7 @@ namespace CCMS.Tests
                 clsKind.AccountKindDef.btnOk.PerformClick();
                 Assert.True(PriceEntityCtr.NameToId(sPrice) > 0, string.Join("|", d.Texts));
             }
+            if (iMeterKindId == 27) return m_aOwnKind = new[] { sName, sPrice };
             return s_kinds[iMeterKindId] = new[] { sName, sPrice };
         }
 
