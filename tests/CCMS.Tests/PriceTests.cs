@@ -153,6 +153,7 @@ namespace CCMS.Tests
 
         [Theory]
         [InlineData("YA880", 10)]   // T5557 card
+        [InlineData("DCE10", 27)]   // DkCard
         [InlineData("CPU810", 26)]  // CPU card (CRW_Vpud17)
         public void AccountMgt_DefinesAccountKind_ThenItsPrice(string sMeter, int iMeterId)
         {
