@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using Brametia.Files;
+using Bus.Public;
 using gregn6Lib;
 
 namespace App.Controller
@@ -13,18 +15,20 @@ namespace App.Controller
         private Axgregn6Lib.AxGRPrintViewer m_axPrintViewer;
         private ToolStripButton m_btnPrint;
         private GridppReport m_clsReport;
+        private IniFile m_clsIniFile;
 
         public Form PrintViewForm { get { return m_frmPrintView; } }
 
         public PrintViewCtr(GridppReport clsReport)
         {
             m_clsReport = clsReport;
+            m_clsIniFile = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
             m_frmPrintView = new Form();
             m_frmPrintView.Size = new System.Drawing.Size(1000, 700);
             m_frmPrintView.StartPosition = FormStartPosition.CenterScreen;
             m_axPrintViewer = new Axgregn6Lib.AxGRPrintViewer();
             m_axPrintViewer.Dock = DockStyle.Fill;
-            m_btnPrint = new ToolStripButton("Print");
+            m_btnPrint = new ToolStripButton(m_clsIniFile.ReadFile("frmPrintView", "btnPrint"));
             ToolStrip tbrPrint = new ToolStrip();
             tbrPrint.Items.Add(m_btnPrint);
             m_frmPrintView.Controls.Add(m_axPrintViewer);

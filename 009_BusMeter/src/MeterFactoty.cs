@@ -10,9 +10,9 @@ namespace Bus.Meter
 		/// <summary>
 		/// Only kinds 1 to 74 are known. Any other value throws.
 		/// </summary>
-		public static Meter_Base Create(int meterKindId)
+		public static Meter_Base Create(int iMeterKindId)
 		{
-			switch(meterKindId)
+			switch(iMeterKindId)
 			{
 				case 1:
 					return new Meter_YA846();
