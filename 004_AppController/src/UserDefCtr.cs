@@ -330,8 +330,7 @@ namespace App.Controller
 			// The area is fixed to AreaId; the list holds that one name, and the address is
 			// prefilled with it.
 			m_frmUserDef.cboArea.Enabled=false;
-			// Called again when the user chooses another entry, so the same item would be added to
-			// the list a second time.
+			m_frmUserDef.cboArea.Items.Clear();
 			m_frmUserDef.cboArea.Items.Add(AreaEntityCtr.IdToName(m_iAreaId).Trim());
 			m_frmUserDef.cboArea.SelectedIndex=0;
 

@@ -112,8 +112,7 @@ namespace App.Controller
             this.m_frmUserMgt.tslArea.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "tslArea").Trim();
             this.m_frmUserMgt.tslNoPublish.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "tslNoPublish").Trim();
             this.m_frmUserMgt.tslTotalUser.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "tslTotalUser").Trim();
-            // Sets tslNoPublish a second time with the same key.
-            this.m_frmUserMgt.tslNoPublish.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "tslNoPublish").Trim();
+            this.m_frmUserMgt.tslPublish.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "tslPublish").Trim();
             this.m_frmUserMgt.btnChangeUser.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "btnChangeUser").Trim();
             this.m_frmUserMgt.btnModifyPrice.Text = this.m_clsIniFile.ReadFile("frmUserMgt", "btnModifyPrice").Trim();
 

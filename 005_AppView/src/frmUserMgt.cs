@@ -38,11 +38,7 @@ namespace App.View
         public ToolStripStatusLabel tslNoPublish;
         public ToolStripStatusLabel tslNoPublishText;
         public TreeView trevArea;
-        /// <summary>
-        /// Kept private, unlike the other status labels; its caption is fixed in
-        /// InitializeComponent and only the paired text label is meant to change.
-        /// </summary>
-        private ToolStripStatusLabel tslPublish;
+        public ToolStripStatusLabel tslPublish;
         public ToolStripStatusLabel tslPublishText;
         public ListView lstvUser;
         public ColumnHeader clmID;

@@ -481,8 +481,8 @@ namespace Bus.Public
                         }
 
                         // Value in bytes 29..32 with four implied decimals. Example: 0x00 0x00
-                        // 0x12 0x34 give 1234, which /10000.0 gives 0.1234 before the switch
-                        // below.
+                        // 0x12 0x34 give 1234, which is 0.1234. Unit code 0x32 in byte 33 scales
+                        // it down by a further 1000.
                         clsMeterCommEntity.MoveSpeed = Algorithm.BCDToInt(btReadData[32]);
                         clsMeterCommEntity.MoveSpeed = clsMeterCommEntity.MoveSpeed * 100 + Algorithm.BCDToInt(btReadData[31]);
                         clsMeterCommEntity.MoveSpeed = clsMeterCommEntity.MoveSpeed * 100 + Algorithm.BCDToInt(btReadData[30]);

@@ -137,6 +137,7 @@ namespace CCMS.Tests
             Assert.Equal(2, frmMgt.lstvUser.Items.Count);
             Assert.Equal(sName, frmMgt.tslAreaText.Text);
             Assert.Equal("2", frmMgt.tslNoPublishText.Text);
+            Assert.Equal(Res("frmUserMgt", "tslPublish"), frmMgt.tslPublish.Text);
 
             frmMgt.cboField.SelectedIndex = 1;
             frmMgt.txtValue.Text = sName + " One";
@@ -244,17 +245,20 @@ namespace CCMS.Tests
             frmUserMgt frmMgt = OpenUserMgt();
             SelectArea(frmMgt, iArea);
             bool bAccountOpened = false;
+            int iAreaItems = 0;
             using (Dialogs clsDialogs = new Dialogs())
             {
                 clsDialogs.Answers.Enqueue(DialogResult.OK);
-                clsDialogs.Answers.Enqueue(DialogResult.No);
-                Func<Form, bool> fnUserDef = Act<frmUserDef>(f => { f.txtName.Text = sName; f.chkIsPublish.Checked = true; f.btnOk.PerformClick(); });
+                clsDialogs.Answers.Enqueue(DialogResult.Yes);
+                Func<Form, bool> fnUserDef = Act<frmUserDef>(f => { f.txtName.Text = sName; f.chkIsPublish.Checked = true; f.btnOk.PerformClick();
+                    iAreaItems = f.cboArea.Items.Count; f.Close(); });
                 Func<Form, bool> fnAccount = Act<frmSellDef>(f => { bAccountOpened = true; f.Close(); });
                 clsDialogs.OnForm = f => fnUserDef(f) || fnAccount(f);
                 frmMgt.btnCreateUser.PerformClick();
                 Assert.Equal(new[] { Res("frmUserDef", "Message3"), Res("frmUserDef", "Message6") }, clsDialogs.Texts);
             }
             Assert.True(bAccountOpened);
+            Assert.Equal(1, iAreaItems);
             int iUser = int.Parse(m_clsFixture.Operate.GetFieldValue("UserInfo", "U_Id", "U_Name", "=", m_clsFixture.Operate.ToDbString(sName), "-1"));
             Assert.Equal(iArea.ToString(), Field("UserInfo", "U_AreaId", "U_Id", iUser));
             Assert.Equal("1", Field("UserInfo", "U_Status", "U_Id", iUser));
