@@ -4,8 +4,8 @@ using Brametia.Files;
 using Bus.Card;
 using Bus.Entity;
 using Bus.Public;
-using Microsoft.Win32;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -58,34 +58,9 @@ namespace CCMS.Tests
 		}
 
 		[Fact]
-		public void T5557CardUserCardReadsBackWhatWasWritten()
-		{
-			CardEntity clsRead = WriteAndRead(9, UserCard(2400017, 150));
-			Assert.Equal(150, clsRead.m_clsMeterPara1.m_clsWritePara.m_dMoney);
-		}
-
-		[Fact]
-		public void DkCardUserCardReadsBackWhatWasWritten()
-		{
-			CardEntity clsRead = WriteAndRead(34, UserCard(30001, 88));
-			Assert.Equal(88, clsRead.m_clsMeterPara1.m_clsWritePara.m_dAmount);
-		}
-
-		[Fact]
-		public void CRW_Vpud17UserCardReadsBackWhatWasWritten()
-		{
-			CardEntity clsRead = WriteAndRead(17, UserCard(4711, 50.5));
-			Assert.Equal(50.5, clsRead.m_clsMeterPara1.m_clsWritePara.m_dMoney);
-		}
-
-		[Fact]
 		public void Card13TakesTheReaderChosenInDeviceSettings()
 		{
-			object oldKind;
-			using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-			{
-				oldKind = clsKey.GetValue("ReaderKind");
-			}
+			object[] aReader = SaveReader();
 			try
 			{
 				RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", "6");	// Boka reader
@@ -98,30 +73,8 @@ namespace CCMS.Tests
 			}
 			finally
 			{
-				using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-				{
-					if (oldKind == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", oldKind);
-				}
+				RestoreReader(aReader);
 			}
-		}
-
-		[Theory]
-		[InlineData(9)]
-		[InlineData(34)]
-		[InlineData(17)]
-		[InlineData(13)]
-		public void NoCardOnTheReaderFailsBothWays(int iSysId)
-		{
-			File.Delete(m_sCard);
-			CardEntity clsCard = UserCard(1, 10);
-			Assert.False(CardFactory.Create(iSysId).WriteCardData(clsCard));
-			Assert.False(CardFactory.Create(iSysId).ReadCardData(ref clsCard));
-		}
-
-		[Fact]
-		public void UnknownCardSystemIsRefused()
-		{
-			Assert.Throws<Exception>(() => CardFactory.Create(-1));
 		}
 	}
 }

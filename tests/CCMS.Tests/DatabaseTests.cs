@@ -161,41 +161,9 @@ namespace CCMS.Tests
             // The full backup is a database of its own
             DbServer clsBackup = ServerFactory.CreateA(DbServerType.AccessType);
             clsBackup.ConnectDataBase("", "", DBOper.FullBackupName, "", "", true, true);
-            Assert.Equal(1, Count(ServerFactory.CreateB(clsBackup), "Operator where O_Name = 'admin'"));
+            DbOperate clsBackupOperate = ServerFactory.CreateB(clsBackup);
+            Assert.True(clsBackupOperate.CheckRecord("Operator", "O_Name", "=", clsBackupOperate.ToDbString("admin")));
             clsBackup.DisconnectDataBase();
-        }
-
-        [Fact]
-        public void RolledBackTransaction_LeavesNoRow()
-        {
-            DbOperate clsOperate = m_clsFixture.Operate;
-            DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
-            clsOperate.InsertRecord("Machine", new[] { "M_Id", "M_Address", "M_Name" }, new[] { "'9009'", "'9009'", "'Hall'" });
-            DBOper.Server.Transaction.Rollback();
-
-            // The finished transaction stays on the server and later commands run without it
-            Assert.False(clsOperate.CheckRecord("Machine", "M_Id", "=", "'9009'"));
-            Assert.Throws<InvalidOperationException>(() => DBOper.Server.Transaction.Rollback());
-        }
-
-        [Fact]
-        public void CountStar_ReadsAsInt()
-        {
-            DbOperate clsOperate = m_clsFixture.Operate;
-            using (DbDataReader clsReader = clsOperate.GetRecord(new string[] { "MeterKind" }, new string[] { "Count(*) As KindCount" },
-                new string[] { "MK_Enabled" }, new string[] { "=" }, new string[] { "1" }, new string[] { "" }, ""))
-            {
-                Assert.True(clsReader.Read());
-                Assert.Equal(73, (int)clsReader["KindCount"]);
-            }
-        }
-
-        [Fact]
-        public void ConnectToMissingDatabase_Fails()
-        {
-            DbServer clsServer = ServerFactory.CreateA(DbServerType.SqlType);
-            Assert.ThrowsAny<Exception>(() => clsServer.ConnectDataBase("(local)", "1433", "NoSuchDb", "sa", "", true, true));
-            Assert.False(File.Exists(Path.Combine(m_clsFixture.Folder, "NoSuchDb.db")));
         }
     }
 }

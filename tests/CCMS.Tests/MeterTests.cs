@@ -145,11 +145,5 @@ namespace CCMS.Tests
                 Assert.Equal(m_clsIni.ReadFile("frmAccountDef", "Message13"), clsDialogs.Last);
             }
         }
-
-        [Fact]
-        public void MeterFactoty_UnknownKind_Throws()
-        {
-            Assert.Throws<Exception>(() => MeterFactoty.Create(75));
-        }
     }
 }

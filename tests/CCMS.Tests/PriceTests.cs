@@ -10,6 +10,7 @@ using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -22,16 +23,10 @@ namespace CCMS.Tests
     public sealed class PriceTests
     {
         private readonly DatabaseFixture m_clsFixture;
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
 
         public PriceTests(DatabaseFixture clsFixture)
         {
             m_clsFixture = clsFixture;
-        }
-
-        private string Res(string sSection, string sKey)
-        {
-            return m_clsRes.ReadFile(sSection, sKey);
         }
 
         private string Field(string sTable, string sField, string sKey, object oValue)

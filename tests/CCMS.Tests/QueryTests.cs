@@ -9,8 +9,8 @@ using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
-using Microsoft.Win32;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -24,7 +24,6 @@ namespace CCMS.Tests
     {
         private readonly DatabaseFixture m_clsFixture;
         private readonly string m_sPrinter;
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
 
         public QueryTests(DatabaseFixture clsFixture)
         {
@@ -36,33 +35,6 @@ namespace CCMS.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("CCMS_PRINTER", null);
-        }
-
-        /// <summary>
-        /// A user (in a new area under the root area unless one is given) whose account has a new account kind (meter kind
-        /// iMeterId) and price; returns the area, user, kind, price and account ids.
-        /// </summary>
-        private int[] NewUser(string sName, int iMeterId, int iAreaId = 0)
-        {
-            DbOperate o = m_clsFixture.Operate;
-            if (iAreaId == 0)
-            {
-                iAreaId = (int)o.GetMaxValue("Area", "A_Id", 0) + 1;
-                o.InsertRecord("Area", new[] { "A_Id", "A_Name", "A_Parent" }, new[] { o.ToDbString(iAreaId), o.ToDbString("Area " + sName), o.ToDbString(1) });
-            }
-            int iUserId = (int)o.GetMaxValue("UserInfo", "U_Id", 0) + 1;
-            int iKindId = (int)o.GetMaxValue("AccountKind", "AK_Id", 0) + 1;
-            int iPriceId = (int)o.GetMaxValue("Price", "P_Id", 0) + 1;
-            int iAccountId = (int)o.GetMaxValue("Account", "AC_Id", 0) + 1;
-            o.InsertRecord("UserInfo", new[] { "U_Id", "U_Name", "U_Address", "U_AreaId" },
-                new[] { o.ToDbString(iUserId), o.ToDbString(sName), o.ToDbString("Road " + iUserId), o.ToDbString(iAreaId) });
-            o.InsertRecord("AccountKind", new[] { "AK_Id", "AK_Name", "AK_MeterId" },
-                new[] { o.ToDbString(iKindId), o.ToDbString("Kind " + sName), o.ToDbString(iMeterId) });
-            o.InsertRecord("Price", new[] { "P_Id", "P_Name", "P_Price1", "P_AccKindId", "P_Enabled" },
-                new[] { o.ToDbString(iPriceId), o.ToDbString("Price " + sName), o.ToDbString(2.5), o.ToDbString(iKindId), o.ToDbString(1) });
-            o.InsertRecord("Account", new[] { "AC_Id", "AC_UserId", "AC_PriceId", "AC_MeterNo", "AC_Enabled" },
-                new[] { o.ToDbString(iAccountId), o.ToDbString(iUserId), o.ToDbString(iPriceId), o.ToDbString(7000 + iAccountId), o.ToDbString(1) });
-            return new[] { iAreaId, iUserId, iKindId, iPriceId, iAccountId };
         }
 
         private static void Sale(int iAccountId, int iKindId, double dMoney, double dAmount)
@@ -105,7 +77,7 @@ namespace CCMS.Tests
         [Fact]
         public void Detail_PrintsTheSalesOfTheCheckedKinds()
         {
-            int[] aIds = NewUser("Detail User", 9);
+            int[] aIds = NewUserAccount("Detail User", 9);
             Sale(aIds[4], 14, 50, 20);
             Sale(aIds[4], 13, 0, 0);
             using (Dialogs d = new Dialogs())
@@ -126,7 +98,7 @@ namespace CCMS.Tests
         [Fact]
         public void Summaries_PrintOneRowPerAreaAndPerOperatorAndPrice()
         {
-            int[] aIds = NewUser("Summary User", 9);
+            int[] aIds = NewUserAccount("Summary User", 9);
             Sale(aIds[4], 14, 50, 20);
             Sale(aIds[4], 14, 30, 12);
             using (Dialogs d = new Dialogs())
@@ -143,8 +115,8 @@ namespace CCMS.Tests
         [Fact]
         public void UserAudit_PrintsTheUsersWhosePurchasedAmountMeetsTheConditionAndNeedsAnAmount()
         {
-            int[] aBig = NewUser("Audit Big", 9);
-            int[] aSmall = NewUser("Audit Small", 9);
+            int[] aBig = NewUserAccount("Audit Big", 9);
+            int[] aSmall = NewUserAccount("Audit Small", 9);
             Sale(aBig[4], 14, 100, 40);
             Sale(aBig[4], 14, 50, 20);
             Sale(aSmall[4], 14, 25, 10);
@@ -163,8 +135,8 @@ namespace CCMS.Tests
         [Fact]
         public void UsersWithoutPurchase_PrintsOnlyThoseWithNoSaleInThePeriod()
         {
-            int[] aBuyer = NewUser("Buyer", 9);
-            int[] aIdle = NewUser("Idle", 9, aBuyer[0]);
+            int[] aBuyer = NewUserAccount("Buyer", 9);
+            int[] aIdle = NewUserAccount("Idle", 9, aBuyer[0]);
             Sale(aBuyer[4], 14, 50, 20);
             using (Dialogs d = new Dialogs())
             {
@@ -179,7 +151,7 @@ namespace CCMS.Tests
         [Fact]
         public void UserAccounts_PrintsTheEnabledAccountsOfTheArea()
         {
-            int[] aIds = NewUser("Account User", 9);
+            int[] aIds = NewUserAccount("Account User", 9);
             using (Dialogs d = new Dialogs())
             {
                 string sText = Report(f => { Select(f.cboArea, "Area Account User"); return f.btnPublishUser; }, d);
@@ -192,8 +164,8 @@ namespace CCMS.Tests
         [Fact]
         public void OwnershipTransfers_PrintTheOldAndTheNewOwner()
         {
-            int[] aOld = NewUser("Old Owner", 9);
-            int[] aNew = NewUser("New Owner", 9);
+            int[] aOld = NewUserAccount("Old Owner", 9);
+            int[] aNew = NewUserAccount("New Owner", 9);
             DetailEntityCtr.Insert(new DetailEntity { AccountId = aOld[4], TotalSavingNo = aNew[4], KindId = 46,
                 OperatorId = OperatorEntityCtr.CurOperator.Id, OldMeterSn = "", NewMeterSn = "", Remark = "" });
             using (Dialogs d = new Dialogs())
@@ -207,7 +179,7 @@ namespace CCMS.Tests
         [Fact]
         public void MeterReadings_PrintTheUsageAndTheMetersNotRead()
         {
-            int[] aRead = NewUser("Read Meter", 27);
+            int[] aRead = NewUserAccount("Read Meter", 27);
             DbOperate o = m_clsFixture.Operate;
             int iUnreadAccount = (int)o.GetMaxValue("Account", "AC_Id", 0) + 1;
             o.InsertRecord("Account", new[] { "AC_Id", "AC_UserId", "AC_PriceId", "AC_MeterNo", "AC_Enabled" },
@@ -230,7 +202,7 @@ namespace CCMS.Tests
         [Fact]
         public void FeeReports_PrintThePropertyAndOtherFeesWithTheirSummaries()
         {
-            int[] aIds = NewUser("Fee User", 9);
+            int[] aIds = NewUserAccount("Fee User", 9);
             DbOperate o = m_clsFixture.Operate;
             int iWAccountId = (int)o.GetMaxValue("WAccount", "WA_Id", 0) + 1;
             WAccountEntityCtr.Insert(new WAccountEntity { Id = iWAccountId, UserId = aIds[1], Square = 80, Price = 1.5, Enabled = 1 });
@@ -272,7 +244,7 @@ namespace CCMS.Tests
         [InlineData("btnSummaryByOther")]
         public void Reports_RefuseAFieldWithoutValueAndANonNumericUserNumber(string sButton)
         {
-            NewUser("Check " + sButton, 27);
+            NewUserAccount("Check " + sButton, 27);
             Func<frmQueryMgt, int, string, object> fill = (f, iField, sValue) =>
             {
                 Select(f.cboAccountKind, "Kind Check " + sButton);
@@ -330,11 +302,6 @@ namespace CCMS.Tests
             Assert.Equal("Receipt\r\ntxtUserName=\r\ntxtNote=Paid in cash\r\n", sPreview);
         }
 
-        private string Res(string sSection, string sKey)
-        {
-            return m_clsRes.ReadFile(sSection, sKey);
-        }
-
         /// <summary>
         /// Acts once on the modal form of type T when it opens; the act runs after the helper's timer tick, so
         /// the message boxes it opens are closed too.
@@ -361,7 +328,7 @@ namespace CCMS.Tests
         public void Operators_DefineAndModifyRightsAndAreaRestrictions()
         {
             DbOperate o = m_clsFixture.Operate;
-            int iHidden = NewUser("Hidden", 9)[0];
+            int iHidden = NewUserAccount("Hidden", 9)[0];
             int iOperId = (int)o.GetMaxValue("Operator", "O_Id", 0) + 1;
             string sAreaRow = "AO_AreaId = " + iHidden + " and AO_OperatorId = " + iOperId;
             OperatorMgtCtr clsMgt = new OperatorMgtCtr();
@@ -468,8 +435,7 @@ namespace CCMS.Tests
         {
             string sCard = Path.Combine(m_clsFixture.Folder, "Card-" + Guid.NewGuid().ToString("N") + ".bin");
             File.WriteAllBytes(sCard, new byte[0]);
-            object oOldKind;
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName)) oOldKind = clsKey.GetValue("ReaderKind");
+            object[] aReader = SaveReader();
             Environment.SetEnvironmentVariable("CCMS_CARD", sCard);
             RegEdit.WirteLocalMachine(FileOper.RegKeyName, "ReaderKind", sReaderKind);
             try
@@ -478,8 +444,7 @@ namespace CCMS.Tests
             }
             finally
             {
-                using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                    if (oOldKind == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", oOldKind);
+                RestoreReader(aReader);
                 Environment.SetEnvironmentVariable("CCMS_CARD", null);
                 Assert.Equal(DialogResult.OK, DatabaseFixture.LogIn("admin", "admin"));
             }

@@ -12,6 +12,7 @@ using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Public;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -25,7 +26,6 @@ namespace CCMS.Tests
     {
         private readonly DatabaseFixture m_clsFixture;
         private readonly List<Process> m_lstDevices = new List<Process>();
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly string m_sTag = Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public RemoteTests(DatabaseFixture clsFixture)
@@ -42,11 +42,6 @@ namespace CCMS.Tests
                 clsDevice.WaitForExit(5000);
                 clsDevice.Dispose();
             }
-        }
-
-        private string Res(string sKey)
-        {
-            return m_clsRes.ReadFile(sKey.Split('/')[0], sKey.Split('/')[1]).Trim();
         }
 
         /// <summary>Starts one device of meters.py in the current folder and returns its READY line.</summary>
@@ -195,7 +190,7 @@ namespace CCMS.Tests
                 f.txtName.Text = sName;
                 f.btnOk.PerformClick();
             });
-            Assert.Equal(new[] { Res("frmMachineDef/Message2") }, lstTexts);
+            Assert.Equal(new[] { Res("frmMachineDef", "Message2") }, lstTexts);
             string sId = m_clsFixture.Operate.GetFieldValue("Machine", "M_Id", "M_Name", "=", m_clsFixture.Operate.ToDbString(sName), "");
             Assert.Equal(sAddress, m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", sId, ""));
 
@@ -205,7 +200,7 @@ namespace CCMS.Tests
                 f.txtName.Text = sName + " East";
                 f.btnOk.PerformClick();
             });
-            Assert.Equal(new[] { Res("frmMachineDef/Message3") }, lstTexts);
+            Assert.Equal(new[] { Res("frmMachineDef", "Message3") }, lstTexts);
             Assert.Equal(sName + " East", m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", sId, ""));
             Assert.Contains(sName + " East", frmMgt.lstvMachine.Items.Cast<ListViewItem>().Select(i => i.Text));
             frmMgt.Close();
@@ -223,13 +218,13 @@ namespace CCMS.Tests
             List<string> lstTexts = Dialog<frmMachineDef>(frmMgt.btnCreateMachine.PerformClick,
                 f => f.btnOk.PerformClick(),
                 f => { f.txtName.Text = "Tower " + m_sTag; f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
-            Assert.Equal(new[] { Res("frmMachineDef/Message1"), Res("frmMachineDef/Message7") }, lstTexts);
+            Assert.Equal(new[] { Res("frmMachineDef", "Message1"), Res("frmMachineDef", "Message7") }, lstTexts);
             Assert.Equal(iCount, m_clsFixture.Operate.GetMaxValue("Machine", "M_Id", 0));
 
             frmMgt.lstvMachine.Items.Cast<ListViewItem>().First(i => i.Tag.ToString() == aOther[0].ToString()).Selected = true;
             lstTexts = Dialog<frmMachineDef>(frmMgt.btnModifyMachine.PerformClick,
                 f => { f.txtAddress.Text = aTaken[1].ToString(); f.btnOk.PerformClick(); });
-            Assert.Equal(new[] { Res("frmMachineDef/Message7") }, lstTexts);
+            Assert.Equal(new[] { Res("frmMachineDef", "Message7") }, lstTexts);
             Assert.Equal(aOther[1].ToString(), m_clsFixture.Operate.GetFieldValue("Machine", "M_Address", "M_Id", "=", aOther[0].ToString(), ""));
             frmMgt.Close();
         }
@@ -389,16 +384,16 @@ namespace CCMS.Tests
             using (Dialogs clsDialogs = new Dialogs())
             {
                 frmMgt.btnCheckTime.PerformClick();
-                Assert.Equal(Res("frmMeterMgt/Message5"), clsDialogs.Last);
+                Assert.Equal(Res("frmMeterMgt", "Message5"), clsDialogs.Last);
 
                 frmMgt.cboMachine.SelectedIndex = frmMgt.cboMachine.Items.IndexOf(m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", aMachine[0].ToString(), ""));
                 frmMgt.btnCheckTime.PerformClick();
-                Assert.Equal(Res("frmMeterMgt/Message6"), clsDialogs.Last);
+                Assert.Equal(Res("frmMeterMgt", "Message6"), clsDialogs.Last);
                 Assert.InRange(DateTime.Parse(State(sState, "clock", "clock")), DateTime.Now.AddMinutes(-1), DateTime.Now);
 
                 frmMgt.btnReadTime.PerformClick();
-                Assert.StartsWith(Res("frmMeterMgt/Message8"), clsDialogs.Last);
-                Assert.InRange(DateTime.Parse(clsDialogs.Last.Substring(Res("frmMeterMgt/Message8").Length)), DateTime.Now.AddMinutes(-1), DateTime.Now);
+                Assert.StartsWith(Res("frmMeterMgt", "Message8"), clsDialogs.Last);
+                Assert.InRange(DateTime.Parse(clsDialogs.Last.Substring(Res("frmMeterMgt", "Message8").Length)), DateTime.Now.AddMinutes(-1), DateTime.Now);
             }
             frmMgt.btnExit.PerformClick();
         }

@@ -13,8 +13,8 @@ using Brametia.Files;
 using Bus.Card;
 using Bus.Entity;
 using Bus.Public;
-using Microsoft.Win32;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -30,7 +30,7 @@ namespace CCMS.Tests
         private readonly DatabaseFixture m_clsFixture;
         private readonly IniFile m_clsIni = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly string m_sCard;
-        private readonly object m_oReader;
+        private readonly object[] m_aReader = SaveReader();
         private static readonly Dictionary<int, string[]> s_kinds = new Dictionary<int, string[]>();
         private string[] m_aOwnKind;
 
@@ -39,15 +39,12 @@ namespace CCMS.Tests
             m_clsFixture = clsFixture;
             m_sCard = Path.Combine(clsFixture.Folder, "card-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("CCMS_CARD", m_sCard);
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                m_oReader = clsKey.GetValue("ReaderKind");
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                if (m_oReader == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReader);
+            RestoreReader(m_aReader);
             if (m_aOwnKind != null)
             {
                 m_clsFixture.Operate.DeleteRecord("Price", "P_Name", "=", m_clsFixture.Operate.ToDbString(m_aOwnKind[1]));
@@ -99,16 +96,6 @@ namespace CCMS.Tests
             }
             if (iMeterKindId == 27) return m_aOwnKind = new[] { sName, sPrice };
             return s_kinds[iMeterKindId] = new[] { sName, sPrice };
-        }
-
-        /// <summary>A registered user (not yet opened) in the root area; returns the id.</summary>
-        private int User(string sName)
-        {
-            UserInfoEntity clsUser = new UserInfoEntity { Id = (int)m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0) + 1, Name = sName,
-                Phone = "", Paperwork = "", Remark = "", AreaId = 1, Status = 1 };
-            clsUser.Address = "Room " + clsUser.Id;
-            UserInfoEntityCtr.Insert(clsUser);
-            return clsUser.Id;
         }
 
         /// <summary>
@@ -209,7 +196,7 @@ namespace CCMS.Tests
         private int Opened(int iReaderKind, int iMeterKind, string sName, string sAmount = "20")
         {
             ReaderKind(iReaderKind);
-            int iUserId = User(sName);
+            int iUserId = NewUser(sName);
             Assert.Equal(Msg("Message14"), Open(iUserId, iMeterKind, sAmount).Last());
             return iUserId;
         }
@@ -261,16 +248,25 @@ namespace CCMS.Tests
             Assert.Equal(20, clsCard.m_clsMeterPara1.m_clsWritePara.m_dAmount);
 
             // the user's card is not blank: a second user can't open on it
-            int iOther = User("Qian Er");
-            List<string> texts = Sell(iOther, f => f.btnAccount, frm =>
+            int iOther = NewUser("Qian Er");
+            Action<frmSellDef> open = frm =>
             {
                 frm.cboAccountKind.SelectedItem = Kind(1)[0];
                 frm.txtOldCode.Text = "0";
                 Type(frm.txtAmount, "10");
                 frm.btnWrite.PerformClick();
-            });
-            Assert.Equal(Msg("Message9"), texts.Last());
+            };
+            Assert.Equal(Msg("Message9"), Sell(iOther, f => f.btnAccount, open).Last());
             Assert.Equal("", Field("Account", "AC_Id", "AC_UserId", iOther));
+
+            // a blank card that takes no write: the account's rows are rolled back
+            long iDetails = LastDetail();
+            Environment.SetEnvironmentVariable("CCMS_CARD", "/dev/full");
+            Assert.Equal(Msg("Message11"), Sell(iOther, f => f.btnAccount, open).Last());
+            Environment.SetEnvironmentVariable("CCMS_CARD", m_sCard);
+            Assert.Equal("", Field("Account", "AC_Id", "AC_UserId", iOther));
+            Assert.Equal("1", Field("UserInfo", "U_Status", "U_Id", iOther));
+            Assert.Equal(iDetails, LastDetail());
         }
 
         [Fact]
@@ -424,7 +420,7 @@ namespace CCMS.Tests
         public void Print_ReceiptOfTheSaleJustMade()
         {
             ReaderKind(0);
-            int iUserId = User("Jiang Shier");
+            int iUserId = NewUser("Jiang Shier");
             List<string> texts = null;
             string[] aPrinted = Printed(() => texts = Open(iUserId, 1, "16", frm => frm.btnPrint.PerformClick()));
             Assert.Equal(Msg("Message33"), texts.Last());
@@ -433,6 +429,9 @@ namespace CCMS.Tests
             Assert.Contains("txtUserName=Jiang Shier\r\n", aPrinted[0]);
             Assert.Contains("txtChargeAmount=16\r\n", aPrinted[0]);
             Assert.Contains("txtChargeMoney=40.00\r\n", aPrinted[0]);
+            Assert.Contains("txtBigMoney=肆拾元整\r\n", aPrinted[0]);
+            Assert.Contains("txtPrice=2.50\r\n", aPrinted[0]);
+            Assert.Contains("txtOperator=admin\r\n", aPrinted[0]);
         }
 
         [Fact]

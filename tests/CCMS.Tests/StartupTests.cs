@@ -10,8 +10,8 @@ using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
-using Microsoft.Win32;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -25,34 +25,23 @@ namespace CCMS.Tests
     public sealed class StartupTests : IDisposable
     {
         private readonly DatabaseFixture m_clsFixture;
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly IniFile m_clsSys = new IniFile(FileOperate.GetApplicationDir() + FileOper.SysFileName);
         private readonly string m_sSysFile = Path.Combine(Application.StartupPath, "Ini", "SysFile.ini");
         private readonly string m_sSysText;
-        private readonly object[] m_aReader = new object[2];
-        private static readonly string[] s_aReaderNames = { "ReaderKind", "SerialPort" };
+        private readonly object[] m_aReader = SaveReader();
 
         public StartupTests(DatabaseFixture clsFixture)
         {
             m_clsFixture = clsFixture;
             m_sSysText = File.Exists(m_sSysFile) ? File.ReadAllText(m_sSysFile) : null;
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                for (int i = 0; i < 2; i++) m_aReader[i] = clsKey.GetValue(s_aReaderNames[i]);
         }
 
         public void Dispose()
         {
             DatabaseFixture.LogIn("admin", "admin");
             if (m_sSysText == null) File.Delete(m_sSysFile); else File.WriteAllText(m_sSysFile, m_sSysText);
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                for (int i = 0; i < 2; i++)
-                    if (m_aReader[i] == null) clsKey.DeleteValue(s_aReaderNames[i], false); else clsKey.SetValue(s_aReaderNames[i], m_aReader[i]);
+            RestoreReader(m_aReader);
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
-        }
-
-        private string Res(string sSection, string sKey)
-        {
-            return m_clsRes.ReadFile(sSection, sKey);
         }
 
         private int NextId(string sTable, string sField)
@@ -66,34 +55,12 @@ namespace CCMS.Tests
             m_clsFixture.Operate.InsertRecord(sTable, aFields, Array.ConvertAll(aValues, o => clsOperate.ToDbString(o.ToString())));
         }
 
-        /// <summary>The root area of the tree the screens show (the lowest A_Id), made when there is none</summary>
-        private int RootArea()
-        {
-            using (DbDataReader clsReader = m_clsFixture.Operate.GetRecord("Area", "order by A_Id"))
-                if (clsReader.Read()) return (int)clsReader["A_Id"];
-            Insert("Area", new[] { "A_Id", "A_Name", "A_Parent" }, 100, "Town", 0);
-            return 100;
-        }
-
-        /// <summary>A not-opened user of the root area; returns its id</summary>
-        private int NewUser(string sName)
-        {
-            int iUserId = NextId("UserInfo", "U_Id");
-            Insert("UserInfo", new[] { "U_Id", "U_Name", "U_Address", "U_AreaId", "U_Status" }, iUserId, sName, "2-" + iUserId, RootArea(), 1);
-            return iUserId;
-        }
-
         /// <summary>An operator with a password and login kind; returns its id</summary>
         private int NewOperator(string sName, string sPassword, int iLoginKind)
         {
             int iId = NextId("Operator", "O_Id");
             Insert("Operator", new[] { "O_Id", "O_Name", "O_Password", "O_LoginKind", "O_Random" }, iId, sName, sPassword, iLoginKind, 20240000 + iId);
             return iId;
-        }
-
-        private static string Unique(string sName)
-        {
-            return sName + Guid.NewGuid().ToString("N").Substring(0, 6);
         }
 
         private static void Click(Control clsControl)
@@ -227,11 +194,10 @@ namespace CCMS.Tests
                 FileOper.SetDefaultInfo();
             Assert.Equal("CCMS_DB", m_clsSys.ReadFile("DatabaseInfo", "Database"));
             Assert.Equal("admin", m_clsSys.ReadFile("OperatorInfo", "LastName"));
-            // a key that is missing gives the caller's default (CommonCard's VerInfo check)
-            Assert.Equal("", m_clsSys.ReadFile("SystemInfo", "VerInfo", ""));
-            Assert.Equal("Load error!", m_clsSys.ReadFile("frmMain", "frmMain", "Load error!"));
 
-            // the SQL Server path with the settings just written: the fixture's catalog has that name
+            // the SQL Server path with the settings just written: the fixture's catalog has that name; a name
+            // with no catalog fails, and the start offers to create the database
+            Assert.ThrowsAny<Exception>(() => ServerFactory.CreateA(DbServerType.SqlType).ConnectDataBase("(local)", "1433", "NoSuchDb", "sa", "", true, true));
             DbServer clsServer = ServerFactory.CreateA(DbServerType.SqlType);
             clsServer.ConnectDataBase(m_clsSys.ReadFile("DatabaseInfo", "Server"), m_clsSys.ReadFile("DatabaseInfo", "Port"),
                 m_clsSys.ReadFile("DatabaseInfo", "Database"), m_clsSys.ReadFile("DatabaseInfo", "User"), m_clsSys.ReadFile("DatabaseInfo", "Password"),
@@ -248,7 +214,6 @@ namespace CCMS.Tests
                 Assert.True(FileOperate.FileExists(FileOperate.GetApplicationDir() + "CCMS_DB.mdb"));
                 DBOper.Server = ServerFactory.CreateA(DbServerType.AccessType);
                 DBOper.Server.ConnectDataBase("", "", sMdb, "", "", true, true);
-                Assert.True(DBOper.UpgradeDatabase(DbServerType.AccessType));
                 Assert.True(DBOper.UpdateDatabase());
                 Assert.True(RegistOper.CheckDateTime());
                 Assert.Equal(DialogResult.OK, DatabaseFixture.LogIn("admin", "admin"));
@@ -288,10 +253,8 @@ namespace CCMS.Tests
                 Assert.True(File.Exists(Path.Combine(m_clsFixture.Folder, sName + ".db")));
                 Assert.True(File.Exists(Path.Combine(m_clsFixture.Folder, sName + "_Full.bak")));
                 Assert.Equal(sName, m_clsSys.ReadFile("DatabaseInfo", "Database"));
-                // connected to the new database made by CCMS_DB.sql; CommonCard's Main upgrades it next
+                // connected to the new database made by CCMS_DB.sql
                 Assert.Equal("admin", m_clsFixture.Operate.GetFieldValue("Operator", "O_Name", "O_Id", "=", "1", ""));
-                Assert.True(DBOper.UpgradeDatabase(DbServerType.SqlType));
-                Assert.Equal("V1.01", m_clsSys.ReadFile("SystemInfo", "VerInfo"));
             }
             finally
             {

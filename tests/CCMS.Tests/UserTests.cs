@@ -9,8 +9,8 @@ using Brametia.DBServer;
 using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
-using Microsoft.Win32;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -22,9 +22,8 @@ namespace CCMS.Tests
     public sealed class UserTests : IDisposable
     {
         private readonly DatabaseFixture m_clsFixture;
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
         private readonly string m_sCard;
-        private readonly object m_oReaderKind;
+        private readonly object[] m_aReader = SaveReader();
         private MainCtr m_clsMain;
         private static string[] s_aKind;
 
@@ -33,26 +32,13 @@ namespace CCMS.Tests
             m_clsFixture = clsFixture;
             m_sCard = Path.Combine(clsFixture.Folder, Unique("card-"));
             Environment.SetEnvironmentVariable("CCMS_CARD", m_sCard);
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                m_oReaderKind = clsKey.GetValue("ReaderKind");
         }
 
         public void Dispose()
         {
             if (m_clsMain != null) m_clsMain.MainForm.Dispose();
             Environment.SetEnvironmentVariable("CCMS_CARD", null);
-            using (RegistryKey clsKey = Registry.LocalMachine.CreateSubKey(FileOper.RegKeyName))
-                if (m_oReaderKind == null) clsKey.DeleteValue("ReaderKind", false); else clsKey.SetValue("ReaderKind", m_oReaderKind);
-        }
-
-        private string Res(string sSection, string sKey)
-        {
-            return m_clsRes.ReadFile(sSection, sKey);
-        }
-
-        private static string Unique(string sPrefix)
-        {
-            return sPrefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+            RestoreReader(m_aReader);
         }
 
         private frmUserMgt OpenUserMgt()
@@ -70,14 +56,6 @@ namespace CCMS.Tests
         {
             int iId = (int)m_clsFixture.Operate.GetMaxValue("Area", "A_Id", 0) + 1;
             AreaEntityCtr.Insert(new AreaEntity { Id = iId, Name = sName, Parent = iParent });
-            return iId;
-        }
-
-        private int NewUser(string sName, int iAreaId)
-        {
-            int iId = (int)m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
-            UserInfoEntityCtr.Insert(new UserInfoEntity { Id = iId, Name = sName, Address = sName + " St", Phone = "", Paperwork = "",
-                Remark = "", AreaId = iAreaId, Status = 1 });
             return iId;
         }
 
@@ -309,7 +287,7 @@ namespace CCMS.Tests
         }
 
         /// <summary>A price of the account kind, defined through PriceDefCreateCtr as the price screen opens it.</summary>
-        private static void NewPrice(string sKind, string sPrice)
+        private static void DefinePrice(string sKind, string sPrice)
         {
             PriceDefCtr clsPrice = new PriceDefCreateCtr();
             clsPrice.AccKindId = AccountKindEntityCtr.NameToId(sKind);
@@ -414,7 +392,7 @@ namespace CCMS.Tests
             int iUser = OpenedUser(iArea, out aNames);
             string sOldAccount = Field("Account", "AC_Id", "AC_UserId", iUser);
             string sPrice = Unique("Night");
-            NewPrice(aNames[0], sPrice);
+            DefinePrice(aNames[0], sPrice);
             frmUserMgt frmMgt = OpenUserMgt();
             SelectArea(frmMgt, iArea);
             SelectUser(frmMgt, iUser);

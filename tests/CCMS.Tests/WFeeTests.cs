@@ -9,6 +9,7 @@ using Brametia.Files;
 using Bus.Entity;
 using Bus.Public;
 using Xunit;
+using static CCMS.Tests.DatabaseFixture;
 
 namespace CCMS.Tests
 {
@@ -21,7 +22,6 @@ namespace CCMS.Tests
     {
         private readonly DatabaseFixture m_clsFixture;
         private readonly string m_sPrinter;
-        private readonly IniFile m_clsRes = new IniFile(FileOperate.GetApplicationDir() + FileOper.ResFileName);
 
         public WFeeTests(DatabaseFixture clsFixture)
         {
@@ -35,23 +35,9 @@ namespace CCMS.Tests
             Environment.SetEnvironmentVariable("CCMS_PRINTER", null);
         }
 
-        private string Res(string sSection, string sKey)
-        {
-            return m_clsRes.ReadFile(sSection, sKey);
-        }
-
         private string Field(string sTable, string sField, string sKey, object oId)
         {
             return m_clsFixture.Operate.GetFieldValue(sTable, sField, sKey, "=", oId.ToString(), "");
-        }
-
-        /// <summary>A user (status 1, as UserDefCreateCtr saves one) in the root area the screen's tree opens on.</summary>
-        private int NewUser(string sName)
-        {
-            int iUserId = (int)m_clsFixture.Operate.GetMaxValue("UserInfo", "U_Id", 0) + 1;
-            UserInfoEntityCtr.Insert(new UserInfoEntity { Id = iUserId, Name = sName, Address = "3-" + iUserId, Phone = "",
-                Paperwork = "", Remark = "", AreaId = 1, Status = 1 });
-            return iUserId;
         }
 
         /// <summary>A property-fee account as WAccountCtr saves one: paid up to its begin date.</summary>
@@ -193,6 +179,10 @@ namespace CCMS.Tests
                 Assert.Contains("txtUserName=Sun San\r\n", sReceipt);
                 Assert.Contains("txtChargeAmount=2030-01-15到2030-04-15\r\n", sReceipt);
                 Assert.Contains("txtChargeMoney=360.00\r\n", sReceipt);
+                Assert.Contains("txtBigMoney=叁佰陆拾元整\r\n", sReceipt);
+                Assert.Contains("txtDetailKind=" + Res("frmWRequest", "WCharge") + "\r\n", sReceipt);
+                Assert.Contains("txtSquare=80\r\n", sReceipt);
+                Assert.Contains("txtPrice=1.5\r\n", sReceipt);
             }
             frmForm.Close();
         }
