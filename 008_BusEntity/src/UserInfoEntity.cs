@@ -246,8 +246,8 @@ namespace Bus.Entity
             string[] aWhereLogic;
 
             DateTime dtNow = DateTime.Now;
-            // Only U_UpdateDate is refreshed here. U_CreateDate is left out of the field list, so
-            // it keeps the value set at insert.
+            // Only U_UpdateDate is refreshed here. U_CreateDate and U_WStatus are left out of the
+            // field list, so they keep the values set at insert and by the property-fee screens.
             sToday = dtNow.ToString("yyyy-MM-dd HH:mm:ss");
 
             //Set Update Field;
@@ -260,7 +260,6 @@ namespace Bus.Entity
 					"U_Paperwork",
 					"U_AreaId",
 					"U_Status",
-					"U_WStatus",
 					"U_UpdateDate",
 					"U_Remark"
 				}; 
@@ -276,7 +275,6 @@ namespace Bus.Entity
                     m_clsDbOperate.ToDbString(clsUser.Paperwork.Trim()),
                     m_clsDbOperate.ToDbString(clsUser.AreaId),
                     m_clsDbOperate.ToDbString(clsUser.Status),
-                    m_clsDbOperate.ToDbString(clsUser.WStatus),
                     m_clsDbOperate.ToDbDateTime(sToday),
                     m_clsDbOperate.ToDbString(clsUser.Remark.Trim())
 				}; 

@@ -122,6 +122,15 @@ namespace CCMS.Tests
                 ListViewItem clsItem = FindItem(frmForm, iUserId);
                 Assert.Equal(Res("frmWSellMgt", "WSell_YES"), clsItem.SubItems[3].Text);
 
+                frmUserMgt frmUsers = new UserMgtCtr().UserMgtForm;
+                frmUsers.Show();
+                foreach (ListViewItem clsUser in frmUsers.lstvUser.Items) clsUser.Selected = clsUser.Tag.ToString().Trim() == iUserId.ToString();
+                clsDialogs.OnForm = Drive<frmUserDef>(f => f.btnOk.PerformClick());
+                frmUsers.btnModifyUser.PerformClick();
+                frmUsers.Close();
+                Assert.Equal(Res("frmUserDef", "Message4"), clsDialogs.Last);
+                Assert.Equal("1", Field("UserInfo", "U_WStatus", "U_Id", iUserId));
+
                 clsItem.Selected = true;
 
                 string sShown = null;
