@@ -191,10 +191,14 @@ namespace App.View
             // 
             // btnWSellMgt
             // 
-            this.btnWSellMgt.BackColor = Color.Gray;
+            this.btnWSellMgt.BackgroundImage = ((Image)(resources.GetObject("btnWSellMgt.BackgroundImage")));
+            this.btnWSellMgt.BackgroundImageLayout = ImageLayout.Stretch;
+            this.btnWSellMgt.Image = ((Image)(resources.GetObject("btnWSellMgt.Image")));
+            this.btnWSellMgt.InitialImage = ((Image)(resources.GetObject("btnWSellMgt.InitialImage")));
             this.btnWSellMgt.Location = new Point(336, 300);
             this.btnWSellMgt.Name = "btnWSellMgt";
             this.btnWSellMgt.Size = new Size(128, 128);
+            this.btnWSellMgt.SizeMode = PictureBoxSizeMode.StretchImage;
             this.btnWSellMgt.TabStop = false;
             // 
             // frmHomePage
