@@ -482,7 +482,7 @@ namespace Bus.Card
             DbOperate db=ServerFactory.CreateB(DBOper.Server);
             // The meter port is read from the database and shifted by one before opening. A
             // missing row falls back to "0", which opens port 1.
-            iMeterPort=int.Parse(db.GetFieldValue("AccountKind","AK_SerialPort","AK_MeterId","=","40","0"))+1;
+            iMeterPort=int.Parse(db.GetFieldValue("AccountKind","AK_SerialPort","AK_MeterId","=","48","0"))+1;
 
             // The line is opened at 1200 baud for each exchange and closed on every return path
             // below.

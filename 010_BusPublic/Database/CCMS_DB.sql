@@ -400,6 +400,10 @@ INSERT INTO SysKind (SK_Id, SK_Name) VALUES (9000,'V3.43');
 -- The root of the area tree (UserMgtCtr refuses to delete area 1; new areas are made under a chosen one)
 INSERT INTO Area (A_Id, A_Name, A_Parent) VALUES (1,'All areas',0);
 
+-- Machine row 0 is "no concentrator": accounts of the meter kinds without one keep AC_MachineId 0, and the
+-- remote-reading lists join Machine on M_Id = AC_MachineId
+INSERT INTO Machine (M_Id) VALUES (0);
+
 -- The first operator: every right, password login, no area hidden (no Area_Operator rows)
 INSERT INTO Operator (O_Id, O_Name, O_Password, O_MeterRank, O_AccountRank, O_SetCard, O_ClearCard, O_PriceRank, O_AreaRank, O_UserRank, O_ModifyCharge, O_ChangeCard, O_ChangeMeter, O_Destroyed, O_PriceType, O_FreeCharge, O_OperatorRank, O_UserCtr, O_ChangeUser, O_LoginKind, O_Random, O_CreateDate, O_UpdateDate)
 VALUES (1, 'admin', 'admin', 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, '2000-01-01 00:00:00', '2000-01-01 00:00:00');

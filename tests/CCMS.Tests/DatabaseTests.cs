@@ -75,11 +75,14 @@ namespace CCMS.Tests
             IniFile clsSys = new IniFile(FileOperate.GetApplicationDir() + FileOper.SysFileName);
             clsSys.WirteFile("SystemInfo", "VerInfo", "V1.00");
             m_clsFixture.Operate.UpdateRecord("SysKind", "SK_Name", "'V1.00'", "SK_Id", "=", "9000");
+            m_clsFixture.Operate.DeleteRecord("Machine", "M_Id", "=", "0");	// a database made before the schema had row 0
 
             Assert.True(DBOper.UpgradeDatabase(DbServerType.SqlType));
 
             Assert.Equal("V1.01", clsSys.ReadFile("SystemInfo", "VerInfo"));
             Assert.Equal("V3.43", m_clsFixture.Operate.GetFieldValue("SysKind", "SK_Name", "SK_Id", "=", "9000", ""));
+            Assert.True(m_clsFixture.Operate.CheckRecord("Machine", "M_Id", "=", "0"));
+            Assert.True(DBOper.UpgradeDatabase(DbServerType.SqlType));	// again, with row 0 there
         }
 
         [Fact]

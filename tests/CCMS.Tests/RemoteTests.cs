@@ -275,16 +275,16 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// Job 50, heat-meter gateway on TCP (MeterMgt22Ctr, meter kind 22) at the address typed on the form: Read
-        /// Information fills the grid, Open Valve opens the meter's valve.
+        /// Job 50, heat-meter gateway on TCP (MeterMgt22Ctr, meter kind 22) at the address typed on the form: the account
+        /// is listed without a concentrator (AC_MachineId 0, as Open Account stores it for this kind); Read Information
+        /// fills the grid, Open Valve opens the meter's valve.
         /// </summary>
         [Fact]
         public void MeterMgt22_ReadInformationAndOpenValve()
         {
-            int[] aMachine = NewMachine();
-            int iMeter = NewMeterUser(22, aMachine[0], 2201, 220001, 0);
+            int iMeter = NewMeterUser(22, 0, 2201, 220001, 0);
             string sState = Path.Combine(m_clsFixture.Folder, m_sTag + ".json");
-            string sReady = Device("gateway --port 0 --machine " + aMachine[1] + " --state " + sState
+            string sReady = Device("gateway --port 0 --machine 0 --state " + sState
                 + " --meter 220001,heat=12.5,flow=3.25,tin=60.5,tout=41.2,rate=0.75,valve=closed");
             frmMeterMgt frmMgt = Show(new MeterMgt22Ctr());
             frmMgt.txtIPAddress.Text = "127.0.0.1";
@@ -314,15 +314,16 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// Job 50, DL/T645 prepayment meters on serial (MeterMgt32Ctr, meter kind 48, on the port of meter kind 40): Read
-        /// Remaining and Read Total fill Account and the grid.
+        /// Job 50, DL/T645 prepayment meters on serial (MeterMgt32Ctr, meter kind 48, on the port chosen for its account
+        /// kind): Read Remaining and Read Total fill Account and the grid.
         /// </summary>
         [Fact]
         public void MeterMgt32_ReadRemainingAndTotal()
         {
             int[] aMachine = NewMachine();
             int iMeter = NewMeterUser(48, aMachine[0], 3201, 320001, 0);
-            Device("dlt645 --link " + Port(40) + " --meter 320001,total=88.4,balance=12.3456");
+            m_clsFixture.Operate.UpdateRecord("AccountKind", "AK_SerialPort", "5", "AK_MeterId", "=", "48");	// not kind 40's port
+            Device("dlt645 --link " + Port(48) + " --meter 320001,total=88.4,balance=12.3456");
             frmMeterMgt frmMgt = Show(new MeterMgt32Ctr());
             ListViewItem clsRow = Row(frmMgt, iMeter);
 
