@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing;
 using Brametia.Files;
@@ -147,15 +148,15 @@ namespace App.Controller
             // The Block combo index is zero-based but the stored value is one-based, so index 0 is
             // saved as 1. The modify dialog subtracts 1 when it loads the value back.
             clsAccountKind.Block = m_frmAccountDef.cboBlock.SelectedIndex + 1;
-            clsAccountKind.LimitAmount = Double.Parse(m_frmAccountDef.txtLimitAmount.Text.Trim());
-            clsAccountKind.StoredAmount =Double.Parse(m_frmAccountDef.txtStoredAmount.Text.Trim());
-            clsAccountKind.WeakPrompt = Double.Parse(m_frmAccountDef.txtWeakPrompt.Text.Trim());
-            clsAccountKind.OverFlat = Double.Parse(m_frmAccountDef.txtOverFlat.Text.Trim());
-            clsAccountKind.StrongPrompt = Double.Parse(m_frmAccountDef.txtStrongPrompt.Text.Trim());
-            clsAccountKind.EleLevel = Double.Parse(m_frmAccountDef.txtEleLevel.Text.Trim());
+            clsAccountKind.LimitAmount = ParseAmount(m_frmAccountDef.txtLimitAmount.Text);
+            clsAccountKind.StoredAmount =ParseAmount(m_frmAccountDef.txtStoredAmount.Text);
+            clsAccountKind.WeakPrompt = ParseAmount(m_frmAccountDef.txtWeakPrompt.Text);
+            clsAccountKind.OverFlat = ParseAmount(m_frmAccountDef.txtOverFlat.Text);
+            clsAccountKind.StrongPrompt = ParseAmount(m_frmAccountDef.txtStrongPrompt.Text);
+            clsAccountKind.EleLevel = ParseAmount(m_frmAccountDef.txtEleLevel.Text);
             clsAccountKind.SysCode = int.Parse(m_frmAccountDef.txtSysCode.Text.Trim());
             clsAccountKind.SysPsw = int.Parse(m_frmAccountDef.txtSysPsw.Text.Trim());
-            clsAccountKind.MaxAmount = Double.Parse(m_frmAccountDef.txtMaxAmount.Text.Trim());
+            clsAccountKind.MaxAmount = ParseAmount(m_frmAccountDef.txtMaxAmount.Text);
             // MeterNum and SerialPort are saved as raw combo indexes, with no offset. With no
             // selection, the stored value is -1.
             clsAccountKind.MeterNum = m_frmAccountDef.cboMeterNum.SelectedIndex;
@@ -167,6 +168,14 @@ namespace App.Controller
             MeterForm.FormatEntity(ref clsAccountKind);
 
             return clsAccountKind;
+        }
+
+        /// <summary>
+        /// Parses an amount box, accepting either '.' or ',' as the decimal separator.
+        /// </summary>
+        private static double ParseAmount(string strText)
+        {
+            return Double.Parse(strText.Trim().Replace(',', '.'), CultureInfo.InvariantCulture);
         }
 
         #region 事件
@@ -290,6 +299,7 @@ namespace App.Controller
             if (((TextBox)sender).Text.Length <= 0)
             {
                 ((TextBox)sender).Text = "0";
+                ((TextBox)sender).SelectionStart = ((TextBox)sender).Text.Length;
             }
         }
 
