@@ -340,11 +340,11 @@ namespace App.Controller
 
 					m_frmCardQuery.lblInfo.Text = m_clsIniFile.ReadFile("frmCardQuery", "Progress2").Trim();
 					int iRecordCount = 0;
-					// This count uses strict > and <, the same as the export query below. It sets
+					// This count uses >= and <=, the same as the export query below. It sets
 					// the progress bar maximum, so the bar fills exactly once per table. Rows
-					// stamped exactly at a boundary are deleted above but not exported again.
-					strSql = "select count(*) As DetailCount from Detail where D_HappenDate > " +
-						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value) + " and D_HappenDate < " +
+					// stamped exactly at a boundary are deleted above and exported again.
+					strSql = "select count(*) As DetailCount from Detail where D_HappenDate >= " +
+						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value) + " and D_HappenDate <= " +
 						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpEndExport.Value);
 					using (System.Data.Common.DbDataReader reader = DBOper.Server.ExecuteQueryCmd(strSql))
 					{
@@ -360,7 +360,7 @@ namespace App.Controller
 					// valid.
 					using (System.Data.Common.DbDataReader reader = m_clsDbOperate.GetRecord(new string[] { "Detail", "Account", "UserInfo", "Price", "Operator", "Area" },
 						new string[] { "*" }, new string[] { "D_AccountId", "AC_UserId", "AC_PriceId", "U_AreaId", "D_OperatorId", "D_HappenDate", "D_HappenDate" },
-						new string[] { "=", "=", "=", "=", "=", ">", "<" }, new string[] { "AC_Id", "U_Id", "P_Id", "A_Id", "O_Id", 
+						new string[] { "=", "=", "=", "=", "=", ">=", "<=" }, new string[] { "AC_Id", "U_Id", "P_Id", "A_Id", "O_Id", 
 							m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value), m_clsDbOperate.ToDbString(m_frmCardQuery.dtpEndExport.Value) },
 						new string[] { "and", "and", "and", "and", "and", "and", "" }, "order by U_Id"))
 					{
@@ -414,8 +414,8 @@ namespace App.Controller
 
 					m_frmCardQuery.lblInfo.Text = m_clsIniFile.ReadFile("frmCardQuery", "Progress4").Trim();
 					iRecordCount = 0;
-					strSql = "select count(*) As DetailCount from QueryDetail where QD_HappenDate > " +
-						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value) + " and QD_HappenDate < " +
+					strSql = "select count(*) As DetailCount from QueryDetail where QD_HappenDate >= " +
+						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value) + " and QD_HappenDate <= " +
 						m_clsDbOperate.ToDbString(m_frmCardQuery.dtpEndExport.Value);
 					using (System.Data.Common.DbDataReader reader = DBOper.Server.ExecuteQueryCmd(strSql))
 					{
@@ -428,7 +428,7 @@ namespace App.Controller
 					m_frmCardQuery.prgExport.Maximum = iRecordCount;
 					using (System.Data.Common.DbDataReader reader = m_clsDbOperate.GetRecord(new string[] { "QueryDetail", "Account", "UserInfo", "Price", "Area" },
 						new string[] { "*" }, new string[] { "QD_AccountId", "AC_UserId", "AC_PriceId", "U_AreaId", "QD_HappenDate", "QD_HappenDate" },
-						new string[] { "=", "=", "=", "=", ">", "<" }, new string[] { "AC_Id", "U_Id", "P_Id", "A_Id",
+						new string[] { "=", "=", "=", "=", ">=", "<=" }, new string[] { "AC_Id", "U_Id", "P_Id", "A_Id",
 							m_clsDbOperate.ToDbString(m_frmCardQuery.dtpBeginExport.Value), m_clsDbOperate.ToDbString(m_frmCardQuery.dtpEndExport.Value) },
 						new string[] { "and", "and", "and", "and", "and", "" }, "order by U_Id"))
 					{
