@@ -142,6 +142,7 @@ namespace App.Controller
                 // cancelled, neither the report nor any file is touched.
                 m_frmDesignBill.axgDesignBillViewer.Post();
                 m_clsReport.SaveToFile(m_frmDesignBill.SaveDesignBill.FileName); 
+                m_frmDesignBill.OpenDesignBill.FileName = m_frmDesignBill.SaveDesignBill.FileName;
             }
         }
 
@@ -232,8 +233,9 @@ namespace App.Controller
         /// </summary>
         private void lblTitle_MouseUp(object sender, MouseEventArgs e)
         {
-            // This returns before clearing the flag when the window is maximized. A drag flag set
-            // before maximizing therefore stays set until the next release in normal state.
+            // The flag is cleared on every release, including when the window is maximized, so a
+            // drag flag set before maximizing does not stay set.
+            m_bLeftFlag = false;
             if (m_frmDesignBill.WindowState == FormWindowState.Maximized) { return; }
             if (m_bLeftFlag)
             {
