@@ -349,11 +349,13 @@ namespace App.Controller
 
                 if (IC_Status(device) != 0)
                 {
+                    IC_ExitComm(device);
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
                 if (IC_InitType(device, (short)16) != 0)
                 {
+                    IC_ExitComm(device);
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -361,6 +363,7 @@ namespace App.Controller
 
                 if (IC_Read(device, (short)32, (short)8, bCardContent) != 0)
                 {
+                    IC_ExitComm(device);
                     return false;
                 }
 
