@@ -338,10 +338,19 @@ namespace App.Controller
         {
             try
             {
-                // This runs on a worker thread and reads and writes ListView items directly. Each
-                // row gets its own TCP connection, closed in finally, or at once if the connect or
-                // send fails.
-                for (int i = 0; i < m_frmMeterMgt.lstvUser.Items.Count; i++)
+                // This runs on a worker thread and reaches the ListView and text boxes only through
+                // the UI thread. Each row gets its own TCP connection, closed in finally, or at once
+                // if the connect or send fails.
+                int iItemCount = 0;
+                string sIPAddress = "";
+                string sPort = "";
+                RunOnUi(delegate
+                {
+                    iItemCount = m_frmMeterMgt.lstvUser.Items.Count;
+                    sIPAddress = m_frmMeterMgt.txtIPAddress.Text;
+                    sPort = m_frmMeterMgt.txtPort.Text;
+                });
+                for (int i = 0; i < iItemCount; i++)
                 {
                     //定义远传接口
                     //创建TCP客户连接
@@ -349,10 +358,18 @@ namespace App.Controller
                     //定义表端数据的操作类
                     MeterCommEntity iMeterCommEntity = new MeterCommEntity();
 
-                    ListViewItem iListViewItem = m_frmMeterMgt.lstvUser.Items[i];
+                    ListViewItem iListViewItem = null;
+                    string sDeviceNo = "";
+                    bool bChecked = false;
+                    RunOnUi(delegate
+                    {
+                        iListViewItem = m_frmMeterMgt.lstvUser.Items[i];
+                        sDeviceNo = iListViewItem.SubItems[3].Text.Trim();
+                        bChecked = iListViewItem.Checked;
+                    });
 
                     //装入相应的属性值
-                    iMeterCommEntity.MeterNo = Int64.Parse(iListViewItem.SubItems[3].Text.Trim());//表端地址
+                    iMeterCommEntity.MeterNo = Int64.Parse(sDeviceNo);//表端地址
                     iMeterCommEntity.CommKind = CommKind.TcpComm;  //远传
 
                     string[] sTableList = { "Machine", "Account" };
@@ -384,7 +401,7 @@ namespace App.Controller
                     {
                         // An unknown operation code marks every row as failed without checking
                         // whether it is checked.
-                        iListViewItem.ImageIndex = 2;
+                        RunOnUi(delegate { iListViewItem.ImageIndex = 2; });
                         continue;
                     }
 
@@ -394,15 +411,15 @@ namespace App.Controller
                         break;
 
                     //判断是否选中该表端进行操作
-                    if (iListViewItem.Checked == true)
+                    if (bChecked == true)
                     {
                         // Icon 3 marks the row in progress, 1 marks success, and 2 marks failure.
-                        iListViewItem.ImageIndex = 3;
+                        RunOnUi(delegate { iListViewItem.ImageIndex = 3; });
                         //进行通信
                         try
                         {
                             //连接表端
-                            iTcpClient.Connect(IPAddress.Parse(m_frmMeterMgt.txtIPAddress.Text.Trim()), Int32.Parse(m_frmMeterMgt.txtPort.Text));
+                            iTcpClient.Connect(IPAddress.Parse(sIPAddress.Trim()), Int32.Parse(sPort));
                             NetworkStream iStream = iTcpClient.GetStream();
                             //发动远传报文
                             byte[] data = new byte[8];
@@ -422,7 +439,7 @@ namespace App.Controller
                         }
                         catch
                         {
-                            iListViewItem.ImageIndex = 2;
+                            RunOnUi(delegate { iListViewItem.ImageIndex = 2; });
                             continue;
                         }
                         try
@@ -447,6 +464,8 @@ namespace App.Controller
                                 if (iJobResult == JobResult.Success)
                                     break;
                             }
+                            RunOnUi(delegate
+                            {
                             if (iJobResult == JobResult.Success)
                             {
                                 switch (iMeterCommEntity.CurJobOperKind)
@@ -515,6 +534,7 @@ namespace App.Controller
                             {
                                 iListViewItem.ImageIndex = 2;
                             }
+                            });
                         }
                         finally
                         {
@@ -524,20 +544,38 @@ namespace App.Controller
                     }
                 }
                 //设控件状态
-                SetControlStatus(true);
-                // Controls are restored from the worker thread after the loop ends, whether it
+                // Controls are restored through the UI thread after the loop ends, whether it
                 // finished or was stopped.
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 //设控件状态
-                SetControlStatus(true);
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
+        }
+
+        /// <summary>
+        /// 在界面线程上执行
+        /// </summary>
+        /// <param name="iMethod"></param>
+        private void RunOnUi(MethodInvoker iMethod)
+        {
+            if (m_frmMeterMgt.InvokeRequired)
+                m_frmMeterMgt.Invoke(iMethod);
+            else
+                iMethod();
         }
     }
 }
