@@ -206,11 +206,15 @@ namespace App.Controller
                 // Card type 0x20 is created anew for each row, so nothing carries over between
                 // meters.
                 Card_Base base1 = CardFactory.Create(0x20);
-                for (int i = 0; i < this.m_frmMeterMgt.lstvUser.Items.Count; i++)
+                int count = 0;
+                this.OnUi(delegate { count = this.m_frmMeterMgt.lstvUser.Items.Count; });
+                for (int i = 0; i < count; i++)
                 {
                     cardData = new CardEntity();
                     base1 = CardFactory.Create(0x20);
-                    ListViewItem item = this.m_frmMeterMgt.lstvUser.Items[i];
+                    ListViewItem item = null;
+                    bool isChecked = false;
+                    this.OnUi(delegate { item = this.m_frmMeterMgt.lstvUser.Items[i]; isChecked = item.Checked; });
                     // Column 3 holds the device number padded to 12 digits, and it parses back to
                     // the same long. It is parsed for every row, checked or not, so a bad cell
                     // stops the whole pass in the outer catch.
@@ -222,12 +226,12 @@ namespace App.Controller
                     {
                         break;
                     }
-                    if (item.Checked)
+                    if (isChecked)
                     {
                         cardData.m_iCardKind = this.m_iOperateCode;
                         // Icon states: 3 = in progress, 1 = stored, 2 = meter operation failed, 4
                         // = database rollback.
-                        item.ImageIndex = 3;
+                        this.OnUi(delegate { item.ImageIndex = 3; });
                         if (base1.OperateMeter(ref cardData))
                         {
                             int num2 = 0;
@@ -244,8 +248,11 @@ namespace App.Controller
                                             num2 = (int)reader["AC_Id"];
                                         }
                                     }
-                                    item.SubItems[5].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    this.OnUi(delegate
+                                    {
+                                        item.SubItems[5].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     // Both column updates share one transaction on the shared
                                     // server connection, so balance and date are stored together
                                     // or not at all. Icon 1 marks success, icon 4 marks a
@@ -256,12 +263,12 @@ namespace App.Controller
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", num2.ToString());
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        item.ImageIndex = 1;
+                                        this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        item.ImageIndex = 4;
+                                        this.OnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     // continue skips the failure icon set after the switch. Only a
                                     // failed meter operation or an unknown kind reaches that line.
@@ -279,8 +286,11 @@ namespace App.Controller
                                             num3 = double.Parse(reader2["AC_StartCode"].ToString());
                                         }
                                     }
-                                    item.SubItems[4].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    this.OnUi(delegate
+                                    {
+                                        item.SubItems[4].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -346,33 +356,43 @@ namespace App.Controller
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", num2.ToString());
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        item.ImageIndex = 1;
+                                        this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        item.ImageIndex = 4;
+                                        this.OnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     continue;
 
                                 default:
-                                    item.ImageIndex = 2;
+                                    this.OnUi(delegate { item.ImageIndex = 2; });
                                     continue;
                             }
                         }
-                        item.ImageIndex = 2;
+                        this.OnUi(delegate { item.ImageIndex = 2; });
                     }
                 }
-                this.SetControlStatus(true);
-                this.m_frmMeterMgt.btnStop.Enabled = true;
+                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
             }
             catch (Exception exception)
             {
                 MessageBox.Show(exception.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                this.SetControlStatus(true);
-                this.m_frmMeterMgt.btnStop.Enabled = true;
+                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
+            }
+        }
+
+        private void OnUi(MethodInvoker action)
+        {
+            if (this.m_frmMeterMgt.lstvUser.InvokeRequired)
+            {
+                this.m_frmMeterMgt.lstvUser.Invoke(action);
+            }
+            else
+            {
+                action();
             }
         }
     }
