@@ -387,6 +387,8 @@ namespace App.Controller
 			// Only the first enabled match (lowest AC_Id) is copied; every column is parsed, so a
 			// null in any of them throws and the change is abandoned before the transaction
 			// starts.
+			try
+			{
 			if(pDR.Read())
 			{
 				pAccount.Id = int.Parse(pDR["AC_Id"].ToString());
@@ -442,7 +444,11 @@ namespace App.Controller
                 pAccount.StartCode = double.Parse(pDR["AC_StartCode"].ToString());
                 pAccount.MeterSn = pDR["AC_MeterSn"].ToString().Trim();
 			}
-            pDR.Close();
+			}
+			finally
+			{
+				pDR.Close();
+			}
 			return pAccount;
 		}
     
