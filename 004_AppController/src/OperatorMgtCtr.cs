@@ -209,17 +209,20 @@ namespace App.Controller
                 }
                 if ( IC_Down(iDevic) !=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 //卡复位
                 if (IC_Status(iDevic)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 if (IC_InitType(iDevic, 0X10)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 //使用密码认证
@@ -227,12 +230,14 @@ namespace App.Controller
                 {
                     if (IC_CheckPass_SLE4442(iDevic,bNewPassWord)!=0)
                     {
+                        IC_ExitComm(iDevic);
                         return (false);
                     }
                 }
                 
                 if ( IC_ChangePass_SLE4442(iDevic,bNewPassWord)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -240,6 +245,7 @@ namespace App.Controller
                                 
                 if (IC_Write(iDevic,32,8,TBufferWrite)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -340,17 +346,20 @@ namespace App.Controller
                 
                 if ( IC_Down(iDevic) !=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 //卡复位
                 if (IC_Status(iDevic)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 if (IC_InitType(iDevic,0X10)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 //使用密码认证
@@ -358,12 +367,14 @@ namespace App.Controller
                 {
                     if (IC_CheckPass_SLE4442(iDevic,bPassWord)!=0)
                     {
+                        IC_ExitComm(iDevic);
                         return (false);
                     }
                 }
                 
                 if ( IC_ChangePass_SLE4442(iDevic,bPassWord)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -382,6 +393,7 @@ namespace App.Controller
                 
                 if (IC_Write(iDevic,32,8,TBufferWrite)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
