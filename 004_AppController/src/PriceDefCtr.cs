@@ -82,7 +82,7 @@ namespace App.Controller
             m_frmPriceDef.txtOther1.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
             m_frmPriceDef.txtOther2.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
             m_frmPriceDef.txtLimitMoney.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
-            m_frmPriceDef.txtOpenRate.KeyPress += new KeyPressEventHandler(txtText1_KeyPress); ;
+            m_frmPriceDef.txtOpenRate.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
             m_frmPriceDef.txtEleRate.KeyPress += new KeyPressEventHandler(txtText2_KeyPress);
             m_frmPriceDef.txtLowAmount.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
             m_frmPriceDef.txtLowMoney.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
