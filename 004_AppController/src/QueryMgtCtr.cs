@@ -509,7 +509,7 @@ namespace App.Controller
                     strWhere = "P_Id = " + iPriceId.ToString() + " and ";
                     strGroupOrder = "P_Id = " + iPriceId.ToString() + " and ";
                 }
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "O_Id = " + iOperId.ToString() + " and ";
@@ -1656,6 +1656,10 @@ namespace App.Controller
                 else if (m_frmQueryMgt.cboField.SelectedIndex == 3)
                 {
                     s_tmp = "U_Address";
+                }
+                else if (m_frmQueryMgt.cboField.SelectedIndex == 4)
+                {
+                    s_tmp = "U_Paperwork";
                 }
                 else if (m_frmQueryMgt.cboField.SelectedIndex == 5)
                 {
