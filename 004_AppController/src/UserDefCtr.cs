@@ -143,7 +143,7 @@ namespace App.Controller
 			infoEntity.AreaId=m_iAreaId;
 			infoEntity.Name=m_frmUserDef.txtName.Text.Trim();
 			infoEntity.Address=m_frmUserDef.txtAddress.Text.Trim();
-			infoEntity.Square=Double.Parse(m_frmUserDef.txtSquare.Text.Trim());
+			infoEntity.Square=Double.Parse(m_frmUserDef.txtSquare.Text.Trim().Replace(',','.'),System.Globalization.CultureInfo.InvariantCulture);
 			infoEntity.Phone=m_frmUserDef.txtPhone.Text.Trim();
 			infoEntity.Paperwork=m_frmUserDef.txtPaperwork.Text.Trim();
 			infoEntity.Remark=m_frmUserDef.txtRemark.Text.Trim();
@@ -322,7 +322,7 @@ namespace App.Controller
 			iParent=int.Parse(m_clsDbOperate.GetFieldValue("Area","A_Parent","A_Id","=",m_iAreaId.ToString(),"1"));
 
 			// This id is only a preview shown in the form. btnOk_Click recomputes it at save time,
-			// and the payment screen uses the text shown here.
+			// and the payment screen uses the recomputed id.
 			m_iUserId=(int)m_clsDbOperate.GetMaxValue("UserInfo","U_Id",0)+1;
 
 			m_frmUserDef.txtStatus.Text=m_clsIniFile.ReadFile("UserKind","Status1");
@@ -341,8 +341,7 @@ namespace App.Controller
 			m_frmUserDef.txtPhone.Text="";
 			m_frmUserDef.txtRemark.Text="";
 
-			// D8 pads the id to eight digits, e.g. 42 becomes "00000042". int.Parse later reads it
-			// back as 42.
+			// D8 pads the id to eight digits, e.g. 42 becomes "00000042".
 			m_frmUserDef.txtUserId.Text=m_iUserId.ToString("D8");
 		}
 		
@@ -408,10 +407,9 @@ namespace App.Controller
 				if(m_frmUserDef.chkIsPublish.Checked)
 				{
 					SellDefCtr			clsCtr;
-					// The payment dialog uses the id from the text box. That matches the saved id
-					// only while no other row was added between load and save.
+					// The payment dialog uses the id that was saved.
 					clsCtr=new AccountCtr();
-					clsCtr.UserId=int.Parse(m_frmUserDef.txtUserId.Text.Trim());
+					clsCtr.UserId=infUserEntity.Id;
 					clsCtr.SellDefForm.ShowDialog();
 				}
 				
