@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.Common;
+using System.Globalization;
 
 using App.View;
 using Brametia.Files;
@@ -175,8 +176,8 @@ namespace App.Controller
 			// setup, btnOk_Click replaces it with the old id.
 			infoEntity.Id=(int)m_clsDbOperate.GetMaxValue("WAccount","WA_Id",0)+1;
 			infoEntity.UserId=m_iUserId;
-			infoEntity.Square=Double.Parse(m_frmWAccount.txtSquare.Text.Trim());
-			infoEntity.Price=Double.Parse(m_frmWAccount.txtPrice.Text.Trim());
+			infoEntity.Square=Double.Parse(m_frmWAccount.txtSquare.Text.Trim().Replace(',','.'),NumberStyles.Float,CultureInfo.InvariantCulture);
+			infoEntity.Price=Double.Parse(m_frmWAccount.txtPrice.Text.Trim().Replace(',','.'),NumberStyles.Float,CultureInfo.InvariantCulture);
 			infoEntity.BeginDate=m_frmWAccount.dtpBeginDate.Value;
 			// EndDate starts equal to BeginDate, and Balance starts at zero.
 			infoEntity.EndDate=m_frmWAccount.dtpBeginDate.Value;
