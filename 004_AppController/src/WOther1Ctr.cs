@@ -80,7 +80,7 @@ namespace App.Controller
             m_frmWOther1.btnOk.Click += new EventHandler(btnOk_Click);
             m_frmWOther1.btnReturn.Click += new EventHandler(btnReturn_Click);
             m_frmWOther1.Load += new EventHandler(m_frmUserDef_Load);
-            m_frmWOther1.KeyPress += new KeyPressEventHandler(txtNum_KeyPress);
+            m_frmWOther1.txtMoney.KeyPress += new KeyPressEventHandler(txtNum_KeyPress);
             m_frmWOther1.picClose.Click += new EventHandler(picClose_Click);
             m_frmWOther1.lblTitle.MouseDown += lblTitle_MouseDown;
             m_frmWOther1.lblTitle.MouseMove += lblTitle_MouseMove;
