@@ -234,7 +234,7 @@ namespace App.Controller
 			// Amount 1 means no day count applies to a miscellaneous charge, so both begin and end
 			// dates are set to now.
 			entity.Amount=1;//1表示没有天数
-            entity.Money=double.Parse(m_frmWOther.txtMoney.Text.Trim());
+            entity.Money=double.Parse(m_frmWOther.txtMoney.Text.Trim().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
             entity.Name=m_frmWOther.txtAmount.Text.Trim();
 			entity.Other=1;
 			entity.KindId=0;
