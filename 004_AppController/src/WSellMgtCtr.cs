@@ -528,9 +528,15 @@ namespace App.Controller
 						oFacItem.Tag = oReader["U_Id"].ToString();
 						oFacItem.SubItems.Add(oReader["U_Name"].ToString().Trim());
 						oFacItem.SubItems.Add(oReader["U_Address"].ToString().Trim());
-						// In these results the fourth column holds UK_Name, whereas FillListView
-						// puts the card status text there.
-						oFacItem.SubItems.Add(oReader["UK_Name"].ToString().Trim());
+						// As in FillListView, the fourth column holds the card status text.
+						if(int.Parse(oReader["U_WStatus"].ToString())==0)
+						{
+							oFacItem.SubItems.Add(m_clsIniFile.ReadFile("frmWSellMgt","WSell_NO").Trim());
+						}
+						else
+						{
+							oFacItem.SubItems.Add(m_clsIniFile.ReadFile("frmWSellMgt","WSell_YES").Trim());
+						}
 						oFacItem.SubItems.Add(oReader["U_Paperwork"].ToString().Trim());
 						oFacItem.SubItems.Add(oReader["U_Phone"].ToString().Trim());
 						oFacItem.SubItems.Add(oReader["U_UpdateDate"].ToString().Trim());
