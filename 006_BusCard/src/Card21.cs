@@ -616,9 +616,9 @@ namespace Bus.Card
 							clsCardEntity.m_clsDatePara.m_dtEndDate		= System.DateTime.Parse("1900-01-01 01:00:00");
 						}
 
-						// Kind 0 reads the stored amount in tenths, but its write path sends it
-						// unscaled.
-						clsCardEntity.m_clsSystemPara.m_dStoredAmount	= srtCardData.srtSysPara.iStoredAmount / 10.0;
+						// Kind 0 reads the stored amount in whole units, as its write path sends
+						// it unscaled.
+						clsCardEntity.m_clsSystemPara.m_dStoredAmount	= srtCardData.srtSysPara.iStoredAmount;
 						clsCardEntity.m_clsSystemPara.m_dOverFlat		= srtCardData.srtSysPara.iOverFlat;
 						clsCardEntity.m_clsSystemPara.m_dWeakPrompt		= srtCardData.srtSysPara.iWeakPrompt;
 						clsCardEntity.m_clsSystemPara.m_dLimitAmount	= srtCardData.srtSysPara.iLimitAmount;
