@@ -333,7 +333,7 @@ namespace Bus.Card
                         // in WriteCardData, in tenths.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dChargeAmount = double.Parse(srtCardData.srtUserPara.iAllMoney.ToString()) / 10.0;						//充值量
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iSavingNo = srtCardData.srtUserPara.iSavingNo;								//充值编号
-                        clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.iFlag;								//返回值--标识
+                        clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;								//返回值--标识
                         clsCardEntity.m_clsMeterPara1.m_clsWritePara.m_dMoney = double.Parse(srtCardData.srtUserPara.iNowMoney.ToString()) / 10.0;				//显示写卡金额
                     }
 
