@@ -104,8 +104,7 @@ namespace Bus.Card
         }
 
         /// <summary>
-        /// Layout-bound. Of these fields, ReadCardData uses only iLeaveAmount, srtLastDate and
-        /// iFlag.
+        /// Layout-bound. Of these fields, ReadCardData uses all but iTotalSavingNo.
         /// </summary>
         public struct OTHERPARASTRUCT
         {
@@ -308,21 +307,21 @@ namespace Bus.Card
                         {
                             clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dtBurshDate = DateTime.Parse("1900-01-01");
                         }
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dTotalAmount = double.Parse(srtCardData.srtUserPara.srtReturnValue.iTotalAmount.ToString()) / 10;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_iSavingNo = srtCardData.srtUserPara.srtReturnValue.iSavingNo;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount = srtCardData.srtUserPara.srtReturnValue.iUserAmount;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount1 = srtCardData.srtUserPara.srtReturnValue.iUserAmount1;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount2 = srtCardData.srtUserPara.srtReturnValue.iUserAmount2;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount3 = srtCardData.srtUserPara.srtReturnValue.iUserAmount3;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount4 = srtCardData.srtUserPara.srtReturnValue.iUserAmount4;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount5 = srtCardData.srtUserPara.srtReturnValue.iUserAmount5;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount6 = srtCardData.srtUserPara.srtReturnValue.iUserAmount6;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount7 = srtCardData.srtUserPara.srtReturnValue.iUserAmount7;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount8 = srtCardData.srtUserPara.srtReturnValue.iUserAmount8;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount9 = srtCardData.srtUserPara.srtReturnValue.iUserAmount9;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount10 = srtCardData.srtUserPara.srtReturnValue.iUserAmount10;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount11 = srtCardData.srtUserPara.srtReturnValue.iUserAmount11;
-                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount12 = srtCardData.srtUserPara.srtReturnValue.iUserAmount12;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dTotalAmount = double.Parse(srtCardData.srtOtherPara.iTotalAmount.ToString()) / 10;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_iSavingNo = srtCardData.srtOtherPara.iSavingNo;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount = srtCardData.srtOtherPara.iUserAmount;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount1 = srtCardData.srtOtherPara.iUserAmount1;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount2 = srtCardData.srtOtherPara.iUserAmount2;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount3 = srtCardData.srtOtherPara.iUserAmount3;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount4 = srtCardData.srtOtherPara.iUserAmount4;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount5 = srtCardData.srtOtherPara.iUserAmount5;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount6 = srtCardData.srtOtherPara.iUserAmount6;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount7 = srtCardData.srtOtherPara.iUserAmount7;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount8 = srtCardData.srtOtherPara.iUserAmount8;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount9 = srtCardData.srtOtherPara.iUserAmount9;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount10 = srtCardData.srtOtherPara.iUserAmount10;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount11 = srtCardData.srtOtherPara.iUserAmount11;
+                        clsCardEntity.m_clsOtherPara.m_clsReadPara.m_dUserAmount12 = srtCardData.srtOtherPara.iUserAmount12;
                         // 0 means the card time differs from the last purchase time; 1 means it
                         // matches.
                         clsCardEntity.m_clsOtherPara.m_iQueryFlag = srtCardData.srtOtherPara.iFlag;
