@@ -443,6 +443,8 @@ namespace Bus.Card
             // stored value. A stored 0 opens port 1.
             iComNo = int.Parse(dboOperate.GetFieldValue("AccountKind", "AK_SerialPort", "AK_MeterId", "=", "40", "0")) + 1;
             m_clsSerialComm.Open(iComNo, 1200, 1, 1);
+            try
+            {
             // The request is sent at most twice. Each send waits up to ten 300 ms polls, so a
             // silent meter takes about 6.6 s before false.
             for (i = 0; i < 2; i++)//2 times
@@ -501,6 +503,12 @@ namespace Bus.Card
                         return true;
                     }
                 }
+            }
+            }
+            catch
+            {
+                m_clsSerialComm.Close();
+                throw;
             }
             m_clsSerialComm.Close();
             return false;
