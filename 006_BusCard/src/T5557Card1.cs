@@ -192,11 +192,11 @@ namespace Bus.Card
 					// rows the card leaves at zero.
 					if (cardData.iCardKind== 1)//买售电卡
 					{
-						// This reverses the write-side encoding. The top four bits are masked off
+						// This reverses the write-side encoding. The top two bits are masked off
 						// and the hex digits are read back as decimal, so 0xC2345678 gives
 						// 2345678. Hex digits A to F make int.Parse throw, and the read returns
 						// false.
-						clsCardEntity.m_iMeterNo = int.Parse((0x0FFFFFFF&cardData.srtUserPara.iUserNo).ToString("X8"));//户表号
+						clsCardEntity.m_iMeterNo = int.Parse((0x3FFFFFFF&cardData.srtUserPara.iUserNo).ToString("X8"));//户表号
 
 						clsCardEntity.m_clsMeterPara1.m_iReturnFlag = cardData.srtUserPara.srtFirstMeter.srtReturnValue.iFlag;	//返回值
 						clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount = cardData.srtUserPara.srtFirstMeter.srtReturnValue.iLeaveAmount;//剩余金额
