@@ -174,8 +174,8 @@ namespace Bus.Card
                         // throw, and the method returns false.
                         clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0xfffffff).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
-                        // Total usage is read in tenths, so 125 becomes 12.5.
-                        clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = (double)(srtCardData.srtUserPara.srtReturnValue.iTotalAmount / 10.0);
+                        // Total usage is read in hundredths, so 125 becomes 1.25.
+                        clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = (double)(srtCardData.srtUserPara.srtReturnValue.iTotalAmount / 100.0);
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus = srtCardData.srtUserPara.srtReturnValue.iMotStatus;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat = srtCardData.srtUserPara.srtReturnValue.iOverFlat;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iElectric = srtCardData.srtUserPara.srtReturnValue.iElectric;
