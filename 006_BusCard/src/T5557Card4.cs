@@ -164,11 +164,11 @@ namespace Bus.Card
 
                     if (srtCardData.iCardKind == 1)
                     {
-                        // This reverses the write. The top four bits are masked off, the value is
+                        // This reverses the write. The top bit is masked off, the value is
                         // formatted as eight hex digits, and those digits are parsed as decimal.
                         // For example, 0x92345678 gives 12345678. Digits A to F make Parse throw,
                         // and the read then returns false.
-                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x7FFFFFFF).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = srtCardData.srtUserPara.srtReturnValue.iTotalAmount / 10.0;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus = srtCardData.srtUserPara.srtReturnValue.iMotStatus;
