@@ -141,10 +141,10 @@ namespace Bus.Card
 
                     if (srtCardData.iCardKind == 1)
                     {
-                        // The top four bits are masked off and the hex digits are read back as
+                        // The top bit is masked off and the hex digits are read back as
                         // decimal, which reverses the encoding in WriteCardData; a number with a
                         // hex letter in it throws, and the read returns false.
-                        clsCardEntity.m_iMeterNo = Int32.Parse((srtCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = Int32.Parse((srtCardData.srtUserPara.iUserNo & 0x7FFFFFFF).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         // The total comes off the card in tenths, e.g. 1234 reads as 123.4.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = (double)srtCardData.srtUserPara.srtReturnValue.iTotalAmount / 10.0;
