@@ -110,10 +110,10 @@ namespace Bus.Card
                     //用户卡
                     if (CardData.iCardKind == 1)
                     {
-                        // Masking drops the top four bits set on write, then the hex digits are
+                        // Masking drops the top bit set on write, then the hex digits are
                         // read back as decimal: 0x80000123 gives "00000123" and 123. Hex digits
                         // A-F throw and fall to the outer catch.
-                        clsCardEntity.m_iMeterNo = Int32.Parse((CardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = Int32.Parse((CardData.srtUserPara.iUserNo & 0x7FFFFFFF).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = CardData.srtUserPara.srtReturnValue.iFlag;
                         // The total amount comes from the card in tenths, so 125 reads as 12.5.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = (double)(CardData.srtUserPara.srtReturnValue.iTotalAmount / 10.0);
