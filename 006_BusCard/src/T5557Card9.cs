@@ -84,10 +84,10 @@ namespace Bus.Card
                     // kind is handled as a parameter card.
                     if ( srtCardData.iCardKind == 1)
                     {
-                        // Reverses the write by masking off the top four bits and reading the hex
+                        // Reverses the write by masking off the top bit and reading the hex
                         // digits back as decimal. Digits A to F make int.Parse throw, and the
                         // outer catch then returns false.
-                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x0fffffff).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x7fffffff).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         // The meter reports its total in tenths, so 1234 becomes 123.4.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = Convert.ToDouble( srtCardData.srtUserPara.srtReturnValue.iTotalAmount)/10;
