@@ -52,12 +52,13 @@ namespace Bus.Customer {
                 }
                 //处理每四个数字前的符号
                 if (Math.Abs(i - iDotIdx) % 4 == 1) {
-                    // A zero in the lowest place of a higher group prints 零 instead of the group
-                    // marker. A zero in the ones place prints nothing here.
-                    if (sSmallMoney.Substring(i, 1) == "0" && iDotIdx - i != 1) {
+                    // A higher group with no non-zero digit prints 零 instead of the group marker
+                    // when non-zero digits follow. The ones place prints 元 unless the integer part is zero.
+                    string sGroup = sSmallMoney.Substring(Math.Max(0, i - 3), i - Math.Max(0, i - 3) + 1);
+                    if (sSmallMoney.Substring(i, 1) == "0" && iDotIdx - i != 1 && sGroup.Trim('0') == "" && bNeedZero) {
                         sRMB = "零" + sRMB;
                     }
-                    if (sSmallMoney.Substring(i, 1) != "0") {
+                    if (sGroup.Trim('0') != "" || (iDotIdx - i == 1 && i > 0)) {
                         switch (iDotIdx - i) {
                             case 1:
                                 sRMB = "元" + sRMB;
@@ -224,8 +225,8 @@ namespace Bus.Customer {
                 }
             }
             else {
-                // With no decimal part, ending on a place or group unit means the ones digit was
-                // zero and 元 was never written. 元整 is then added, otherwise just 整.
+                // With no decimal part, ending on a place or group unit adds 元整, otherwise just
+                // 整.
                 string sLast = sRMB.Substring(sRMB.Length - 1, 1).Trim();
                 if (sLast == "兆" || sLast == "亿" || sLast == "万" || sLast == "仟" || sLast == "佰" || sLast == "拾") {
                     sRMB = sRMB + "元整";
