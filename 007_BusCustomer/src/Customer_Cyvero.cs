@@ -395,7 +395,7 @@ namespace Bus.Customer
                 //发票代码
                 Report.ControlByName("txtInvoiceCode1").AsMemoBox.Text = (long.Parse(frmTemp.m_sCurInvoiceCode.Trim())).ToString("D12");
 
-                // A failure while printing or saving is swallowed, so the caller gets no sign that
+                // A failure while printing or saving is passed on to the caller, so it learns that
                 // the record was not stored.
                 try
                 {
@@ -432,6 +432,7 @@ namespace Bus.Customer
                 }
                 catch
                 {
+                    throw;
                 }
             }
         }
