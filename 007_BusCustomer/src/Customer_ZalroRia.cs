@@ -48,7 +48,7 @@ namespace Bus.Customer
                 string strChargeMoney = double.Parse(Customer_Base.m_clsDbOperate.GetFieldValue("Detail", "D_ChargeMoney", "D_Id", "=", iDetailId.ToString(), "-1")).ToString("F2");
                 string strChargeAmount = clsMeter.FormatAmount(double.Parse(Customer_Base.m_clsDbOperate.GetFieldValue("Detail", "D_ChargeAmount", "D_Id", "=", iDetailId.ToString(), "-1")));
                 string strBigMoney = "";
-                this.SmallToBigMoney(double.Parse(strChargeMoney.Trim()).ToString());
+                strBigMoney = this.SmallToBigMoney(double.Parse(strChargeMoney.Trim()).ToString());
                 string strPrintDate = "";
                 // The happen date is normalised to yyyy-MM-dd HH:mm:ss. If the field is absent,
                 // the current time is used, and that default is formatted and re-parsed with the
