@@ -271,15 +271,9 @@ namespace Bus.Customer
 			}
 			else
 			{
-				// This copy always reads the counter again and advances it, whether or not the
-				// first copy assigned a number. With the file at 00000042, this copy shows
-				// 00000042 and the file becomes 00000043.
-				strRemark = clsIniFile.ReadFile("Invoice","InvoiceNo","00000001").Trim();
-				report.ControlByName("txtInvoiceNo1").AsMemoBox.Text = int.Parse(strRemark).ToString("D8");
-
-				int iInvoiceNo = int.Parse(strRemark)+1;
-				strRemark = iInvoiceNo.ToString("D8");
-				clsIniFile.WirteFile("Invoice","InvoiceNo",strRemark.Trim());
+				// This copy shows the same number as the first copy and leaves the counter
+				// untouched.
+				report.ControlByName("txtInvoiceNo1").AsMemoBox.Text = report.ControlByName("txtInvoiceNo").AsMemoBox.Text;
 
 				report.ControlByName("txtBigMoney1").AsMemoBox.Text = strBigMoney;
 				report.ControlByName("txtBigBase1").AsMemoBox.Text = strBigBase;
