@@ -92,7 +92,7 @@ namespace Bus.Customer
                 //判断发票代码是否已经打印
                 using (DbDataReader drRead = m_clsDbOperate.GetRecord("Invoice", "*","InvoiceCode", "=", m_clsDbOperate.ToDbString(m_sCurInvoiceCode),"order by Id DESC"))
                 {
-                    if (drRead.Read())
+                    if (drRead.Read() && m_sCurInvoiceCode != m_sLastInvoiceCode)
                     {
                         m_sCurInvoiceCode = "";
                         m_sCurInvoiceNo = "";
