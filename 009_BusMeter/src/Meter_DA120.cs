@@ -605,8 +605,9 @@ namespace Bus.Meter
 
             // The list index of cboCardKind is not the card kind code. Index 0 gives kind 0, index
             // 1 gives 2, index 2 gives 3 and index 3 gives 12. Index 4, the fifth item added in
-            // SetViewForm, falls to the default and gives -1, and so does index -1 when nothing is
-            // selected. This mapping must change whenever the item order in SetViewForm changes.
+            // SetViewForm, gives 6, the value card. Index -1, when nothing is selected, falls to
+            // the default and gives -1. This mapping must change whenever the item order in
+            // SetViewForm changes.
             switch (frmCardDef.cboCardKind.SelectedIndex)
             {
                 case 0:
@@ -620,6 +621,9 @@ namespace Bus.Meter
                     break;
                 case 3:
                     clsCardEntity.m_iCardKind = 12;
+                    break;
+                case 4:
+                    clsCardEntity.m_iCardKind = 6;
                     break;
                 default:
                     clsCardEntity.m_iCardKind = -1;
