@@ -542,7 +542,7 @@ namespace Bus.Meter
                     item.SubItems.Add(double.Parse(clsDataReader["AC_ChargeAmount"].ToString().Trim()).ToString("F4").Trim());
                     item.SubItems.Add(double.Parse(clsDataReader["AC_LeaveAmount"].ToString().Trim()).ToString("F4").Trim());
                     item.SubItems.Add(double.Parse(clsDataReader["AC_TotalAmount"].ToString().Trim()).ToString("F2").Trim());
-                    item.SubItems.Add(DateTime.Parse(clsDataReader["AC_BrushDate"].ToString().Trim()).ToString("yyyy-MM-dd hh:mm:ss"));
+                    item.SubItems.Add(DateTime.Parse(clsDataReader["AC_BrushDate"].ToString().Trim()).ToString("yyyy-MM-dd HH:mm:ss"));
                     item.SubItems.Add(double.Parse(clsDataReader["AC_UserAmount1"].ToString().Trim()).ToString("F0").Trim());
                     item.SubItems.Add(double.Parse(clsDataReader["AC_UserAmount2"].ToString().Trim()).ToString("F0").Trim());
                     item.SubItems.Add(double.Parse(clsDataReader["AC_UserAmount3"].ToString().Trim()).ToString("F0").Trim());
