@@ -571,11 +571,11 @@ namespace Bus.Meter
                 // unconsumed sale amount is still on the card.
                 if (clsAccount.BrushFlag == 1)
                 {
-                    // Block 1 does not copy OtherFlag from the card, unlike blocks 2–4. The
-                    // database value read above stays.
+                    // Block 1 copies OtherFlag from the card, like blocks 2–4.
                     clsAccount.MotStatus = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
                     clsAccount.OverFlat = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
                     clsAccount.Electric = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iElectric;
+                    clsAccount.OtherFlag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
 
                     // When the overdraft flag is set, the meter stores the amount as a magnitude.
                     // It is negated here, so the record shows the overdraft as a negative balance.
