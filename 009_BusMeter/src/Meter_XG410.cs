@@ -1181,13 +1181,13 @@ namespace Bus.Meter
 
                         clsItem = frmCardDef.lstvCardInfo.Items.Add(m_clsIniFile.ReadFile("AccountKind", "AK_MeterNum").Trim());
                         // Converts the meter-number value read from the card back into the text
-                        // shown to the user. Only 1 and 10 are tested here, and every other value
+                        // shown to the user. Only 1 and 2 are tested here, and every other value
                         // is shown as "10".
                         if (clsCardEntity.m_clsSystemPara.m_iMeterNum == 1)
                         {
                             clsItem.SubItems.Add("0.1");
                         }
-                        else if (clsCardEntity.m_clsSystemPara.m_iMeterNum == 10)
+                        else if (clsCardEntity.m_clsSystemPara.m_iMeterNum == 2)
                         {
                             clsItem.SubItems.Add("1");
                         }
