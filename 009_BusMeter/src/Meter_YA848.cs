@@ -778,6 +778,7 @@ namespace Bus.Meter
             clsCardEntity.m_clsSystemPara.m_dStoredAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_StoredAmount", "AK_Id", "=", iKindId.ToString(), "-1").Trim());
             clsCardEntity.m_clsSystemPara.m_dWeakPrompt = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_WeakPrompt", "AK_Id", "=", iKindId.ToString(), "-1").Trim());
             clsCardEntity.m_clsSystemPara.m_dOverFlat = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_OverFlat", "AK_Id", "=", iKindId.ToString(), "-1").Trim());
+            clsCardEntity.m_clsSystemPara.m_dMaxAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_MaxAmount", "AK_Id", "=", iKindId.ToString(), "-1").Trim());
             // The meter type sits in the low bits and the zero-based block sits from bit 4 up.
             // Block 1 adds 0x00 and block 3 adds 2<<4 = 0x20, so blocks 1 to 4 give offsets 0x00
             // to 0x30. A block of 0 or -1 from a missing row would make the shift negative.
