@@ -845,8 +845,8 @@ namespace Bus.Meter
             }
 
             // When no row is read, the price fields keep the values a new CardEntity gives them.
-            // Only Ton1, Price1 and Price2 are copied, and they are the only price rows FillView
-            // shows for a set card.
+            // Tier 1 to 3 prices and both ton limits are copied. FillView shows only Ton1, Price1
+            // and Price2 for a set card.
             using (System.Data.Common.DbDataReader clsDbDataReader = m_clsDbOperate.GetRecord("Price", "*", "P_Id", "=", iPriceKindId.ToString(), "order by P_Id"))
             {
                 if (clsDbDataReader.Read())
@@ -854,6 +854,8 @@ namespace Bus.Meter
                     clsCardEntity.m_clsPricePara.m_dTon1 = double.Parse(clsDbDataReader["P_Ton1"].ToString().Trim());
                     clsCardEntity.m_clsPricePara.m_dPrice1 = double.Parse(clsDbDataReader["P_Price1"].ToString().Trim());
                     clsCardEntity.m_clsPricePara.m_dPrice2 = double.Parse(clsDbDataReader["P_Price2"].ToString().Trim());
+                    clsCardEntity.m_clsPricePara.m_dPrice3 = double.Parse(clsDbDataReader["P_Price3"].ToString().Trim());
+                    clsCardEntity.m_clsPricePara.m_dTon2 = double.Parse(clsDbDataReader["P_Ton2"].ToString().Trim());
                 }
             }
 
