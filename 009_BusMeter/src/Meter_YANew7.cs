@@ -481,8 +481,8 @@ namespace Bus.Meter
             // positive amount exceed the cap.
             double dLimitAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_LimitAmount", "AK_Name",
                 "=", m_clsDbOperate.ToDbString(frmSellDef.cboAccountKind.Text.Trim()), "-1").Trim());
-            // The limit is compared with the amount field, not with the money field.
-            if (double.Parse(frmSellDef.txtAmount.Text.Trim()) > dLimitAmount)
+            // The limit is compared with the money field, not with the amount field.
+            if (double.Parse(frmSellDef.txtMoney.Text.Trim()) > dLimitAmount)
             {
                 MessageBox.Show(m_clsIniFile.ReadFile("frmSellDef", "Message19") + dLimitAmount.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
