@@ -40,7 +40,7 @@ namespace Brametia.Communications
       switch (iStopBits)
       {
         case 0:
-          return StopBits.None;
+          return StopBits.One;
         case 1:
           return StopBits.One;
         case 2:
