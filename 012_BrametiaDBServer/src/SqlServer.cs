@@ -98,6 +98,7 @@ namespace Brametia.DBServer
 		{
 			//初始化查询命令
 			OleDbDataAdapter adptQueryCmd = new OleDbDataAdapter(sSqlText,(OleDbConnection)m_Connection);
+			adptQueryCmd.SelectCommand.Transaction = (OleDbTransaction)m_Transaction;
 
 			//创建数据集
 			DataSet dstQueryCmd	= new DataSet(); 
