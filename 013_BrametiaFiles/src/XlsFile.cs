@@ -86,12 +86,12 @@ namespace Brametia.Files
 		public void Open(string sFileName)
 		{
 			// Passes false for UpdateLinks, true for IgnoreReadOnlyRecommended and true for
-			// Editable. The current file name is not set here, so Save after Open uses whatever
-			// name an earlier Create left, or none.
+			// Editable. The current file name is set here, so Save after Open writes to this file.
 			m_xlsWorkbook=m_xlsApplication.Workbooks.Open(
 				sFileName,objMiss,false,objMiss,objMiss,objMiss,true,objMiss,objMiss,
 				true,objMiss,objMiss,objMiss,objMiss,objMiss);
 			m_xlsWorksheet=(Microsoft.Office.Interop.Excel.Worksheet)m_xlsWorkbook.Sheets[1];
+			m_sCurFileName=sFileName;
 		}
 		/// <summary>
 		/// Open a exist Excel XLS file
@@ -177,7 +177,7 @@ namespace Brametia.Files
 		/// </summary>
 		public void Save()
 		{
-			// Uses SaveAs under the name given to Create, and does nothing when no workbook is
+			// Uses SaveAs under the name given to Create or Open, and does nothing when no workbook is
 			// open.
 			if(m_xlsWorkbook!=null)
 				m_xlsWorkbook.SaveAs(m_sCurFileName,objMiss,objMiss,objMiss,objMiss,objMiss,
