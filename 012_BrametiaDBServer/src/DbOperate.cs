@@ -145,7 +145,9 @@ namespace Brametia.DBServer
 				//遍历所有记录
 				while(dtrTemp.Read())
 				{
-					if((long)Double.Parse(dtrTemp[0].ToString()) != iStart) break;
+					long iValue = (long)Double.Parse(dtrTemp[0].ToString());
+					if(iValue < iStart) continue;
+					if(iValue != iStart) break;
 					iStart++;
 				}
 			}
