@@ -105,6 +105,7 @@ namespace Brametia.Files
 				true,objMiss,objMiss,objMiss,objMiss,objMiss);
 			// Throws when no sheet has this name, so the method never returns false.
 			m_xlsWorksheet=(Microsoft.Office.Interop.Excel.Worksheet)m_xlsWorkbook.Sheets[strWorksheet];
+			m_sCurFileName=strFileName;
 			return true;	
 		}
 		/// <summary>
