@@ -122,6 +122,10 @@ namespace CCMS.Tests
             Assert.Equal(9004, clsOperate.GetMaxValue("Area", "A_Id", 0));
             Assert.Equal(9003, clsOperate.GetMidValue(new[] { "Area" }, "A_Id", new[] { "A_Id" }, new[] { ">" },
                 new[] { "9000" }, new[] { "" }, "order by A_Id", 9001));
+            // A used number (9001) below the start does not end the search at the start (9002, used)
+            Assert.Equal(9003, clsOperate.GetMidValue("Area", "A_Id", 9002));
+            Assert.Equal(9003, clsOperate.GetMidValue(new[] { "Area" }, "A_Id", new[] { "A_Id" }, new[] { ">" },
+                new[] { "9000" }, new[] { "" }, "order by A_Id", 9002));
 
             clsOperate.UpdateRecord("Area", "A_Name", clsOperate.ToDbString("North's"), "A_Id", "=", clsOperate.ToDbString(9002));
             DataSet dstAreas = clsOperate.GetRecords("Area", "*", "A_Id", ">", "9000", "order by A_Id");
