@@ -167,12 +167,10 @@ namespace Bus.Card
                     clsCardEntity.m_iCardKind = srtCardData.iCardKind;
                     if (srtCardData.iCardKind == 1)
                     {
-                        // Masks to the low 28 bits, which drops the flag bit set at 353, then
-                        // reverses the hex trick: 0x92345678 becomes "02345678", which parses to
-                        // 2345678. The lost top hex digit means meter numbers with an eighth digit
-                        // above 0 do not read back unchanged. Hex digits A to F make int.Parse
-                        // throw, and the method returns false.
-                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0xfffffff).ToString("X8"));
+                        // Masks off the flag bit set in WriteCardData, then reverses the hex
+                        // trick: 0x92345678 becomes "12345678", which parses to 12345678. Hex
+                        // digits A to F make int.Parse throw, and the method returns false.
+                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x7fffffff).ToString("X8"));
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         // Total usage is read in hundredths, so 125 becomes 1.25.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = (double)(srtCardData.srtUserPara.srtReturnValue.iTotalAmount / 100.0);
