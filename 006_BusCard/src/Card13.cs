@@ -104,7 +104,7 @@ namespace Bus.Card
                 srtCardData.srtOtherPara.iSec = clsCardEntity.m_clsTimePara.m_iSecond;
 
                 // Int32.MinValue sets only the top bit, 0x80000000. For example, 1234 becomes
-                // 0x80001234. ReadCardData masks the top nibble back off.
+                // 0x80001234. ReadCardData masks the top bit back off.
                 srtCardData.srtUserPara.iUserNo = Int32.MinValue | (Int32)UInt32.Parse(clsCardEntity.m_iMeterNo.ToString(), System.Globalization.NumberStyles.AllowHexSpecifier); ;
                 srtCardData.srtUserPara.iCardNo = 0;
                 // Money goes to the card in hundredths. For example, 12.345 becomes 1234.5, which
@@ -152,7 +152,7 @@ namespace Bus.Card
                     {
                         // The marker bit is dropped, and the hex digits are read back as the
                         // decimal meter number.
-                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x7FFFFFFF).ToString("X8"));
 
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         // The total is in tenths on the card.
