@@ -159,7 +159,7 @@ namespace Bus.Card
 						// This reverses the hex encoding: 0x80001234 is masked to 0x1234,
 						// formatted as "00001234" and parsed as decimal, giving 1234. If a hex
 						// digit A to F appears, the parse throws and the read returns false.
-						clsCardEntity.m_iMeterNo = int.Parse((stCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+						clsCardEntity.m_iMeterNo = int.Parse((stCardData.srtUserPara.iUserNo & 0x7FFFFFFF).ToString("X8"));
 						clsCardEntity.m_clsMeterPara1.m_iReturnFlag = stCardData.srtUserPara.srtReturnValue.iFlag;
                         // The total amount is read in tenths: 125 becomes 12.5.
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount = stCardData.srtUserPara.srtReturnValue.iTotalAmount / 10.0;
