@@ -165,11 +165,11 @@ namespace Bus.Card
                     // Kind 1 is a user card. Every other kind is treated as a system card.
                     if (srtCardData.iCardKind == 1)
                     {
-                        // Masking with 0x0FFFFFFF drops the top marker nibble set on write. The
+                        // Masking with 0x3FFFFFFF drops the two marker bits set on write. The
                         // hex text is then parsed as decimal, so 0xC0001234 becomes "00001234" and
                         // then 1234. Hex letters in the digits make int.Parse throw, and the whole
                         // read returns false.
-                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = int.Parse((srtCardData.srtUserPara.iUserNo & 0x3FFFFFFF).ToString("X8"));
 
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount = srtCardData.srtUserPara.srtReturnValue.iLeaveAmount;
