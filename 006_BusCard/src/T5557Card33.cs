@@ -143,10 +143,10 @@ namespace Bus.Card
 					// system settings and the clock.
 					if (srtCardData.iCardKind == 1)
 					{
-						// The mask clears the top four bits that were set on write, then the hex
+						// The mask clears the top two bits that were set on write, then the hex
 						// digits are read back as a decimal number. For example, 0xC1234567
 						// becomes 0x01234567, then "01234567", then 1234567.
-						clsCardEntity.m_iMeterNo =  Int32.Parse((srtCardData.srtUserPara.iUserNo & 0x0FFFFFFF).ToString("X8")); //开户用表初始编号	
+						clsCardEntity.m_iMeterNo =  Int32.Parse((srtCardData.srtUserPara.iUserNo & 0x3FFFFFFF).ToString("X8")); //开户用表初始编号	
 						clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtReturnValue.iFlag;
 						clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount = srtCardData.srtUserPara.srtReturnValue.iLeaveAmount;
 						// The total amount on this card is stored in tenths, so 1234 is read as
