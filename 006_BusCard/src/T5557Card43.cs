@@ -213,11 +213,11 @@ namespace Bus.Card
                     // other kind is treated as a settings card.
                     if (srtCardData.iCardKind == 1)
                     {
-                        // Reverses the write: the top four bits are masked off, the rest is
+                        // Reverses the write: the top two bits are masked off, the rest is
                         // printed as eight hex digits and parsed as a decimal number, so
                         // 0xC0012345 becomes 12345. A digit A to F makes int.Parse throw and the
                         // whole read returns false.
-                        clsCardEntity.m_iMeterNo = int.Parse((0x0fffffff & srtCardData.srtUserPara.iUserNo).ToString("X8"));
+                        clsCardEntity.m_iMeterNo = int.Parse((0x3fffffff & srtCardData.srtUserPara.iUserNo).ToString("X8"));
 
                         clsCardEntity.m_clsMeterPara1.m_iReturnFlag = srtCardData.srtUserPara.srtFirstMeter.srtReturnValue.iFlag;
                         clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount = srtCardData.srtUserPara.srtFirstMeter.srtReturnValue.iLeaveAmount;
