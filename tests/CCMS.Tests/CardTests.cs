@@ -76,5 +76,38 @@ namespace CCMS.Tests
 				RestoreReader(aReader);
 			}
 		}
+
+		[Fact]
+		public void EightDigitMeterNumberReadsBack()
+		{
+			// The meter number's digits go to the card as hex with one or two flag bits set on top.
+			foreach (int iSysId in new[] { 1, 4, 5, 6, 9, 13, 29, 30, 31, 33, 43 })
+				WriteAndRead(iSysId, UserCard(12345678, 20));
+		}
+
+		[Fact]
+		public void Card21SettingCardKeepsStoredAmount()
+		{
+			CardEntity clsCard = UserCard(1234, 0);
+			clsCard.m_iCardKind = 2;
+			clsCard.m_clsSystemPara.m_iMeterKind = 0;
+			clsCard.m_clsSystemPara.m_dStoredAmount = 300;
+			Assert.True(CardFactory.Create(21).WriteCardData(clsCard));
+			CardEntity clsRead = new CardEntity();
+			Assert.True(CardFactory.Create(21).ReadCardData(ref clsRead));
+			Assert.Equal(300, clsRead.m_clsSystemPara.m_dStoredAmount);
+		}
+
+		[Fact]
+		public void Card22UserCardGivesTheMetersReturnFlag()
+		{
+			Assert.True(CardFactory.Create(22).WriteCardData(UserCard(1234, 20)));
+			byte[] aCard = File.ReadAllBytes(m_sCard);
+			aCard[172] = 1;		// srtReturnValue.iFlag, set by the meter; the arrears flag (112) stays 0
+			File.WriteAllBytes(m_sCard, aCard);
+			CardEntity clsRead = new CardEntity();
+			Assert.True(CardFactory.Create(22).ReadCardData(ref clsRead));
+			Assert.Equal(1, clsRead.m_clsMeterPara1.m_iReturnFlag);
+		}
 	}
 }
