@@ -478,6 +478,21 @@ namespace CCMS.Tests
                 Assert.Contains(m_clsIni.ReadFile("AccountKind", "AK_SysCode").Trim() + "=7781", aRows);
                 Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
             }
+
+            // DA120 (20, T5557Card28): the value card, fifth in its card kind list, is written as kind 6
+            File.WriteAllBytes(m_sCard, new byte[0]);
+            List<string> aValue = new List<string>();
+            AccountMgt(Kind(20)[0], f => f.btnCardMgt, f =>
+            {
+                frmCardDef frm = (frmCardDef)f;
+                frm.cboCardKind.SelectedIndex = 4;
+                frm.btnWriteCard.PerformClick();
+                frm.btnReadCard.PerformClick();
+                foreach (ListViewItem item in frm.lstvCardInfo.Items)
+                    aValue.Add(item.Text + "=" + item.SubItems[1].Text);
+            });
+            Assert.Equal(6, BitConverter.ToInt32(File.ReadAllBytes(m_sCard), 0));
+            Assert.Contains(m_clsIni.ReadFile("CardKind", "CardKind").Trim() + "=" + m_clsIni.ReadFile("CardKind", "ValueCard").Trim(), aValue);
         }
 
         /// <summary>
