@@ -624,8 +624,8 @@ namespace Bus.Meter
 					item.SubItems.Add(double.Parse(dr["AC_OverflatAmount"].ToString().Trim()).ToString("F3").Trim());
 					item.SubItems.Add(double.Parse(dr["AC_TotalUserTon"].ToString().Trim()).ToString("F1").Trim());
 					item.SubItems.Add(double.Parse(dr["AC_MeterCode"].ToString().Trim()).ToString("F1").Trim());
-					item.SubItems.Add(DateTime.Parse(dr["AC_LastSaveDate"].ToString().Trim()).ToString("yyyy-MM-dd hh:mm:ss"));
-					item.SubItems.Add(DateTime.Parse(dr["AC_BrushDate"].ToString().Trim()).ToString("yyyy-MM-dd hh:mm:ss"));
+					item.SubItems.Add(DateTime.Parse(dr["AC_LastSaveDate"].ToString().Trim()).ToString("yyyy-MM-dd HH:mm:ss"));
+					item.SubItems.Add(DateTime.Parse(dr["AC_BrushDate"].ToString().Trim()).ToString("yyyy-MM-dd HH:mm:ss"));
 					item.SubItems.Add(double.Parse(dr["AC_UserAmount"].ToString().Trim()).ToString("F1").Trim());
 					item.SubItems.Add(double.Parse(dr["AC_UserAmount1"].ToString().Trim()).ToString("F1").Trim());
 					item.SubItems.Add(double.Parse(dr["AC_UserAmount2"].ToString().Trim()).ToString("F1").Trim());
