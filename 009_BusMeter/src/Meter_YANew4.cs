@@ -439,7 +439,7 @@ namespace Bus.Meter
             // If no account kind has this name, the default "-1" becomes the limit. Any amount of
             // zero or more then exceeds it and the sale is refused.
             double dLimitAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_LimitAmount", "AK_Name", "=", m_clsDbOperate.ToDbString(frmSellDef.cboAccountKind.Text.Trim()), "-1").Trim());
-            if (double.Parse(frmSellDef.txtAmount.Text.Trim()) > dLimitAmount)
+            if (double.Parse(frmSellDef.txtMoney.Text.Trim()) > dLimitAmount)
             {
                 MessageBox.Show(m_clsIniFile.ReadFile("frmSellDef", "Message19") + dLimitAmount.ToString(), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 return false;
