@@ -634,7 +634,7 @@ namespace Bus.Meter
 				"AccountKind", "AK_LimitAmount", "AK_Name","=",
 				m_clsDbOperate.ToDbString(frmSellDef.cboAccountKind.Text.Trim()),"-1").Trim());
 
-			if (double.Parse(frmSellDef.txtAmount.Text.Trim()) > dLimitAmount)
+			if (double.Parse(frmSellDef.txtMoney.Text.Trim()) > dLimitAmount)
 			{
 				MessageBox.Show(m_clsIniFile.ReadFile("frmSellDef", "Message19")+dLimitAmount.ToString(),"",
 					MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
