@@ -624,7 +624,7 @@ namespace Bus.Meter
         }
         /// <summary>
         /// Checks for the sale form: money may have at most 4 decimals and amount at most 2. The
-        /// device number must be 1 to 12 digits, the amount may not exceed the kind's limit amount,
+        /// device number must be 1 to 12 digits, the money may not exceed the kind's limit amount,
         /// and a machine must be chosen.
         /// </summary>
         public override bool CheckText(App.View.frmSellDef frmSellDef)
@@ -676,7 +676,7 @@ namespace Bus.Meter
             // Uses -1 as the fallback when no kind has this name, so any positive amount is then
             // rejected.
             double dAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_LimitAmount", "AK_Name", "=", m_clsDbOperate.ToDbString(frmSellDef.cboAccountKind.Text.Trim()), "-1").Trim());
-            if (double.Parse(frmSellDef.txtAmount.Text.Trim()) > dAmount)
+            if (double.Parse(frmSellDef.txtMoney.Text.Trim()) > dAmount)
             {
                 System.Windows.Forms.MessageBox.Show(m_clsIniFile.ReadFile("frmSellDef", "Message19") + dAmount.ToString(),
                     "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
