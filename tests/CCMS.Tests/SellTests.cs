@@ -460,11 +460,15 @@ namespace CCMS.Tests
         public void CardDef_SettingCardWrittenAndReadBack()
         {
             ReaderKind(0);
-            foreach (int iMeterKind in new[] { 1, 24 })     // T5557Card43; DkCard16 (not the Minghua reader)
+            // YA848 (61) shares T5557Card43 and the blocks with YA846 (1): its kind in block 2, with a maximum free use of 9.9
+            int iYA848 = (int)m_clsFixture.Operate.GetMaxValue("AccountKind", "AK_Id", 0) + 1;
+            m_clsFixture.Operate.InsertRecord("AccountKind", new[] { "AK_Id", "AK_Name", "AK_MeterId", "AK_Block", "AK_SysCode", "AK_LimitAmount", "AK_MaxAmount" },
+                new[] { iYA848.ToString(), m_clsFixture.Operate.ToDbString("Kind " + iYA848), "61", "2", "7781", "900", "9.9" });
+            foreach (int iMeterKind in new[] { 1, 24, 61 })     // T5557Card43; DkCard16 (not the Minghua reader); T5557Card43
             {
                 File.WriteAllBytes(m_sCard, new byte[0]);
                 List<string> aRows = new List<string>();
-                List<string> texts = AccountMgt(Kind(iMeterKind)[0], f => f.btnCardMgt, f =>
+                List<string> texts = AccountMgt(iMeterKind == 61 ? "Kind " + iYA848 : Kind(iMeterKind)[0], f => f.btnCardMgt, f =>
                 {
                     frmCardDef frm = (frmCardDef)f;
                     frm.cboCardKind.SelectedIndex = 1;      // setting card
@@ -477,6 +481,8 @@ namespace CCMS.Tests
                 Assert.Contains(m_clsIni.ReadFile("CardKind", "CardKind").Trim() + "=" + m_clsIni.ReadFile("CardKind", "SetCard").Trim(), aRows);
                 Assert.Contains(m_clsIni.ReadFile("AccountKind", "AK_SysCode").Trim() + "=7781", aRows);
                 Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
+                if (iMeterKind == 61)
+                    Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_MaxAmount").Trim() + "=9.9"));
             }
 
             // DA120 (20, T5557Card28): the value card, fifth in its card kind list, is written as kind 6
