@@ -131,6 +131,22 @@ namespace CCMS.Tests
             }
         }
 
+        // YANew7 (66) and YC830 (36) put money on the card, and their limit is money: 500.5 for 1 t is refused.
+        [Theory]
+        [InlineData(66)]
+        [InlineData(36)]
+        public void Sale_MoneyAboveTheKindsLimit_IsRefused(int iMeterKindId)
+        {
+            Meter_Base clsMeter;
+            frmSellDef frm = SellForm(iMeterKindId, "1", out clsMeter);
+            frm.txtMoney.Text = "500.5";
+            using (Dialogs clsDialogs = new Dialogs())
+            {
+                Assert.False(clsMeter.CheckText(frm));
+                Assert.Equal(m_clsIni.ReadFile("frmSellDef", "Message19") + "500", clsDialogs.Last);
+            }
+        }
+
         [Fact]
         public void AccountKind_WithoutSystemPassword_IsRefused()
         {
