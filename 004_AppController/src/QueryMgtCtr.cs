@@ -873,7 +873,7 @@ namespace App.Controller
                 strWhere = "";
                 strGroupOrder = "";
 
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     // Each clause starts with "and" because the last fixed condition has no
@@ -1025,7 +1025,7 @@ namespace App.Controller
                 strWhere = "";
                 strGroupOrder = "";
 
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "and  O_Id = " + iOperId.ToString();
@@ -1183,7 +1183,7 @@ namespace App.Controller
                     strWhere = "P_Id = " + iPriceId.ToString() + " and ";
                     strGroupOrder = "P_Id = " + iPriceId.ToString() + " and ";
                 }
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "O_Id = " + iOperId.ToString() + " and ";
@@ -1381,7 +1381,7 @@ namespace App.Controller
                     strWhere = "P_Id = " + iPriceId.ToString() + " and ";
                     strGroupOrder = "P_Id = " + iPriceId.ToString() + " and ";
                 }
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "O_Id = " + iOperId.ToString() + " and ";
@@ -2042,7 +2042,7 @@ namespace App.Controller
                     iPriceId = PriceEntityCtr.NameToId(m_frmQueryMgt.cboPriceKind.Text.Trim());
                     strWhere = "P_Id = " + iPriceId.ToString() + " and ";
                 }
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "O_Id = " + iOperId.ToString() + " and ";
@@ -2170,7 +2170,7 @@ namespace App.Controller
                 strWhere = "";
                 strGroupOrder = "";
 
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "and  O_Id = " + iOperId.ToString();
@@ -2316,7 +2316,7 @@ namespace App.Controller
                 strWhere = "";
                 strGroupOrder = "";
 
-                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0)
+                if (m_frmQueryMgt.cboOperator.SelectedIndex != 0 || OperatorEntityCtr.CurOperator.Id != 1)
                 {
                     iOperId = OperatorEntityCtr.NameToId(m_frmQueryMgt.cboOperator.Text.Trim());
                     strWhere = strWhere + "and  O_Id = " + iOperId.ToString();
