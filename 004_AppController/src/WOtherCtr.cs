@@ -68,7 +68,7 @@ namespace App.Controller
 			m_frmWOther.btnOk.Click+=new EventHandler(btnOk_Click);
 			m_frmWOther.btnReturn.Click+=new EventHandler(btnReturn_Click);
 			m_frmWOther.Load+=new EventHandler(m_frmUserDef_Load);
-			m_frmWOther.KeyPress+=new KeyPressEventHandler(txtNum_KeyPress);
+			m_frmWOther.txtMoney.KeyPress+=new KeyPressEventHandler(txtNum_KeyPress);
 			m_frmWOther.btnPrint.Click += new EventHandler(btnPrint_Click);
 			m_frmWOther.btnPrint1.Click += new EventHandler(btnPrint1_Click);
 			m_frmWOther.picClose.Click += new EventHandler(picClose_Click);
