@@ -247,7 +247,7 @@ namespace App.Controller
             iWDetailEntity.Amount = -1;
             // The charge is stored as a deduction: the entered amount is negated, so typing 25.5
             // saves Money = -25.5 with Amount fixed at -1.
-            iWDetailEntity.Money = -double.Parse(m_frmWOther1.txtMoney.Text.Trim());
+            iWDetailEntity.Money = -double.Parse(m_frmWOther1.txtMoney.Text.Trim().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
             iWDetailEntity.Name = m_frmWOther1.txtAmount.Text.Trim();
             // Other = 1 marks the row as a miscellaneous charge, which is what the history query
             // in SetFormView filters on through WD_Other = 1, so the new row shows up in the list
