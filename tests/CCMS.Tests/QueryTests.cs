@@ -93,6 +93,20 @@ namespace CCMS.Tests
                 Assert.Contains("Area Detail User\t" + aIds[1] + "\tDetail User\tRoad " + aIds[1] + "\tKind Detail User\tPrice Detail User\tCharge\t20\t50\t50\tadmin\t", sText);
                 Assert.DoesNotContain("Open account", sText);
             }
+
+            // Another operator's list holds only their own name, at index 0: the report shows only their sales.
+            int iClerk = (int)m_clsFixture.Operate.GetMaxValue("Operator", "O_Id", 0) + 1;
+            OperatorEntityCtr.Insert(new OperatorEntity { Id = iClerk, Name = "Clerk " + iClerk, Password = "pw" });
+            try
+            {
+                Assert.Equal(DialogResult.OK, DatabaseFixture.LogIn("Clerk " + iClerk, "pw"));
+                using (Dialogs d = new Dialogs())
+                    Assert.DoesNotContain("\tDetail User\t", Report(f => { Select(f.cboArea, "Area Detail User"); return f.btnDetail; }, d));
+            }
+            finally
+            {
+                Assert.Equal(DialogResult.OK, DatabaseFixture.LogIn("admin", "admin"));
+            }
         }
 
         [Fact]
