@@ -127,6 +127,12 @@ namespace CCMS.Tests
                 Assert.Equal("80", sShown);
                 Assert.Equal(sWAccountId, Field("WAccount", "WA_Id", "WA_UserId", iUserId));
                 Assert.Equal("95", Field("WAccount", "WA_Square", "WA_Id", sWAccountId));
+
+                // A comma as decimal separator, which the key filter lets through
+                FindItem(frmForm, iUserId).Selected = true;
+                clsDialogs.OnForm = Drive<frmWAccount>(f => { f.txtPrice.Text = "1,8"; f.btnOk.PerformClick(); });
+                frmForm.btnAccount.PerformClick();
+                Assert.Equal("1.8", Field("WAccount", "WA_Price", "WA_Id", sWAccountId));
             }
             frmForm.Close();
         }
@@ -275,6 +281,14 @@ namespace CCMS.Tests
             Assert.Equal("Parking", Field("WDetail", "WD_Name", "WD_Id", sDetailId));
             Assert.Equal("25", Field("WDetail", "WD_Money", "WD_Id", sDetailId));
             Assert.Equal("1", Field("WDetail", "WD_Other", "WD_Id", sDetailId));
+
+            // A comma as decimal separator, which the key filter lets through
+            using (var clsDialogs = new Dialogs())
+            {
+                clsDialogs.OnForm = Drive<frmWOther>(f => { f.txtAmount.Text = "Water"; f.txtMoney.Text = "12,5"; f.btnOk.PerformClick(); });
+                frmForm.btnOther.PerformClick();
+            }
+            Assert.Equal("12.5", Field("WDetail", "WD_Money", "WD_Id", m_clsFixture.Operate.GetMaxValue("WDetail", "WD_Id", 0)));
             frmForm.Close();
         }
 
