@@ -247,7 +247,7 @@ namespace App.Controller
         private void lblTitle_MouseDown(object sender, MouseEventArgs e)
         {
             // Dragging is disabled while maximized. A drag started in normal state that ends after
-            // maximizing leaves m_bLeftFlag set until the next normal-state MouseUp.
+            // maximizing is ended by MouseUp, which clears m_bLeftFlag in every state.
             if (m_frmMain.WindowState == FormWindowState.Maximized)
             {
                 return;
@@ -277,6 +277,7 @@ namespace App.Controller
         }
         private void lblTitle_MouseUp(object sender, MouseEventArgs e)
         {
+            m_bLeftFlag = false;
             if (m_frmMain.WindowState == FormWindowState.Maximized)
             {
                 return;
