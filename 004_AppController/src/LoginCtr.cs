@@ -297,6 +297,7 @@ namespace App.Controller
                 beep(1);
                 if (read_card(0, 7, bCardContent) < 24)
                 {
+                    CloseHandles();
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
