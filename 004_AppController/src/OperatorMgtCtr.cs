@@ -169,16 +169,19 @@ namespace App.Controller
                 
                 if (write_block_with_pwd(0, 0, 1, bPass, bData) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 
                 if (write_block_with_pwd(0, 0, 2, bPass, bData) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
 
                 if (write_config_with_pwd(bPass, bConfig) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 CloseHandles();
@@ -288,6 +291,7 @@ namespace App.Controller
 
                 if (write_config_with_pwd(bOperKey, bConfig) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 
@@ -310,11 +314,13 @@ namespace App.Controller
                 bData2[3] = (byte)(Algorithm.Cal_Crc16(bData, 6, 0, 0xA001) & 0xFF);
                 if (write_block_with_pwd(0, 0, 1, bOperKey, bData1) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
 
                 if (write_block_with_pwd(0, 0, 2, bOperKey, bData2) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 CloseHandles();
