@@ -379,16 +379,20 @@ namespace App.Controller
                 CardEntity m_clsCard = new CardEntity();
                 Card_Base m_clsCardBase = CardFactory.Create(19);
                 // The list is walked from the worker thread started in ToolStripMenuItem_Click, so
-                // every item, sub-item and icon read or written in this loop is touched off the UI
+                // the rows, their check marks, icons and shown values are reached through the UI
                 // thread.
-                for (int index = 0; index < m_frmMeterMgt.lstvUser.Items.Count; index++)
+                int iItemCount = 0;
+                RunOnUi(delegate { iItemCount = m_frmMeterMgt.lstvUser.Items.Count; });
+                for (int index = 0; index < iItemCount; index++)
                 {
                     // A fresh card entity and card object are made for every row, so values read
                     // back from one meter never carry into the next row's commands or database
                     // writes.
                     m_clsCard = new CardEntity();
                     m_clsCardBase = CardFactory.Create(19);
-                    ListViewItem lstvItem = m_frmMeterMgt.lstvUser.Items[index];
+                    ListViewItem lstvItem = null;
+                    bool bChecked = false;
+                    RunOnUi(delegate { lstvItem = m_frmMeterMgt.lstvUser.Items[index]; bChecked = lstvItem.Checked; });
                     // The device number comes back from the displayed text, which FillListView
                     // wrote with "D12" padding; long.Parse drops the leading zeros again, so
                     // "000000012345" gives 12345.
@@ -407,24 +411,24 @@ namespace App.Controller
                     {
                         break;
                     }
-                    if (lstvItem.Checked)
+                    if (bChecked)
                     {
                         // Only meters whose set flag tag is 1 take ordinary commands. A meter with
                         // flag 0 is marked failed and skipped, unless the command is one that sets
                         // or cancels that flag.
                         if (int.Parse(lstvItem.SubItems[3].Tag.ToString().Trim()) == 1)
                         {
-                            lstvItem.ImageIndex = 3;
+                            RunOnUi(delegate { lstvItem.ImageIndex = 3; });
                         }
                         else
                         {
                             if (m_clsCard.m_iCardKind == (int)CardCommand.SetflagEqu || m_clsCard.m_iCardKind == (int)CardCommand.CancelEqu)
                             {
-                                lstvItem.ImageIndex = 3;
+                                RunOnUi(delegate { lstvItem.ImageIndex = 3; });
                             }
                             else
                             {
-                                lstvItem.ImageIndex = 2;
+                                RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                                 continue;
                             }
                         }
@@ -436,12 +440,12 @@ namespace App.Controller
                         // sent.
                         if (m_clsCard.m_iMachineAddress == -1)
                         {
-                            lstvItem.ImageIndex = 2;
+                            RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                             continue;
                         }
                         if (!m_clsCardBase.OperateMeter(ref m_clsCard))
                         {
-                            lstvItem.ImageIndex = 2;
+                            RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                             continue;
                         }
                         m_clsCard.m_iCardKind = m_iOperateCode;
@@ -452,7 +456,7 @@ namespace App.Controller
                             m_clsCard.m_iCardKind = (int)CardCommand.SetEqu;
                             if (!m_clsCardBase.OperateMeter(ref m_clsCard))
                             {
-                                lstvItem.ImageIndex = 2;
+                                RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                                 continue;
                             }
                         }
@@ -462,7 +466,7 @@ namespace App.Controller
                             m_clsCard.m_iCardKind = (int)CardCommand.CancelSetEqu;
                             if (!m_clsCardBase.OperateMeter(ref m_clsCard))
                             {
-                                lstvItem.ImageIndex = 2;
+                                RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                                 continue;
                             }
                         }
@@ -478,24 +482,27 @@ namespace App.Controller
                             switch (m_clsCard.m_iCardKind)
                             {
                                 case (int)CardCommand.ReadInfo://终端-购方-读取所有属性
-                                    lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
-                                    lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
-                                    lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
-                                    lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
-                                    lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
-                                    lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
-                                    lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
-                                    lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
-                                    lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
-                                    lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
-                                    lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
-                                    // This text is the update time shown in the row, and it is
-                                    // also parsed back by ToDbDateTime for the AC_UpdateDate
-                                    // write, so the text and the database value always match.
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
+                                        lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
+                                        lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
+                                        lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
+                                        lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
+                                        lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
+                                        lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
+                                        lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
+                                        lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
+                                        lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
+                                        lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
+                                        // This text is the update time shown in the row, and it is
+                                        // also parsed back by ToDbDateTime for the AC_UpdateDate
+                                        // write, so the text and the database value always match.
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     // Every Account update in this case is in one transaction, so
                                     // a failure partway leaves none of the columns changed for
                                     // this meter.
@@ -517,17 +524,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadAmount://终端-购方-读取最后赊欠电量
-                                    lstvItem.SubItems[13].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLastAmount.ToString();
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[13].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLastAmount.ToString();
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -535,17 +545,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadChargeAmount://终端-购方-读取最后退费电量
-                                    lstvItem.SubItems[14].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dChargeAmount.ToString();
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[14].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dChargeAmount.ToString();
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -553,17 +566,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadTotalAmount://终端-购方-读取总预付电量
-                                    lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -571,17 +587,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadLeaveAmount://终端-购方-读取剩余电量
-                                    lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -589,17 +608,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadOverflatAmount://终端-购方-读取最大透支电量
-                                    lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -607,17 +629,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadLevel://终端-购方-读取电平
-                                    lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -625,26 +650,29 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.ReadStatus://终端-购方-读取用电状态
-                                    lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
-                                    lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
-                                    lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
-                                    lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
-                                    lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
-                                    lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
-                                    lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
-                                    lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
-                                    lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
+                                        lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
+                                        lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
+                                        lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
+                                        lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
+                                        lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
+                                        lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
+                                        lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
+                                        lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -656,23 +684,26 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.OpenValue://终端-购方-开阀（需要透支的）
                                     // The status saved after opening or closing is set from the
                                     // command alone, not read from the meter: 0 after open, 1
                                     // after close, and the other flag 1 in both cases.
-                                    lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(0).Trim();
-                                    lstvItem.SubItems[8].Tag = 0;
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(1).Trim();
-                                    lstvItem.SubItems[12].Tag = 1;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(0).Trim();
+                                        lstvItem.SubItems[8].Tag = 0;
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(1).Trim();
+                                        lstvItem.SubItems[12].Tag = 1;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -681,20 +712,23 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.CloseValue://终端-购方-关阀（需要透支的）
-                                    lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(1).Trim();
-                                    lstvItem.SubItems[8].Tag = 1;
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(1).Trim();
-                                    lstvItem.SubItems[12].Tag = 1;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(1).Trim();
+                                        lstvItem.SubItems[8].Tag = 1;
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(1).Trim();
+                                        lstvItem.SubItems[12].Tag = 1;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -703,20 +737,23 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 // Only the other flag is cleared here; the set flag and the status
                                 // are left unchanged.
                                 case (int)CardCommand.CancelFlag://终端-购方-取消标志（只指取消子母表关联）
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(0).Trim();
-                                    lstvItem.SubItems[12].Tag = 0;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(0).Trim();
+                                        lstvItem.SubItems[12].Tag = 0;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -724,18 +761,21 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.SetflagEqu://终端-购方-写入购方设置
-                                    lstvItem.SubItems[3].Text = Bus.Entity.AccountEntityCtr.SetFlagToName(1).Trim();
-                                    lstvItem.SubItems[3].Tag = 1;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[3].Text = Bus.Entity.AccountEntityCtr.SetFlagToName(1).Trim();
+                                        lstvItem.SubItems[3].Tag = 1;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -743,18 +783,21 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 case (int)CardCommand.CancelEqu://终端-购方-取消购方设置
-                                    lstvItem.SubItems[3].Text = Bus.Entity.AccountEntityCtr.SetFlagToName(0).Trim();
-                                    lstvItem.SubItems[3].Tag = 0;
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[3].Text = Bus.Entity.AccountEntityCtr.SetFlagToName(0).Trim();
+                                        lstvItem.SubItems[3].Tag = 0;
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -762,32 +805,35 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 // This case updates the same columns as ReadInfo, from the same
                                 // read fields.
                                 case (int)CardCommand.ReadMachine:
-                                    lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
-                                    lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
-                                    lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
-                                    lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
-                                    lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
-                                    lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
-                                    lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
-                                    lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
-                                    lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
-                                    lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
-                                    lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
-                                    lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
-                                    lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lstvItem.SubItems[5].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        lstvItem.SubItems[6].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        lstvItem.SubItems[7].Text = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_dOverflatAmount.ToString();
+                                        lstvItem.SubItems[8].Text = Bus.Entity.AccountEntityCtr.GetFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
+                                        lstvItem.SubItems[8].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
+                                        lstvItem.SubItems[9].Text = Bus.Entity.AccountEntityCtr.OverFlatToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
+                                        lstvItem.SubItems[9].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
+                                        lstvItem.SubItems[10].Text = Bus.Entity.AccountEntityCtr.UserFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
+                                        lstvItem.SubItems[10].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
+                                        lstvItem.SubItems[11].Text = Bus.Entity.AccountEntityCtr.AlarmToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
+                                        lstvItem.SubItems[11].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
+                                        lstvItem.SubItems[12].Text = Bus.Entity.AccountEntityCtr.ExcuteFlagToName(m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag).Trim();
+                                        lstvItem.SubItems[12].Tag = m_clsCard.m_clsMeterPara1.m_clsReadPara.m_iOtherFlag;
+                                        lstvItem.SubItems[15].Text = m_clsCard.m_clsSystemPara.m_dEleLevel.ToString("F1");
+                                        lstvItem.SubItems[17].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
@@ -803,24 +849,24 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lstvItem.SubItems[17].Text.Trim()), "AC_MeterNo", "=", lstvItem.SubItems[16].Text.Trim());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lstvItem.ImageIndex = 1;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        lstvItem.ImageIndex = 4;
+                                        RunOnUi(delegate { lstvItem.ImageIndex = 4; });
                                     }
                                     break;
                                 // Codes with no case here, such as one the menu never sets, still
                                 // send the command but count as failed and are not saved.
                                 default:
-                                    lstvItem.ImageIndex = 2;
+                                    RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                                     break;
                             }
                         }
                         else
                         {
-                            lstvItem.ImageIndex = 2;
+                            RunOnUi(delegate { lstvItem.ImageIndex = 2; });
                         }
                     }
                     // A one-second pause after every row, checked or not, so a list of n rows
@@ -829,8 +875,11 @@ namespace App.Controller
                 }
                 // After a normal finish or a stop, the controls come back and m_bCommStatus is
                 // cleared, ready for the next batch.
-                this.SetControlStatus(true);
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    this.SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
             catch (Exception err)
@@ -838,10 +887,25 @@ namespace App.Controller
                 // One exception ends the whole batch; rows not yet processed keep the icon they
                 // had.
                 MessageBox.Show(err.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                this.SetControlStatus(true);
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    this.SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
+        }
+
+        /// <summary>
+        /// 在界面线程上执行
+        /// </summary>
+        /// <param name="iMethod"></param>
+        private void RunOnUi(MethodInvoker iMethod)
+        {
+            if (m_frmMeterMgt.InvokeRequired)
+                m_frmMeterMgt.Invoke(iMethod);
+            else
+                iMethod();
         }
     }
 }
