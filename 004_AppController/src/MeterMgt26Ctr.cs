@@ -226,8 +226,8 @@ namespace App.Controller
 
         /// <summary>
         /// Runs on the worker thread started by the menu click. It sends m_iOperateCode to every
-        /// checked meter in turn and saves the result, working directly with the form's list view
-        /// items.
+        /// checked meter in turn and saves the result, reaching the form's list view items only
+        /// through the UI thread.
         /// </summary>
         protected override void CommTread()
         {
@@ -235,13 +235,17 @@ namespace App.Controller
             {
                 CardEntity clsCardEntity = new CardEntity();
                 Card_Base pCard = CardFactory.Create((int)EnumMeterCategoryType.BRAMETIA2012_ELECTRIC);
-                for (int i = 0; i < m_frmMeterMgt.lstvUser.Items.Count; i++)
+                int iItemCount = 0;
+                RunOnUi(delegate { iItemCount = m_frmMeterMgt.lstvUser.Items.Count; });
+                for (int i = 0; i < iItemCount; i++)
                 {
                     // A new card entity and card object for every row, so no reply data from the
                     // previous meter is carried over.
                     clsCardEntity = new CardEntity();
                     pCard = CardFactory.Create((int)EnumMeterCategoryType.BRAMETIA2012_ELECTRIC);
-                    ListViewItem lvi = m_frmMeterMgt.lstvUser.Items[i];
+                    ListViewItem lvi = null;
+                    bool bChecked = false;
+                    RunOnUi(delegate { lvi = m_frmMeterMgt.lstvUser.Items[i]; bChecked = lvi.Checked; });
                     // Column 3 holds the device number padded to 12 digits; long.Parse removes the
                     // padding again. It is parsed for every row, checked or not, so a non-numeric
                     // cell ends the whole run through the outer catch.
@@ -253,10 +257,10 @@ namespace App.Controller
                     {
                         break;
                     }
-                    if (lvi.Checked)
+                    if (bChecked)
                     {
                         clsCardEntity.m_iCardKind = m_iOperateCode;
-                        lvi.ImageIndex = 3;
+                        RunOnUi(delegate { lvi.ImageIndex = 3; });
                         // Image indexes as used here: 3 while talking to the meter, 1 done and
                         // saved, 2 meter call failed or command not handled, 4 meter answered but
                         // the database write failed.
@@ -281,8 +285,11 @@ namespace App.Controller
                                             dStartCode = double.Parse(drAccount["AC_StartCode"].ToString());
                                         }
                                     }
-                                    lvi.SubItems[4].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lvi.SubItems[4].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
 
                                     // The history row and all account fields for one meter go
                                     // through one transaction on the shared server connection. Any
@@ -357,13 +364,13 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lvi.SubItems[12].Text.Trim()), "AC_Id", "=", iAcId.ToString());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lvi.ImageIndex = 1;
+                                        RunOnUi(delegate { lvi.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         //失败
                                         DBOper.Server.Transaction.Rollback();
-                                        lvi.ImageIndex = 4;
+                                        RunOnUi(delegate { lvi.ImageIndex = 4; });
                                     }
 
                                     #endregion
@@ -381,9 +388,12 @@ namespace App.Controller
                                     // Close writes motor status 1 and open writes 0, in the list
                                     // and in AC_MotStatus, once the meter has accepted the
                                     // command. Nothing is read back from the meter.
-                                    lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(1).Trim();
-                                    lvi.SubItems[6].Tag = 1;
-                                    lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(1).Trim();
+                                        lvi.SubItems[6].Tag = 1;
+                                        lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
 
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
@@ -392,13 +402,13 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lvi.SubItems[12].Text.Trim()), "AC_Id", "=", iAcId.ToString());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lvi.ImageIndex = 1;
+                                        RunOnUi(delegate { lvi.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         //失败
                                         DBOper.Server.Transaction.Rollback();
-                                        lvi.ImageIndex = 4;
+                                        RunOnUi(delegate { lvi.ImageIndex = 4; });
                                     }
                                     #endregion
                                     break;
@@ -412,9 +422,12 @@ namespace App.Controller
                                         }
                                     }
 
-                                    lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(0).Trim();
-                                    lvi.SubItems[6].Tag = 0;
-                                    lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    RunOnUi(delegate
+                                    {
+                                        lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(0).Trim();
+                                        lvi.SubItems[6].Tag = 0;
+                                        lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
 
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
@@ -423,13 +436,13 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lvi.SubItems[12].Text.Trim()), "AC_Id", "=", iAcId.ToString());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lvi.ImageIndex = 1;
+                                        RunOnUi(delegate { lvi.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         //失败
                                         DBOper.Server.Transaction.Rollback();
-                                        lvi.ImageIndex = 4;
+                                        RunOnUi(delegate { lvi.ImageIndex = 4; });
                                     }
                                     #endregion
                                     break;
@@ -444,29 +457,32 @@ namespace App.Controller
                                         }
                                     }
 
-                                    lvi.SubItems[4].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
-                                    lvi.SubItems[6].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
-                                    lvi.SubItems[7].Text = AccountEntityCtr.OverFlatToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
-                                    lvi.SubItems[7].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
-                                    lvi.SubItems[8].Text = AccountEntityCtr.UserFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
-                                    lvi.SubItems[8].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
-                                    lvi.SubItems[9].Text = AccountEntityCtr.SetFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iSetFlag).Trim();
-                                    lvi.SubItems[9].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iSetFlag;
-                                    lvi.SubItems[10].Text = AccountEntityCtr.AlarmToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
-                                    lvi.SubItems[10].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
-                                    if (clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat == 0)
+                                    RunOnUi(delegate
                                     {
-                                        lvi.SubItems[5].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    }
-                                    else
-                                    {
-                                        // A nonzero over-flat flag from the meter is shown and
-                                        // stored as a negative remaining amount; with flag 0 the
-                                        // value is kept as read.
-                                        lvi.SubItems[5].Text = (-clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount).ToString();
-                                    }
-                                    lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                        lvi.SubItems[4].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        lvi.SubItems[6].Text = AccountEntityCtr.GetFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus).Trim();
+                                        lvi.SubItems[6].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iMotStatus;
+                                        lvi.SubItems[7].Text = AccountEntityCtr.OverFlatToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat).Trim();
+                                        lvi.SubItems[7].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat;
+                                        lvi.SubItems[8].Text = AccountEntityCtr.UserFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iUserFlag).Trim();
+                                        lvi.SubItems[8].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iUserFlag;
+                                        lvi.SubItems[9].Text = AccountEntityCtr.SetFlagToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iSetFlag).Trim();
+                                        lvi.SubItems[9].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iSetFlag;
+                                        lvi.SubItems[10].Text = AccountEntityCtr.AlarmToName(clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iStallStatus).Trim();
+                                        lvi.SubItems[10].Tag = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iStallStatus;
+                                        if (clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_iOverFlat == 0)
+                                        {
+                                            lvi.SubItems[5].Text = clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        }
+                                        else
+                                        {
+                                            // A nonzero over-flat flag from the meter is shown and
+                                            // stored as a negative remaining amount; with flag 0 the
+                                            // value is kept as read.
+                                            lvi.SubItems[5].Text = (-clsCardEntity.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount).ToString();
+                                        }
+                                        lvi.SubItems[12].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
 
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
@@ -525,20 +541,20 @@ namespace App.Controller
                                         m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", m_clsDbOperate.ToDbDateTime(lvi.SubItems[12].Text.Trim()), "AC_Id", "=", iAcId.ToString());
 
                                         DBOper.Server.Transaction.Commit();
-                                        lvi.ImageIndex = 1;
+                                        RunOnUi(delegate { lvi.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         //失败
                                         DBOper.Server.Transaction.Rollback();
-                                        lvi.ImageIndex = 4;
+                                        RunOnUi(delegate { lvi.ImageIndex = 4; });
                                     }
                                     #endregion
                                     break;
 
 
                                 default:
-                                    lvi.ImageIndex = 2;
+                                    RunOnUi(delegate { lvi.ImageIndex = 2; });
                                     break;
                             }
                         
@@ -546,7 +562,7 @@ namespace App.Controller
                         }
                         else
                         {
-                            lvi.ImageIndex = 2;
+                            RunOnUi(delegate { lvi.ImageIndex = 2; });
                         }
                     }
 
@@ -555,19 +571,36 @@ namespace App.Controller
 
                 // Controls come back after the loop ends normally or after Stop. An exception does
                 // the same in the catch below.
-                SetControlStatus(true);
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                SetControlStatus(true);
-                m_frmMeterMgt.btnStop.Enabled = true;
+                RunOnUi(delegate
+                {
+                    SetControlStatus(true);
+                    m_frmMeterMgt.btnStop.Enabled = true;
+                });
                 m_bCommStatus = false;
             }
 
         }
 
+        /// <summary>
+        /// 在界面线程上执行
+        /// </summary>
+        /// <param name="iMethod"></param>
+        private void RunOnUi(MethodInvoker iMethod)
+        {
+            if (m_frmMeterMgt.InvokeRequired)
+                m_frmMeterMgt.Invoke(iMethod);
+            else
+                iMethod();
+        }
     }
 }
