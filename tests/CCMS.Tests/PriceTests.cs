@@ -160,6 +160,7 @@ namespace CCMS.Tests
                 {
                     if (!(f is frmAccountDef)) { FillPrice(f, "Price " + sMeter, "2.5"); return; }
                     FillKind((frmAccountDef)f, sMeter, sKind);
+                    if (sMeter == "DCE10") ((frmAccountDef)f).txtStoredAmount.Text = "12,5";     // a decimal comma, which its key filter lets through
                     ((frmAccountDef)f).btnOk.PerformClick();
                 });
                 frm.btnCreateAccount.PerformClick();
@@ -168,6 +169,7 @@ namespace CCMS.Tests
             string sKindId = Field("AccountKind", "AK_Id", "AK_Name", sKind);
             Assert.Equal(iMeterId.ToString(), Field("AccountKind", "AK_MeterId", "AK_Id", sKindId));
             Assert.Equal(50, double.Parse(Field("AccountKind", "AK_OverFlat", "AK_Id", sKindId)));
+            if (sMeter == "DCE10") Assert.Equal(12.5, double.Parse(Field("AccountKind", "AK_StoredAmount", "AK_Id", sKindId)));
             Assert.Equal(sKindId, Field("Price", "P_AccKindId", "P_Name", "Price " + sMeter));
             Assert.Equal(2.5, double.Parse(Field("Price", "P_Base1", "P_Name", "Price " + sMeter)));
             Assert.Contains(frm.lstvAccount.Items.Cast<ListViewItem>(), clsItem => clsItem.Text == sKind);
