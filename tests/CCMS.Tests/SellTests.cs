@@ -527,6 +527,8 @@ namespace CCMS.Tests
             int iUserId = Opened(3, 27, "Han Shisi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
             int iMeterNo = int.Parse(Field("Account", "AC_MeterNo", "AC_Id", sAccount));
+            // the sale of the opening stamped at midnight, the start of the export's default range
+            m_clsFixture.Operate.UpdateRecord("Detail", "D_HappenDate", m_clsFixture.Operate.ToDbDateTime(DateTime.Today), "D_AccountId", "=", sAccount);
 
             // a meter-reading card (kind 14) with one record of the meter: 7.50 left, 123.25 in total
             byte[] aCard = new byte[2048];
