@@ -310,6 +310,11 @@ namespace CCMS.Tests
 
                 clsDesign.DesignBillForm.btnLookBill.PerformClick();
                 Assert.Empty(d.Texts);
+                // Save now writes the copy, and the opened template stays as it was
+                txtTemplate.Text += "Memo txtCopy=Copy\r\n";
+                clsDesign.DesignBillForm.btnSaveBill.PerformClick();
+                Assert.Contains("Memo txtCopy=Copy\r\n", File.ReadAllText(sCopy));
+                Assert.DoesNotContain("txtCopy", File.ReadAllText(sBill));
             }
             clsDesign.DesignBillForm.Close();
             string sPreview = File.ReadAllText(Directory.GetFiles(m_sPrinter).Single(), Encoding.UTF8);
