@@ -493,7 +493,7 @@ namespace Bus.Meter
             // When no account kind matches the name, the "-1" default makes the limit -1, so any
             // positive amount fails the check below.
             double dLimitAmount = double.Parse(m_clsDbOperate.GetFieldValue("AccountKind", "AK_LimitAmount", "AK_Name", "=", m_clsDbOperate.ToDbString(frmSellDef.cboAccountKind.Text.Trim()), "-1").Trim());
-            if (double.Parse(frmSellDef.txtAmount.Text.Trim()) > dLimitAmount)
+            if (double.Parse(frmSellDef.txtMoney.Text.Trim()) > dLimitAmount)
             {
                 MessageBox.Show(m_clsIniFile.ReadFile("frmSellDef", "Message19") + dLimitAmount.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
