@@ -478,6 +478,12 @@ namespace App.Controller
                     e.KeyChar = '\0';
                     return;
                 }
+                // Either separator is typed as the machine's decimal separator, the one the amount
+                // conversions read, so "12,5" is not read as 125.
+                if (e.KeyChar == '.' || e.KeyChar == ',')
+                {
+                    e.KeyChar = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+                }
 			}
 			catch (Exception ex)
 			{
