@@ -320,6 +320,12 @@ namespace App.Controller
                     e.KeyChar = '\0';
                     return;
                 }
+                // Either separator is typed as the machine's decimal separator, the one the amount
+                // conversions read, so "12,5" is not read as 125.
+                if (e.KeyChar == '.' || e.KeyChar == ',')
+                {
+                    e.KeyChar = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+                }
                 // The account kind's meter id is looked up by name, with "-1" used when no row
                 // matches. The meter type then gets the final say on the key through
                 // CheckInputKey.
