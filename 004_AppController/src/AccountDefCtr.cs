@@ -252,6 +252,12 @@ namespace App.Controller
                     e.KeyChar = '\0';
                     return;
                 }
+                // Either separator is typed as the machine's decimal separator, the one the amount
+                // conversions read, so "12,5" is not read as 125.
+                if (e.KeyChar == '.' || e.KeyChar == ',')
+                {
+                    e.KeyChar = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
+                }
 
                 // The meter-specific check runs last, so it only sees keys that already passed the
                 // general rules above.
