@@ -165,10 +165,16 @@ namespace CCMS.Tests
             });
         }
 
-        /// <summary>Types the text into the box: the text, then the key-up the form reacts to.</summary>
+        /// <summary>Types the text into the box key by key through its key filter, then the key-up the form reacts to.</summary>
         private static void Type(TextBox txt, string sText)
         {
-            txt.Text = sText;
+            txt.Text = "";
+            foreach (char c in sText)
+            {
+                KeyPressEventArgs e = new KeyPressEventArgs(c);
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(txt, new object[] { e });
+                if (e.KeyChar != '\0') txt.Text += e.KeyChar;
+            }
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(txt, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
@@ -278,6 +284,10 @@ namespace CCMS.Tests
             Assert.Equal(new[] { Field("Account", "AC_Id", "AC_UserId", iUserId), "14", "30", "75" },
                 Detail("D_AccountId", "D_KindId", "D_ChargeAmount", "D_ChargeMoney"));
             Assert.Equal(30, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+            // A decimal comma typed into the money is its decimal separator: 25,5 is 25.5, not 255.
+            Meter(92);
+            Assert.Equal(Msg("Message26"), Sale(f => f.btnCharge, "1", frm => Type(frm.txtMoney, "25,5")).Last());
+            Assert.Equal(new[] { "10", "25.5" }, Detail("D_ChargeAmount", "D_ChargeMoney"));
         }
 
         [Fact]
