@@ -41,8 +41,8 @@ namespace App.Controller
             m_iOperateCode = 0;
             m_frmMeterMgt = new frmMeterMgt();
             m_frmMeterDefMgt = new frmMeterDefMgt();
-            // Turns off the cross-thread check for every control in the process, so the CommTread
-            // worker can update the form without marshalling.
+            // Turns off the cross-thread check for every control in the process. The CommTread
+            // workers reach the form through Invoke all the same.
             Control.CheckForIllegalCrossThreadCalls = false;
             FormCtr.LoadSpecialEfficacy(m_frmMeterMgt);
             FormCtr.LoadSpecialEfficacy(m_frmMeterDefMgt);
