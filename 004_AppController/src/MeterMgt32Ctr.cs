@@ -205,13 +205,13 @@ namespace App.Controller
                 CardEntity cardData = new CardEntity();
                 // Card type 0x20 is created anew for each row, so nothing carries over between
                 // meters.
-                Card_Base base1 = CardFactory.Create(0x20);
+                Card_Base pCard = CardFactory.Create(0x20);
                 int count = 0;
                 this.OnUi(delegate { count = this.m_frmMeterMgt.lstvUser.Items.Count; });
                 for (int i = 0; i < count; i++)
                 {
                     cardData = new CardEntity();
-                    base1 = CardFactory.Create(0x20);
+                    pCard = CardFactory.Create(0x20);
                     ListViewItem item = null;
                     bool isChecked = false;
                     this.OnUi(delegate { item = this.m_frmMeterMgt.lstvUser.Items[i]; isChecked = item.Checked; });
@@ -232,10 +232,10 @@ namespace App.Controller
                         // Icon states: 3 = in progress, 1 = stored, 2 = meter operation failed, 4
                         // = database rollback.
                         this.OnUi(delegate { item.ImageIndex = 3; });
-                        if (base1.OperateMeter(ref cardData))
+                        if (pCard.OperateMeter(ref cardData))
                         {
-                            int num2 = 0;
-                            double num3 = 0.0;
+                            int iAcId = 0;
+                            double dStartCode = 0.0;
                             switch (cardData.m_iCardKind)
                             {
                                 case 0:
@@ -243,9 +243,9 @@ namespace App.Controller
                                     {
                                         if (reader.Read())
                                         {
-                                            // If no enabled account has this meter number, num2
+                                            // If no enabled account has this meter number, iAcId
                                             // stays 0, and the updates below aim at AC_Id 0.
-                                            num2 = (int)reader["AC_Id"];
+                                            iAcId = (int)reader["AC_Id"];
                                         }
                                     }
                                     this.OnUi(delegate
@@ -260,8 +260,8 @@ namespace App.Controller
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", num2.ToString());
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", iAcId.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
                                         this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
@@ -279,11 +279,11 @@ namespace App.Controller
                                     {
                                         if (reader2.Read())
                                         {
-                                            num2 = (int)reader2["AC_Id"];
+                                            iAcId = (int)reader2["AC_Id"];
                                             // AC_StartCode is the meter total at which the current
                                             // usage period began. If no enabled account matches,
-                                            // num2 stays 0 and num3 stays 0.
-                                            num3 = double.Parse(reader2["AC_StartCode"].ToString());
+                                            // iAcId stays 0 and dStartCode stays 0.
+                                            dStartCode = double.Parse(reader2["AC_StartCode"].ToString());
                                         }
                                     }
                                     this.OnUi(delegate
@@ -295,12 +295,12 @@ namespace App.Controller
                                     try
                                     {
                                         QueryDetailEntity entity = new QueryDetailEntity();
-                                        entity.AccountId = num2;
+                                        entity.AccountId = iAcId;
                                         entity.MeterNo = int.Parse(item.SubItems[6].Text.Trim());
                                         entity.Year = DateTime.Now.Year;
                                         entity.Month = DateTime.Now.Month;
                                         entity.Day = DateTime.Now.Day;
-                                        entity.StartAmount = num3;
+                                        entity.StartAmount = dStartCode;
                                         // LeaveAmount comes from the balance column on screen,
                                         // which this pass does not read. It holds whatever was
                                         // listed or last read, and a non-numeric cell throws here
@@ -316,15 +316,15 @@ namespace App.Controller
                                             // Sorted by QD_Id descending, the first row is the
                                             // account's latest usage record. It is updated only if
                                             // it is for the current year and month.
-                                            using (DbDataReader reader3 = this.m_clsDbOperate.GetRecord("QueryDetail", "*", "QD_AccountId", "=", num2.ToString(), "order by QD_Id DESC"))
+                                            using (DbDataReader reader3 = this.m_clsDbOperate.GetRecord("QueryDetail", "*", "QD_AccountId", "=", iAcId.ToString(), "order by QD_Id DESC"))
                                             {
                                                 if (reader3.Read())
                                                 {
-                                                    int num4 = int.Parse(reader3["QD_Year"].ToString());
-                                                    int num5 = int.Parse(reader3["QD_Month"].ToString());
-                                                    double num6 = double.Parse(reader3["QD_TotalAmount"].ToString());
-                                                    double num7 = double.Parse(reader3["QD_StartAmount"].ToString());
-                                                    if ((entity.Year == num4) && (entity.Month == num5))
+                                                    int iYear = int.Parse(reader3["QD_Year"].ToString());
+                                                    int iMonth = int.Parse(reader3["QD_Month"].ToString());
+                                                    double dTotalAmount = double.Parse(reader3["QD_TotalAmount"].ToString());
+                                                    double dStartAmount = double.Parse(reader3["QD_StartAmount"].ToString());
+                                                    if ((entity.Year == iYear) && (entity.Month == iMonth))
                                                     {
                                                         entity.Id = int.Parse(reader3["QD_Id"].ToString());
                                                         // Same-month re-read: rewrite this month's row
@@ -334,7 +334,7 @@ namespace App.Controller
                                                         // the month's first reading. E.g. old row start 100,
                                                         // total 130, and AC_StartCode is now 130: start =
                                                         // 130 - (130 - 100) = 100.
-                                                        entity.StartAmount = num3 - (num6 - num7);
+                                                        entity.StartAmount = dStartCode - (dTotalAmount - dStartAmount);
                                                         QueryDetailEntityCtr.Update(entity);
                                                     }
                                                     else
@@ -351,10 +351,10 @@ namespace App.Controller
                                             // reading. Line 261 depends on this, because a
                                             // same-month re-read then finds AC_StartCode equal to
                                             // the last total.
-                                            this.m_clsDbOperate.UpdateRecord("Account", "AC_StartCode", item.SubItems[4].Text.Trim(), "AC_Id", "=", num2.ToString());
+                                            this.m_clsDbOperate.UpdateRecord("Account", "AC_StartCode", item.SubItems[4].Text.Trim(), "AC_Id", "=", iAcId.ToString());
                                         }
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", num2.ToString());
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", iAcId.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
                                         this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
