@@ -96,7 +96,7 @@ namespace CCMS.Tests
             }
         }
 
-        // ---- issue 10: each program's next step behind the registration check ----
+        // ---- each program's next step behind the registration check ----
 
         [Fact]
         public void CommonCard_HomePageOpens_PropertyFeeButtonOpensWSellMgt()
@@ -184,7 +184,7 @@ namespace CCMS.Tests
             clsMachineMgt.MachineMgtForm.Close();
         }
 
-        // ---- issue 11: the start-up and settings jobs ----
+        // ---- the start-up and settings jobs ----
 
         [Fact]
         public void Start_WritesDefaultSettings_ConnectsToTheServerOrToTheMdbBesideTheProgram()
