@@ -297,6 +297,7 @@ namespace App.Controller
                 beep(1);
                 if (read_card(0, 7, bCardContent) < 24)
                 {
+                    CloseHandles();
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -349,11 +350,13 @@ namespace App.Controller
 
                 if (IC_Status(device) != 0)
                 {
+                    IC_ExitComm(device);
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
                 if (IC_InitType(device, (short)16) != 0)
                 {
+                    IC_ExitComm(device);
                     MessageBox.Show(m_clsIniFile.ReadFile("frmLogin", "Message4"), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -361,6 +364,7 @@ namespace App.Controller
 
                 if (IC_Read(device, (short)32, (short)8, bCardContent) != 0)
                 {
+                    IC_ExitComm(device);
                     return false;
                 }
 

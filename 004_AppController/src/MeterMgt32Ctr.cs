@@ -205,12 +205,16 @@ namespace App.Controller
                 CardEntity cardData = new CardEntity();
                 // Card type 0x20 is created anew for each row, so nothing carries over between
                 // meters.
-                Card_Base base1 = CardFactory.Create(0x20);
-                for (int i = 0; i < this.m_frmMeterMgt.lstvUser.Items.Count; i++)
+                Card_Base pCard = CardFactory.Create(0x20);
+                int count = 0;
+                this.OnUi(delegate { count = this.m_frmMeterMgt.lstvUser.Items.Count; });
+                for (int i = 0; i < count; i++)
                 {
                     cardData = new CardEntity();
-                    base1 = CardFactory.Create(0x20);
-                    ListViewItem item = this.m_frmMeterMgt.lstvUser.Items[i];
+                    pCard = CardFactory.Create(0x20);
+                    ListViewItem item = null;
+                    bool isChecked = false;
+                    this.OnUi(delegate { item = this.m_frmMeterMgt.lstvUser.Items[i]; isChecked = item.Checked; });
                     // Column 3 holds the device number padded to 12 digits, and it parses back to
                     // the same long. It is parsed for every row, checked or not, so a bad cell
                     // stops the whole pass in the outer catch.
@@ -222,16 +226,16 @@ namespace App.Controller
                     {
                         break;
                     }
-                    if (item.Checked)
+                    if (isChecked)
                     {
                         cardData.m_iCardKind = this.m_iOperateCode;
                         // Icon states: 3 = in progress, 1 = stored, 2 = meter operation failed, 4
                         // = database rollback.
-                        item.ImageIndex = 3;
-                        if (base1.OperateMeter(ref cardData))
+                        this.OnUi(delegate { item.ImageIndex = 3; });
+                        if (pCard.OperateMeter(ref cardData))
                         {
-                            int num2 = 0;
-                            double num3 = 0.0;
+                            int iAcId = 0;
+                            double dStartCode = 0.0;
                             switch (cardData.m_iCardKind)
                             {
                                 case 0:
@@ -239,13 +243,16 @@ namespace App.Controller
                                     {
                                         if (reader.Read())
                                         {
-                                            // If no enabled account has this meter number, num2
+                                            // If no enabled account has this meter number, iAcId
                                             // stays 0, and the updates below aim at AC_Id 0.
-                                            num2 = (int)reader["AC_Id"];
+                                            iAcId = (int)reader["AC_Id"];
                                         }
                                     }
-                                    item.SubItems[5].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
-                                    item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    this.OnUi(delegate
+                                    {
+                                        item.SubItems[5].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
+                                        item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     // Both column updates share one transaction on the shared
                                     // server connection, so balance and date are stored together
                                     // or not at all. Icon 1 marks success, icon 4 marks a
@@ -253,15 +260,15 @@ namespace App.Controller
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", num2.ToString());
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", iAcId.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        item.ImageIndex = 1;
+                                        this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        item.ImageIndex = 4;
+                                        this.OnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     // continue skips the failure icon set after the switch. Only a
                                     // failed meter operation or an unknown kind reaches that line.
@@ -272,25 +279,28 @@ namespace App.Controller
                                     {
                                         if (reader2.Read())
                                         {
-                                            num2 = (int)reader2["AC_Id"];
+                                            iAcId = (int)reader2["AC_Id"];
                                             // AC_StartCode is the meter total at which the current
                                             // usage period began. If no enabled account matches,
-                                            // num2 stays 0 and num3 stays 0.
-                                            num3 = double.Parse(reader2["AC_StartCode"].ToString());
+                                            // iAcId stays 0 and dStartCode stays 0.
+                                            dStartCode = double.Parse(reader2["AC_StartCode"].ToString());
                                         }
                                     }
-                                    item.SubItems[4].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
-                                    item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    this.OnUi(delegate
+                                    {
+                                        item.SubItems[4].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
+                                        item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                                    });
                                     DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
                                     try
                                     {
                                         QueryDetailEntity entity = new QueryDetailEntity();
-                                        entity.AccountId = num2;
+                                        entity.AccountId = iAcId;
                                         entity.MeterNo = int.Parse(item.SubItems[6].Text.Trim());
                                         entity.Year = DateTime.Now.Year;
                                         entity.Month = DateTime.Now.Month;
                                         entity.Day = DateTime.Now.Day;
-                                        entity.StartAmount = num3;
+                                        entity.StartAmount = dStartCode;
                                         // LeaveAmount comes from the balance column on screen,
                                         // which this pass does not read. It holds whatever was
                                         // listed or last read, and a non-numeric cell throws here
@@ -306,15 +316,15 @@ namespace App.Controller
                                             // Sorted by QD_Id descending, the first row is the
                                             // account's latest usage record. It is updated only if
                                             // it is for the current year and month.
-                                            using (DbDataReader reader3 = this.m_clsDbOperate.GetRecord("QueryDetail", "*", "QD_AccountId", "=", num2.ToString(), "order by QD_Id DESC"))
+                                            using (DbDataReader reader3 = this.m_clsDbOperate.GetRecord("QueryDetail", "*", "QD_AccountId", "=", iAcId.ToString(), "order by QD_Id DESC"))
                                             {
                                                 if (reader3.Read())
                                                 {
-                                                    int num4 = int.Parse(reader3["QD_Year"].ToString());
-                                                    int num5 = int.Parse(reader3["QD_Month"].ToString());
-                                                    double num6 = double.Parse(reader3["QD_TotalAmount"].ToString());
-                                                    double num7 = double.Parse(reader3["QD_StartAmount"].ToString());
-                                                    if ((entity.Year == num4) && (entity.Month == num5))
+                                                    int iYear = int.Parse(reader3["QD_Year"].ToString());
+                                                    int iMonth = int.Parse(reader3["QD_Month"].ToString());
+                                                    double dTotalAmount = double.Parse(reader3["QD_TotalAmount"].ToString());
+                                                    double dStartAmount = double.Parse(reader3["QD_StartAmount"].ToString());
+                                                    if ((entity.Year == iYear) && (entity.Month == iMonth))
                                                     {
                                                         entity.Id = int.Parse(reader3["QD_Id"].ToString());
                                                         // Same-month re-read: rewrite this month's row
@@ -324,7 +334,7 @@ namespace App.Controller
                                                         // the month's first reading. E.g. old row start 100,
                                                         // total 130, and AC_StartCode is now 130: start =
                                                         // 130 - (130 - 100) = 100.
-                                                        entity.StartAmount = num3 - (num6 - num7);
+                                                        entity.StartAmount = dStartCode - (dTotalAmount - dStartAmount);
                                                         QueryDetailEntityCtr.Update(entity);
                                                     }
                                                     else
@@ -341,38 +351,48 @@ namespace App.Controller
                                             // reading. Line 261 depends on this, because a
                                             // same-month re-read then finds AC_StartCode equal to
                                             // the last total.
-                                            this.m_clsDbOperate.UpdateRecord("Account", "AC_StartCode", item.SubItems[4].Text.Trim(), "AC_Id", "=", num2.ToString());
+                                            this.m_clsDbOperate.UpdateRecord("Account", "AC_StartCode", item.SubItems[4].Text.Trim(), "AC_Id", "=", iAcId.ToString());
                                         }
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", num2.ToString());
-                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", num2.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", iAcId.ToString());
+                                        this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        item.ImageIndex = 1;
+                                        this.OnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        item.ImageIndex = 4;
+                                        this.OnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     continue;
 
                                 default:
-                                    item.ImageIndex = 2;
+                                    this.OnUi(delegate { item.ImageIndex = 2; });
                                     continue;
                             }
                         }
-                        item.ImageIndex = 2;
+                        this.OnUi(delegate { item.ImageIndex = 2; });
                     }
                 }
-                this.SetControlStatus(true);
-                this.m_frmMeterMgt.btnStop.Enabled = true;
+                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
             }
             catch (Exception exception)
             {
                 MessageBox.Show(exception.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                this.SetControlStatus(true);
-                this.m_frmMeterMgt.btnStop.Enabled = true;
+                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
+            }
+        }
+
+        private void OnUi(MethodInvoker action)
+        {
+            if (this.m_frmMeterMgt.lstvUser.InvokeRequired)
+            {
+                this.m_frmMeterMgt.lstvUser.Invoke(action);
+            }
+            else
+            {
+                action();
             }
         }
     }

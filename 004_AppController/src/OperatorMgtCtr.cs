@@ -169,16 +169,19 @@ namespace App.Controller
                 
                 if (write_block_with_pwd(0, 0, 1, bPass, bData) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 
                 if (write_block_with_pwd(0, 0, 2, bPass, bData) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
 
                 if (write_config_with_pwd(bPass, bConfig) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 CloseHandles();
@@ -209,17 +212,20 @@ namespace App.Controller
                 }
                 if ( IC_Down(iDevic) !=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 //卡复位
                 if (IC_Status(iDevic)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 if (IC_InitType(iDevic, 0X10)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 //使用密码认证
@@ -227,12 +233,14 @@ namespace App.Controller
                 {
                     if (IC_CheckPass_SLE4442(iDevic,bNewPassWord)!=0)
                     {
+                        IC_ExitComm(iDevic);
                         return (false);
                     }
                 }
                 
                 if ( IC_ChangePass_SLE4442(iDevic,bNewPassWord)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -240,6 +248,7 @@ namespace App.Controller
                                 
                 if (IC_Write(iDevic,32,8,TBufferWrite)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -282,6 +291,7 @@ namespace App.Controller
 
                 if (write_config_with_pwd(bOperKey, bConfig) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 
@@ -304,11 +314,13 @@ namespace App.Controller
                 bData2[3] = (byte)(Algorithm.Cal_Crc16(bData, 6, 0, 0xA001) & 0xFF);
                 if (write_block_with_pwd(0, 0, 1, bOperKey, bData1) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
 
                 if (write_block_with_pwd(0, 0, 2, bOperKey, bData2) == 0)
                 {
+                    CloseHandles();
                     return (false);
                 }
                 CloseHandles();
@@ -340,17 +352,20 @@ namespace App.Controller
                 
                 if ( IC_Down(iDevic) !=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 //卡复位
                 if (IC_Status(iDevic)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
                 if (IC_InitType(iDevic,0X10)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 //使用密码认证
@@ -358,12 +373,14 @@ namespace App.Controller
                 {
                     if (IC_CheckPass_SLE4442(iDevic,bPassWord)!=0)
                     {
+                        IC_ExitComm(iDevic);
                         return (false);
                     }
                 }
                 
                 if ( IC_ChangePass_SLE4442(iDevic,bPassWord)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 
@@ -382,6 +399,7 @@ namespace App.Controller
                 
                 if (IC_Write(iDevic,32,8,TBufferWrite)!=0)
                 {
+                    IC_ExitComm(iDevic);
                     return (false);
                 }
                 

@@ -82,7 +82,7 @@ namespace App.Controller
             m_frmPriceDef.txtOther1.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
             m_frmPriceDef.txtOther2.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
             m_frmPriceDef.txtLimitMoney.KeyPress += new KeyPressEventHandler(txtText1_KeyPress);
-            m_frmPriceDef.txtOpenRate.KeyPress += new KeyPressEventHandler(txtText1_KeyPress); ;
+            m_frmPriceDef.txtOpenRate.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
             m_frmPriceDef.txtEleRate.KeyPress += new KeyPressEventHandler(txtText2_KeyPress);
             m_frmPriceDef.txtLowAmount.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
             m_frmPriceDef.txtLowMoney.KeyPress += new KeyPressEventHandler(txtText2_KeyPress); ;
@@ -319,6 +319,12 @@ namespace App.Controller
                 {
                     e.KeyChar = '\0';
                     return;
+                }
+                // Either separator is typed as the machine's decimal separator, the one the amount
+                // conversions read, so "12,5" is not read as 125.
+                if (e.KeyChar == '.' || e.KeyChar == ',')
+                {
+                    e.KeyChar = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
                 }
                 // The account kind's meter id is looked up by name, with "-1" used when no row
                 // matches. The meter type then gets the final say on the key through

@@ -165,10 +165,16 @@ namespace CCMS.Tests
             });
         }
 
-        /// <summary>Types the text into the box: the text, then the key-up the form reacts to.</summary>
+        /// <summary>Types the text into the box key by key through its key filter, then the key-up the form reacts to.</summary>
         private static void Type(TextBox txt, string sText)
         {
-            txt.Text = sText;
+            txt.Text = "";
+            foreach (char c in sText)
+            {
+                KeyPressEventArgs e = new KeyPressEventArgs(c);
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(txt, new object[] { e });
+                if (e.KeyChar != '\0') txt.Text += e.KeyChar;
+            }
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(txt, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
@@ -278,6 +284,10 @@ namespace CCMS.Tests
             Assert.Equal(new[] { Field("Account", "AC_Id", "AC_UserId", iUserId), "14", "30", "75" },
                 Detail("D_AccountId", "D_KindId", "D_ChargeAmount", "D_ChargeMoney"));
             Assert.Equal(30, Card(43).m_clsMeterPara1.m_clsWritePara.m_dAmount);
+            // A decimal comma typed into the money is its decimal separator: 25,5 is 25.5, not 255.
+            Meter(92);
+            Assert.Equal(Msg("Message26"), Sale(f => f.btnCharge, "1", frm => Type(frm.txtMoney, "25,5")).Last());
+            Assert.Equal(new[] { "10", "25.5" }, Detail("D_ChargeAmount", "D_ChargeMoney"));
         }
 
         [Fact]
@@ -460,11 +470,15 @@ namespace CCMS.Tests
         public void CardDef_SettingCardWrittenAndReadBack()
         {
             ReaderKind(0);
-            foreach (int iMeterKind in new[] { 1, 24 })     // T5557Card43; DkCard16 (not the Minghua reader)
+            // YA848 (61) shares T5557Card43 and the blocks with YA846 (1): its kind in block 2, with a maximum free use of 9.9
+            int iYA848 = (int)m_clsFixture.Operate.GetMaxValue("AccountKind", "AK_Id", 0) + 1;
+            m_clsFixture.Operate.InsertRecord("AccountKind", new[] { "AK_Id", "AK_Name", "AK_MeterId", "AK_Block", "AK_SysCode", "AK_LimitAmount", "AK_MaxAmount" },
+                new[] { iYA848.ToString(), m_clsFixture.Operate.ToDbString("Kind " + iYA848), "61", "2", "7781", "900", "9.9" });
+            foreach (int iMeterKind in new[] { 1, 24, 61 })     // T5557Card43; DkCard16 (not the Minghua reader); T5557Card43
             {
                 File.WriteAllBytes(m_sCard, new byte[0]);
                 List<string> aRows = new List<string>();
-                List<string> texts = AccountMgt(Kind(iMeterKind)[0], f => f.btnCardMgt, f =>
+                List<string> texts = AccountMgt(iMeterKind == 61 ? "Kind " + iYA848 : Kind(iMeterKind)[0], f => f.btnCardMgt, f =>
                 {
                     frmCardDef frm = (frmCardDef)f;
                     frm.cboCardKind.SelectedIndex = 1;      // setting card
@@ -477,7 +491,24 @@ namespace CCMS.Tests
                 Assert.Contains(m_clsIni.ReadFile("CardKind", "CardKind").Trim() + "=" + m_clsIni.ReadFile("CardKind", "SetCard").Trim(), aRows);
                 Assert.Contains(m_clsIni.ReadFile("AccountKind", "AK_SysCode").Trim() + "=7781", aRows);
                 Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_LimitAmount").Trim() + "=900"));
+                if (iMeterKind == 61)
+                    Assert.Contains(aRows, r => r.StartsWith(m_clsIni.ReadFile("AccountKind", "AK_MaxAmount").Trim() + "=9.9"));
             }
+
+            // DA120 (20, T5557Card28): the value card, fifth in its card kind list, is written as kind 6
+            File.WriteAllBytes(m_sCard, new byte[0]);
+            List<string> aValue = new List<string>();
+            AccountMgt(Kind(20)[0], f => f.btnCardMgt, f =>
+            {
+                frmCardDef frm = (frmCardDef)f;
+                frm.cboCardKind.SelectedIndex = 4;
+                frm.btnWriteCard.PerformClick();
+                frm.btnReadCard.PerformClick();
+                foreach (ListViewItem item in frm.lstvCardInfo.Items)
+                    aValue.Add(item.Text + "=" + item.SubItems[1].Text);
+            });
+            Assert.Equal(6, BitConverter.ToInt32(File.ReadAllBytes(m_sCard), 0));
+            Assert.Contains(m_clsIni.ReadFile("CardKind", "CardKind").Trim() + "=" + m_clsIni.ReadFile("CardKind", "ValueCard").Trim(), aValue);
         }
 
         /// <summary>
@@ -506,6 +537,8 @@ namespace CCMS.Tests
             int iUserId = Opened(3, 27, "Han Shisi");
             string sAccount = Field("Account", "AC_Id", "AC_UserId", iUserId);
             int iMeterNo = int.Parse(Field("Account", "AC_MeterNo", "AC_Id", sAccount));
+            // the sale of the opening stamped at midnight, the start of the export's default range
+            m_clsFixture.Operate.UpdateRecord("Detail", "D_HappenDate", m_clsFixture.Operate.ToDbDateTime(DateTime.Today), "D_AccountId", "=", sAccount);
 
             // a meter-reading card (kind 14) with one record of the meter: 7.50 left, 123.25 in total
             byte[] aCard = new byte[2048];
