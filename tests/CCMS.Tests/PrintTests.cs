@@ -12,7 +12,7 @@ using static CCMS.Tests.DatabaseFixture;
 namespace CCMS.Tests
 {
     /// <summary>
-    /// Receipts of the standard customer (CustomerKind 0) as SellDefCtr prints them: the
+    /// Receipts of the standard customer (CustomerKind 0) and of the variants with their own numbering, as SellDefCtr prints them: the
     /// report stand-in writes each printed receipt as text into the folder CCMS_PRINTER names.
     /// </summary>
     [Collection("Database")]
