@@ -565,17 +565,5 @@ namespace App.Controller
                 m_bCommStatus = false;
             }
         }
-
-        /// <summary>
-        /// 在界面线程上执行
-        /// </summary>
-        /// <param name="iMethod"></param>
-        private void RunOnUi(MethodInvoker iMethod)
-        {
-            if (m_frmMeterMgt.InvokeRequired)
-                m_frmMeterMgt.Invoke(iMethod);
-            else
-                iMethod();
-        }
     }
 }

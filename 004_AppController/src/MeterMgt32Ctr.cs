@@ -207,14 +207,14 @@ namespace App.Controller
                 // meters.
                 Card_Base pCard = CardFactory.Create(0x20);
                 int count = 0;
-                this.OnUi(delegate { count = this.m_frmMeterMgt.lstvUser.Items.Count; });
+                this.RunOnUi(delegate { count = this.m_frmMeterMgt.lstvUser.Items.Count; });
                 for (int i = 0; i < count; i++)
                 {
                     cardData = new CardEntity();
                     pCard = CardFactory.Create(0x20);
                     ListViewItem item = null;
                     bool isChecked = false;
-                    this.OnUi(delegate { item = this.m_frmMeterMgt.lstvUser.Items[i]; isChecked = item.Checked; });
+                    this.RunOnUi(delegate { item = this.m_frmMeterMgt.lstvUser.Items[i]; isChecked = item.Checked; });
                     // Column 3 holds the device number padded to 12 digits, and it parses back to
                     // the same long. It is parsed for every row, checked or not, so a bad cell
                     // stops the whole pass in the outer catch.
@@ -231,7 +231,7 @@ namespace App.Controller
                         cardData.m_iCardKind = this.m_iOperateCode;
                         // Icon states: 3 = in progress, 1 = stored, 2 = meter operation failed, 4
                         // = database rollback.
-                        this.OnUi(delegate { item.ImageIndex = 3; });
+                        this.RunOnUi(delegate { item.ImageIndex = 3; });
                         if (pCard.OperateMeter(ref cardData))
                         {
                             int iAcId = 0;
@@ -248,7 +248,7 @@ namespace App.Controller
                                             iAcId = (int)reader["AC_Id"];
                                         }
                                     }
-                                    this.OnUi(delegate
+                                    this.RunOnUi(delegate
                                     {
                                         item.SubItems[5].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dLeaveAmount.ToString();
                                         item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -263,12 +263,12 @@ namespace App.Controller
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_LeaveAmount", item.SubItems[5].Text.Trim(), "AC_Id", "=", iAcId.ToString());
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        this.OnUi(delegate { item.ImageIndex = 1; });
+                                        this.RunOnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        this.OnUi(delegate { item.ImageIndex = 4; });
+                                        this.RunOnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     // continue skips the failure icon set after the switch. Only a
                                     // failed meter operation or an unknown kind reaches that line.
@@ -286,7 +286,7 @@ namespace App.Controller
                                             dStartCode = double.Parse(reader2["AC_StartCode"].ToString());
                                         }
                                     }
-                                    this.OnUi(delegate
+                                    this.RunOnUi(delegate
                                     {
                                         item.SubItems[4].Text = cardData.m_clsMeterPara1.m_clsReadPara.m_dTotalAmount.ToString();
                                         item.SubItems[7].Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -356,43 +356,31 @@ namespace App.Controller
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_TotalAmount", item.SubItems[4].Text.Trim(), "AC_Id", "=", iAcId.ToString());
                                         this.m_clsDbOperate.UpdateRecord("Account", "AC_UpdateDate", this.m_clsDbOperate.ToDbDateTime(item.SubItems[7].Text.Trim()), "AC_Id", "=", iAcId.ToString());
                                         DBOper.Server.Transaction.Commit();
-                                        this.OnUi(delegate { item.ImageIndex = 1; });
+                                        this.RunOnUi(delegate { item.ImageIndex = 1; });
                                     }
                                     catch
                                     {
                                         DBOper.Server.Transaction.Rollback();
-                                        this.OnUi(delegate { item.ImageIndex = 4; });
+                                        this.RunOnUi(delegate { item.ImageIndex = 4; });
                                     }
                                     continue;
 
                                 default:
-                                    this.OnUi(delegate { item.ImageIndex = 2; });
+                                    this.RunOnUi(delegate { item.ImageIndex = 2; });
                                     continue;
                             }
                         }
-                        this.OnUi(delegate { item.ImageIndex = 2; });
+                        this.RunOnUi(delegate { item.ImageIndex = 2; });
                     }
                 }
-                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
+                this.RunOnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
             }
             catch (Exception exception)
             {
                 MessageBox.Show(exception.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                this.OnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
+                this.RunOnUi(delegate { this.SetControlStatus(true); this.m_frmMeterMgt.btnStop.Enabled = true; });
                 this.m_bCommStatus = false;
-            }
-        }
-
-        private void OnUi(MethodInvoker action)
-        {
-            if (this.m_frmMeterMgt.lstvUser.InvokeRequired)
-            {
-                this.m_frmMeterMgt.lstvUser.Invoke(action);
-            }
-            else
-            {
-                action();
             }
         }
     }

@@ -133,6 +133,17 @@ namespace App.Controller
             m_frmMeterMgt.btnCheckTime.Text = m_clsIniFile.ReadFile("frmMeterMgt", "btnCheckTime").Trim();
             m_frmMeterMgt.btnReadTime.Text = m_clsIniFile.ReadFile("frmMeterMgt", "btnReadTime").Trim();
         }
+        /// <summary>
+        /// 在界面线程上执行
+        /// </summary>
+        /// <param name="iMethod"></param>
+        protected void RunOnUi(MethodInvoker iMethod)
+        {
+            if (m_frmMeterMgt.InvokeRequired)
+                m_frmMeterMgt.Invoke(iMethod);
+            else
+                iMethod();
+        }
         protected virtual void SetControlStatus(bool bStatus)
         {
             m_frmMeterMgt.btnReadMeter.Enabled = bStatus;
