@@ -393,7 +393,7 @@ namespace App.Controller
                         m_frmMeterDefMgt.txtUserId.Text = dr["U_Id"].ToString().Trim();
                         m_frmMeterDefMgt.txtName.Text = dr["U_Name"].ToString().Trim();
                         m_frmMeterDefMgt.txtAddress.Text = dr["U_Address"].ToString().Trim();
-                        m_frmMeterDefMgt.txtAddress.Text = dr["U_Phone"].ToString().Trim();
+                        m_frmMeterDefMgt.txtPhone.Text = dr["U_Phone"].ToString().Trim();
                         // The parse round-trip normalises the stored number, for example "00012"
                         // becomes "12".
                         m_frmMeterDefMgt.txtDeviceNo.Text = long.Parse(dr["AC_DeviceNo"].ToString()).ToString();

@@ -333,8 +333,9 @@ namespace CCMS.Tests
         }
 
         /// <summary>
-        /// Job 51: double-clicking a user's row opens frmMeterDefMgt; the meter is put on another concentrator under
-        /// another device number (a device number that is not a number is refused first), and is read there.
+        /// Job 51: double-clicking a user's row opens frmMeterDefMgt, which shows the customer's address and phone each in
+        /// its own box; the meter is put on another concentrator under another device number (a device number that is not
+        /// a number is refused first), and is read there.
         /// </summary>
         [Fact]
         public void MeterMgt_AssignMeterToConcentratorAndDeviceNo()
@@ -342,15 +343,18 @@ namespace CCMS.Tests
             int[] aOld = NewMachine(), aNew = NewMachine();
             int iMeter = NewMeterUser(29, aOld[0], 1951, 195001, 0);
             string sNewName = m_clsFixture.Operate.GetFieldValue("Machine", "M_Name", "M_Id", "=", aNew[0].ToString(), "");
+            m_clsFixture.Operate.UpdateRecord("UserInfo", "U_Phone", m_clsFixture.Operate.ToDbString("555-" + iMeter), "U_Id", "=", Account(iMeter, "AC_UserId"));
             frmMeterMgt frmMgt = Show(new MeterMgt19Ctr());
             ListViewItem clsRow = Row(frmMgt, iMeter);
             clsRow.Selected = true;
-            string sShown = null;
+            string sShown = null, sAddress = null, sPhone = null;
             List<string> lstTexts = Dialog<frmMeterDefMgt>(
                 () => typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frmMgt.lstvUser, new object[] { EventArgs.Empty }),
                 f =>
                 {
                     sShown = f.txtDeviceNo.Text;
+                    sAddress = f.txtAddress.Text;
+                    sPhone = f.txtPhone.Text;
                     f.txtDeviceNo.Text = "19a";
                     f.btnOk.PerformClick();
                 },
@@ -361,6 +365,7 @@ namespace CCMS.Tests
                     f.btnOk.PerformClick();
                 });
             Assert.Equal("195001", sShown);
+            Assert.Equal(new[] { "Block " + m_sTag, "555-" + iMeter }, new[] { sAddress, sPhone });	// each in its own box
             Assert.Equal(new[] { "设备号输入不合法!" }, lstTexts);
             Assert.Equal(new[] { "195009", aNew[0].ToString() }, new[] { Account(iMeter, "AC_DeviceNo"), Account(iMeter, "AC_MachineId") });
             Assert.Equal(sNewName, clsRow.SubItems[2].Text);
