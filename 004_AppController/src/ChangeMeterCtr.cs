@@ -298,15 +298,16 @@ namespace App.Controller
                 }
 
                 entity = GetDetailEntity();
-                // The card contents are built from the detail entity before the transaction opens,
-                // so a write retry reuses the same data.
-                cardEntity = meter.GetCardEntity(m_frmSellDef, entity, cardEntity.m_iMeterNo);
 
                 try
                 {
                     // The transaction is stored on the shared server object, so the insert and
                     // updates below run inside it.
                     Bus.Public.DBOper.Server.Transaction = Bus.Public.DBOper.Server.Conection.BeginTransaction();
+                    // The card contents are built from the detail entity once, before the write
+                    // loop, so a write retry reuses the same data; what the meter writes while
+                    // building them (an account's end date) is rolled back with the rest.
+                    cardEntity = meter.GetCardEntity(m_frmSellDef, entity, cardEntity.m_iMeterNo);
                     Bus.Entity.DetailEntityCtr.Insert(entity);
 
                     m_clsDbOperate.UpdateRecord("Account", "AC_DeviceNo", m_clsDbOperate.ToDbString(m_frmSellDef.txtDeviceNo.Text.Trim()), "AC_Id", "=", entity.AccountId.ToString());

@@ -449,14 +449,15 @@ namespace App.Controller
 				}
 
 				detailEnt = this.GetDetailEntity();
-				// Card contents are built from the same detail entity that gets stored, so the
-				// database row and the card agree.
-				cardData = clsMeter.GetCardEntity(m_frmSellDef, detailEnt, cardData.m_iMeterNo);
 				try
 				{
 					// The detail row and operator record stay uncommitted until the card write
 					// succeeds. Declining a retry rolls both back.
 					DBOper.Server.Transaction = DBOper.Server.Conection.BeginTransaction();
+					// Card contents are built from the same detail entity that gets stored, so the
+					// database row and the card agree. Built inside the transaction, so what the
+					// meter writes while building them (an account's end date) is rolled back too.
+					cardData = clsMeter.GetCardEntity(m_frmSellDef, detailEnt, cardData.m_iMeterNo);
 					DetailEntityCtr.Insert(detailEnt);
 					OperatorEntityCtr.Insert(OperatorEntityCtr.CurOperator.Id, detailEnt.KindId);
 

@@ -496,8 +496,9 @@ namespace Bus.Meter
                                                                  new string[] { "and", "and", "and", "and", "" },
                                                                  "-1"));
             // The account's end date is written to the database while the card entity is being
-            // built. The stored date is then already in place when the next sale's CheckText
-            // compares against it.
+            // built, in the caller's transaction when one is open (the charge and meter-change
+            // screens build the card inside it), so a sale that is rolled back leaves the old
+            // date. The next sale's CheckText compares against the stored date.
             m_clsDbOperate.UpdateRecord("Account",
                                         "AC_EndDate",
                                         m_clsDbOperate.ToDbDateTime(frmSellDef.dtpEndDate.Value.ToString()),

@@ -23,6 +23,7 @@ namespace CCMS.Tests
     /// management) as a user runs them from the main screen, on three card families: YA846 (meter
     /// kind 1, T5557Card43, T5557 reader 0), DK141 (24, Card16: Minghua reader 5, else Dk) and DCE10
     /// (27, DkCard25 on the dcic32 memory-card reader 3). The card is the file CCMS_CARD names.
+    /// RC846 (18) sells days on YA846's card, in the third of its blocks.
     /// </summary>
     [Collection("Database")]
     public sealed class SellTests : IDisposable
@@ -76,6 +77,7 @@ namespace CCMS.Tests
             AccountDefCreateCtr clsKind = new AccountDefCreateCtr();
             clsKind.AccountKindDef.Show();
             clsKind.AccountKindDef.cboMeterKind.SelectedItem = MeterKindEntityCtr.IdToName(iMeterKindId);
+            if (iMeterKindId == 18) clsKind.AccountKindDef.cboBlock.SelectedIndex = 2;     // RC846 shares YA846's four blocks: the third is free
             string sName = "Kind " + clsKind.AccountKindDef.txtId.Text;
             clsKind.AccountKindDef.txtName.Text = sName;
             clsKind.AccountKindDef.txtLimitAmount.Text = "900";
@@ -101,9 +103,10 @@ namespace CCMS.Tests
         /// <summary>
         /// The main screen as the home page opens it (MainCtr, m_Typee 2 Charge management, 4 Account
         /// management); on its management form T the action picks the button whose modal dialog the
-        /// script drives; the dialog is then closed. Returns the messages shown.
+        /// script drives; the dialog is then closed. The message boxes get the answers in turn, then Yes.
+        /// Returns the messages shown.
         /// </summary>
-        private static List<string> Main<T>(int iTypee, Func<T, ToolStripItem> action, Action<Form> script) where T : Form
+        private static List<string> Main<T>(int iTypee, Func<T, ToolStripItem> action, Action<Form> script, params DialogResult[] aAnswers) where T : Form
         {
             MainCtr clsMain = new MainCtr();
             clsMain.m_Typee = iTypee;
@@ -111,6 +114,7 @@ namespace CCMS.Tests
             Application.DoEvents();
             using (Dialogs d = new Dialogs())
             {
+                foreach (DialogResult r in aAnswers) d.Answers.Enqueue(r);
                 bool bDone = false;
                 d.OnForm = f =>
                 {
@@ -288,6 +292,29 @@ namespace CCMS.Tests
             Meter(92);
             Assert.Equal(Msg("Message26"), Sale(f => f.btnCharge, "1", frm => Type(frm.txtMoney, "25,5")).Last());
             Assert.Equal(new[] { "10", "25.5" }, Detail("D_ChargeAmount", "D_ChargeMoney"));
+
+            // RC846 (18) sells days up to an end date. A card write that fails and is given up (No) keeps the account's
+            // end date (as the card read left it), so writing the same sale again goes through.
+            iUserId = Opened(0, 18, "Sun Sanlang");
+            string sKind = m_clsFixture.Operate.ToDbString(Kind(18)[0]), sPsw = Field("AccountKind", "AK_SysPsw", "AK_Name", sKind);
+            string[] aEnd = new string[2];
+            Meter(172);
+            List<string> texts = Main<frmSellMgt>(2, f => f.btnCharge, f =>
+            {
+                frmSellDef frm = (frmSellDef)f;
+                frm.btnRead.PerformClick();
+                aEnd[0] = Field("Account", "AC_EndDate", "AC_UserId", iUserId);
+                frm.dtpBeginDate.Value = DateTime.Parse(aEnd[0]);
+                frm.dtpEndDate.Value = frm.dtpBeginDate.Value.AddDays(30);
+                m_clsFixture.Operate.UpdateRecord("AccountKind", "AK_SysPsw", "123456789", "AK_Name", "=", sKind);     // nine digits: T5557Card43 takes eight, so the write fails
+                frm.btnWrite.PerformClick();
+                aEnd[1] = Field("Account", "AC_EndDate", "AC_UserId", iUserId);
+                m_clsFixture.Operate.UpdateRecord("AccountKind", "AK_SysPsw", sPsw, "AK_Name", "=", sKind);
+                frm.btnWrite.PerformClick();
+            }, DialogResult.Yes, DialogResult.No);
+            Assert.Equal(aEnd[0], aEnd[1]);
+            Assert.Equal(new[] { Msg("Message39"), Msg("Message26") }, new[] { texts[1], texts.Last() });
+            Assert.Equal("30", Detail("D_ChargeAmount")[0]);
         }
 
         [Fact]
