@@ -604,6 +604,7 @@ namespace Bus.Meter
                     clsAccountEntity.Enabled = (int)dbReader["AC_Enabled"];
                     clsAccountEntity.MeterSn = dbReader["AC_MeterSn"].ToString().Trim();
                     clsAccountEntity.StartCode = Convert.ToDouble(dbReader["AC_StartCode"].ToString());
+                    clsAccountEntity.EndDate = DateTime.Parse(dbReader["AC_EndDate"].ToString());
                 }
             }
 

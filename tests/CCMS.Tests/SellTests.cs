@@ -297,7 +297,7 @@ namespace CCMS.Tests
             // end date (as the card read left it), so writing the same sale again goes through.
             iUserId = Opened(0, 18, "Sun Sanlang");
             string sKind = m_clsFixture.Operate.ToDbString(Kind(18)[0]), sPsw = Field("AccountKind", "AK_SysPsw", "AK_Name", sKind);
-            string[] aEnd = new string[2];
+            string[] aEnd = new string[3];
             Meter(172);
             List<string> texts = Main<frmSellMgt>(2, f => f.btnCharge, f =>
             {
@@ -311,10 +311,14 @@ namespace CCMS.Tests
                 aEnd[1] = Field("Account", "AC_EndDate", "AC_UserId", iUserId);
                 m_clsFixture.Operate.UpdateRecord("AccountKind", "AK_SysPsw", sPsw, "AK_Name", "=", sKind);
                 frm.btnWrite.PerformClick();
+                aEnd[2] = Field("Account", "AC_EndDate", "AC_UserId", iUserId);
             }, DialogResult.Yes, DialogResult.No);
             Assert.Equal(aEnd[0], aEnd[1]);
             Assert.Equal(new[] { Msg("Message39"), Msg("Message26") }, new[] { texts[1], texts.Last() });
             Assert.Equal("30", Detail("D_ChargeAmount")[0]);
+            Meter(172);     // the meter takes the card again: reading it keeps the end date just sold
+            Main<frmSellMgt>(2, f => f.btnCharge, f => ((frmSellDef)f).btnRead.PerformClick());
+            Assert.Equal(aEnd[2], Field("Account", "AC_EndDate", "AC_UserId", iUserId));
         }
 
         [Fact]
