@@ -294,7 +294,7 @@ namespace CCMS.Tests
             Assert.Equal(new[] { "10", "25.5" }, Detail("D_ChargeAmount", "D_ChargeMoney"));
 
             // RC846 (18) sells days up to an end date. A card write that fails and is given up (No) keeps the account's
-            // end date (as the card read left it), so writing the same sale again goes through.
+            // stored end date, so writing the same sale again goes through.
             iUserId = Opened(0, 18, "Sun Sanlang");
             string sKind = m_clsFixture.Operate.ToDbString(Kind(18)[0]), sPsw = Field("AccountKind", "AK_SysPsw", "AK_Name", sKind);
             string[] aEnd = new string[3];
